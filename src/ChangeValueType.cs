@@ -1,0 +1,9 @@
+/// <summary>
+/// Names a value change as none, an addition or a removal.
+/// </summary>
+public enum ChangeValueType
+{
+    None,
+    Add,
+    Remove
+}

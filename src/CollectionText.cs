@@ -1,0 +1,14 @@
+/*
+ * Marks a scene object with a chapter index for other scripts.
+ */
+using MiniJSON;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CollectionText : MonoBehaviour
+{
+    /// <summary>
+    /// Serialized by Unity; no range check here.
+    /// </summary>
+    public int CharpterIndex;
+}

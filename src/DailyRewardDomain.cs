@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DailyRewardDomain {
+    public int gold;
+    public int adsMul;
+}

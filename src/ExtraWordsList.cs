@@ -1,0 +1,38 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ExtraWordsList : MonoBehaviour
+{
+    public AnimationCurve curve;
+    [HideInInspector]
+    public void OnButtonClickClose()
+    {
+        ExtraWordsListUIManager.Instance.gameObject.SetActive(false);
+
+        var wordsImage = ExtraWordsListUIManager.Instance.ExtraWordsListImage.transform.Find("WordsImage");
+        var texts = wordsImage.GetComponentsInChildren<Text>();
+        foreach (var text in texts)
+        {
+            Destroy(text.gameObject);
+        }
+
+        transform.DOLocalMove(new Vector3(0, 964, 0), 2f).SetEase(curve);
+    }
+
+    public void OnButtonClickShow()
+    {
+        ExtraWordsListUIManager.Instance.gameObject.SetActive(true);
+        foreach (var item in CreateGameLevel.Instance.extraWords)
+        {
+            var wordText = ResourceManager.LoadObject("Prefab", "WordsText") as GameObject;
+
+            var obj = Instantiate(wordText);
+            obj.GetComponent<Text>().text = item;
+
+            var temp = ExtraWordsListUIManager.Instance.ExtraWordsListImage.transform.Find("WordsImage");
+            obj.transform.SetParent(temp);
+        }
+        transform.DOLocalMove(new Vector3(0, 52, 0), 2f).SetEase(curve);
+    }
+}

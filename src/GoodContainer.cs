@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class GoodContainer : MonoBehaviour
+{
+    public abstract void Refresh();
+}

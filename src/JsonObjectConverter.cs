@@ -1,0 +1,26 @@
+using Pathfinding.Serialization.JsonFx;
+using System.Collections.Generic;
+using System;
+
+public class JsonObjectConverter : JsonConverter {
+
+    public override bool CanConvert(Type t) {
+	    bool rst = t == typeof(JsonObject);
+        return rst;
+    }
+	public float CastFloat(object o)
+    {
+        return 0f;
+    }
+
+    public override Dictionary<string, object> WriteJson(Type type, object value)
+    {
+        JsonObject mp = (JsonObject)value;
+        return mp.ToDictionary();
+    }
+
+    public override object ReadJson(Type type, Dictionary<string, object> value)
+    {
+        return new JsonObject(value); ;
+    }
+}

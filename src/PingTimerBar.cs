@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PingTimerBar : BaseTimerBar
+{
+    public PingCustomText timeTxt;
+    public PingCustomTextColor normalColor , warnColor;
+
+    protected override void SetText(int minute, int second)
+    {
+        string tempStr = GetTimeShowStr(minute)  + " : " + GetTimeShowStr(second); ;
+
+        timeTxt.SetText(tempStr);
+    }
+
+    protected override void ShowNormalColor(float time)
+    {
+        if (time <= 0)
+        {
+            normalColor.Apply(timeTxt);
+        }
+        else
+        {
+            normalColor.FadeApply(timeTxt, time);
+        }
+    }
+
+    protected override void ShowWarnColor(float time)
+    {
+        warnColor.FadeApply(timeTxt, time);
+    }
+}

@@ -1,0 +1,6 @@
+public class PingWordDataEntity
+{
+    public string lastRefreshDate;
+    public int nowCount;
+    public bool finishGuid;
+}

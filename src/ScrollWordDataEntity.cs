@@ -1,0 +1,6 @@
+public class ScrollWordDataEntity
+{
+    public string lastRefreshDate;
+    public int nowCount;
+    public bool finishGuid;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIScrollWordGoldTip : MonoBehaviour {
+
+    public void RefreshFound()
+    {
+    }
+
+}
