@@ -11,7 +11,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System;
 using CommonCode;
-using PP31;
 
 //控制按钮的动画
 public class Aux_BtnAni : MonoBehaviour, IPointerClickHandler

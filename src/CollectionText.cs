@@ -1,7 +1,6 @@
 /*
  * Marks a scene object with a chapter index for other scripts.
  */
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -450,14 +450,14 @@ public static class Common_Expand
     /// </summary>
     /// <param name="value"></param>
     /// <returns></returns>
-    public static bool IntToBool(int value)
+    public static bool IntToBool(this int value)
 	{
 		return value != 0 ? true : false;
 	}
 	/// <summary>
 	/// bool型转换成int型
 	/// </summary>
-	public static int BoolToInt(bool value)
+	public static int BoolToInt(this bool value)
 	{
 		if (value)
 			return 1;

@@ -14,7 +14,6 @@ using System.Linq;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;
-using SpiritBlast;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
 
 public class DailyReward : MonoBehaviour
 {
@@ -237,7 +236,7 @@ public class DailyReward : MonoBehaviour
             AdProviderCaptain.getInstance().HideAds_Banner();
         }
 
-        Common.Common_Expand.delayCall(this, () => { Destroy(this.gameObject); }, 5f);
+        Common_Expand.delayCall(this, () => { Destroy(this.gameObject); }, 5f);
     }
 
     IEnumerator CreateCoin(bool isAds = false)

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Spine.Unity;
-using Common;
 
 public class Dic_GiftOpen : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Common;
 
 public class Dic_Tags : MonoBehaviour
 {

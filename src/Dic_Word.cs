@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
 
 public class Dic_Word : MonoBehaviour
 {

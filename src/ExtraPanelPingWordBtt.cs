@@ -10,7 +10,7 @@ public class ExtraPanelPingWordBtt : ExtraPanelBaseBtt
         {
             UIEventSystem.EnableInput = false;
             ExtraPlayPanel.Instance.Hide();
-            SndMgr.Inst.stopBgm(false);
+            Glb<SndMgr>.Inst.stopBgm(false);
             if (ExtraPlayPanel.Instance.From == ExtraPlayPanel.FromUI.StartUI)
             {
                 StartUIManager.Instance.HideLogo();

@@ -12,13 +12,13 @@ public class ExtraWordDao
 
     public static int GetExCountByReward(int rewardCount)
     {
-        ExtraWordReward reward = ExtraWordConfig.Instance.GetReward(rewardCount);
+        ExtraWordRewardDomain reward = ExtraWordConfig.Instance.GetReward(rewardCount);
         return reward.wordCount;
     }
 
     public static int GetNowExCount()
     {
-        ExtraWordReward reward = ExtraWordConfig.Instance.GetReward(GameData.Instance.ExtraWord.RewardCount);
+        ExtraWordRewardDomain reward = ExtraWordConfig.Instance.GetReward(GameData.Instance.ExtraWord.RewardCount);
         return reward.wordCount;
     }
 

@@ -347,7 +347,7 @@ public class ExtraWords : MonoBehaviour
         anima.clip = anima["UI_FoundMoveOut"].clip;
         anima.Play();
         MyDotweenAdd.FadeTo(BackGround, 0f, 0.5f);
-        MyDotweenAdd.FadeTo(BackGround, 0f, 0.5f,null,()=>
+        MyDotweenAdd.FadeTo(BackGround, 0f, 0.5f,Ease.Linear,()=>
         {
             BackGround.GetComponent<CanvasGroup>().alpha = 1f;
             gameObject.SetActive(false);

@@ -1,13 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AdSdk;
-using Common;
-using DictionaryData;
-using DictionaryData._dataptrs;
 using DG.Tweening;
-using GameDataManager;
-using Origins;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -90,7 +90,7 @@ public class LevelCheckHelper
         {
             if (one.Value.Count > 1)
             {
-                Debug.LogError(string.Format("Found dulplicate words in level {0} :{1}", level.NonProgramIndexStr(), one.Value.toString()));
+                Debug.LogError(string.Format("Found dulplicate words in level {0} :{1}", level.NonProgramIndexStr(), string.Join(",", one.Value)));
                 flag = true;
             }
         }

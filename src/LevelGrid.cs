@@ -11,7 +11,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Wordconnet;
 
 public class LevelGrid : MonoSingleton<LevelGrid> {
 	public int Spacing = 20 ;

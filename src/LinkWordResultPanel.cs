@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using DG.Tweening;
 using UnityEngine.UI;
 
 /// <summary>
@@ -255,7 +256,7 @@ public class LinkWordResultPanel : MonoBehaviour
             tipAni.gameObject.SetActive(false);
             dropTitleAni.ui_out();
             MyDotweenAdd.FadeTo(backGround,0,0.3f);
-            MyDotweenAdd.FadeTo(backGround, 0, 0.3f,a: () => 
+            MyDotweenAdd.FadeTo(backGround, 0, 0.3f,endFun: () => 
             {
                 backGround.GetComponent<CanvasGroup>().alpha = 1;
                 gameObject.SetActive(false);

@@ -5,7 +5,6 @@
  */
 using System;
 using UnityEngine;
-using Wordconnet;
 using UnityEngine.UI;
 using Spine.Unity;
 using Spine;

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using DG.Tweening;
-using CC;
 
 
 public class MyDotweenAdd : MonoBehaviour {

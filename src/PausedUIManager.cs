@@ -149,9 +149,9 @@ public class PausedUIManager : MonoBehaviour {
 	public void HelpButtonClick ()
 	{
 		LevelSounds.Instance.PlayAudio ("btn_click");
-		HelpUIManager.Instance.Show (true);
+		HtpUIManager.Instance.Show (true);
 		Aux_BtnAni.grpIn ("HelpButton");
-		HelpUIManager.Instance.isHelp = true;
+		HtpUIManager.Instance.isHtp = true;
 	}
 
 	public void OnButtonShow ()

@@ -1,9 +1,5 @@
 using System;
-using AdSdk;
-using Common;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
-using DictionaryData;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

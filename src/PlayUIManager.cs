@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Spine.Unity;
-using Engine.Utility;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -200,7 +199,7 @@ public class PlayUIManager : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.Escape) && UIEventSystem.EnableInput && !UIFloatPanel.IsShow())
         {
-            if (this.timer > 0.5f && isEsc && !CreateGameLevel.Instance.IsNG() && !CreateGameLevel.Instance.IsExtraWord() && !CreateGameLevel.Instance.IsStar() && !CreateGameLevel.Instance.IsButterflyGuide() && !(isWinStart && CreateGameLevel.Instance.isKeep) && !(bottle.isExtraWord || CoinShop.Instance.gameObject.activeSelf || ThemesUIManager.Instance.isThemes || HelpUIManager.Instance.isHelp))
+            if (this.timer > 0.5f && isEsc && !CreateGameLevel.Instance.IsNG() && !CreateGameLevel.Instance.IsExtraWord() && !CreateGameLevel.Instance.IsStar() && !CreateGameLevel.Instance.IsButterflyGuide() && !(isWinStart && CreateGameLevel.Instance.isKeep) && !(bottle.isExtraWord || CoinShop.Instance.gameObject.activeSelf || ThemesUIManager.Instance.isThemes || HtpUIManager.Instance.isHtp))
             {
                 if (mode == "Show")
                 {

@@ -4,7 +4,6 @@
  * returns to the start screen. Each step disables input, then re-enables it in a callback delayed
  * by duration.
  */
-using Guirao.UltimateTextDamage;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,10 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using DG.Tweening;
-#if !UNITY_IOS
-using PixelCrushers.DialogueSystem.SequencerCommands;
-#endif
-using CALLALIOGameSDK.CTService;
 
 public class StartUIManager : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Party;
 using UnityEngine;
 public class Test : MonoSingleton<Test>
 {

@@ -3,8 +3,6 @@
  * run in Update and clear their own flag, level jumping from input fields, and an on-screen frame
  * counter. Cache clearing and log enabling act once, in Initialize.
  */
-using cn.sharesdk.unity3d;
-using HighlightingSystem;
 using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.UI;

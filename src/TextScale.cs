@@ -79,7 +79,7 @@ public class TextScale : BaseMeshEffect
                 Vector2 linePos = vertexs[pureIndex].position;
 
                 UIVertex scale_vertext = vertexs[j];
-                Vector2 pOffSet = scale_vertext.position - linePos;
+                Vector2 pOffSet = (Vector2)scale_vertext.position - linePos;
                 pOffSet.x = pOffSet.x * scale.x;
                 pOffSet.y = pOffSet.y * (scale.y);
                 // Anchor (10,0), vertex (20,5), scale (2,1) and zero offSet give (30,5).

@@ -8,5 +8,5 @@ public class Themes : ScriptableObject
 
 public enum ThemesState
 {
-    Day=1,Night=2
+    Cheese=0,Day=1,Night=2,Easter=3,Thanksgiving=4
 }

@@ -265,7 +265,7 @@ public class UIScrollWordControler : MonoBehaviour
     //飞翔动画处理
     private void ShowSelectWordFlyAni(List<UIScrollLineAbc> abcs, UIScrollCorrectWord word, Vector3 toPos)
     {
-        toPos += word.txtOffSet;
+        toPos += (Vector3)word.txtOffSet;
         word.gameObject.SetActive(false);
         abcs[abcs.Count - 1].nextAbc = null;
         UIScrollLineAbc from = abcs[0];

@@ -56,7 +56,7 @@ namespace CommonCode
             for(int i = 0; i < _bgmList.Length; ++i)
             {
                 var keyRef = _bgmList[i];
-                var grp = _bgmDict.getVal(keyRef._key);
+                var grp = _bgmDict.getVal(keyRef._key, null);
                 if(grp == null)
                 {
                     grp = new List<RefAudioClip>(8);
@@ -111,7 +111,7 @@ namespace CommonCode
 
         public void changeBgm(string targetBgmGrpKey, bool changeNow = false, bool sLoop = false, bool endStop = false)
         {
-            var gbm = _bgmDict.getVal(targetBgmGrpKey);
+            var gbm = _bgmDict.getVal(targetBgmGrpKey, null);
             if(gbm == null)
             {
                 return;
@@ -173,7 +173,7 @@ namespace CommonCode
 
         void randBgm()
         {
-            var grp = _bgmDict.getVal(_curBgmGrpKey);
+            var grp = _bgmDict.getVal(_curBgmGrpKey, null);
             if(grp == null)
             {
                 return;

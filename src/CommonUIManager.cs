@@ -1,0 +1,110 @@
+/*
+ * The shared canvas under every screen: the background that slides between its top and middle
+ * positions, and the top bar with the settings and return buttons (one shown at a time, by
+ * status), the title, the coin box and the piggy bank icon. It is created active, since every
+ * screen shows it.
+ */
+using System;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CommonUIManager : MonoBehaviour
+{
+    private static CommonUIManager _instance;
+
+    public static CommonUIManager Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<CommonUIManager>();
+                if (_instance == null)
+                {
+                    _instance = Instantiate(ResourceManager.LoadMono<CommonUIManager>("Prefab/Canvas", "CommonCanvas"));
+                }
+            }
+            return _instance;
+        }
+    }
+
+    public SettingsButton setBtt;
+    public ReturnButton returnBtt;
+    public TitleText titleText;
+    public CoinBoxButton coinBoxBtt;
+    public PiggyBankIcon PiggyBankIcon;
+    public CommonUIBgObjManager bgObjManager;
+
+    public RectTransform bg;
+    public float bgTopPosY = 0f;
+    public float bgMiddlePosY = -400f;
+    public AnimationCurve bgShowCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1f, 1f));
+    public AnimationCurve bgHideCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1f, 1f));
+
+    void Awake()
+    {
+        if (_instance == null)
+        {
+            _instance = this;
+        }
+        GetComponent<Canvas>().worldCamera = Camera.main;
+        setBtt.gameObject.SetActive(true);
+        returnBtt.gameObject.SetActive(false);
+        PiggyBankIcon.gameObject.SetActive(MonoSingleton<PiggyBankManager>.Instance.Activated());
+    }
+
+    public void EnterStatus(CommonUIStatus status)
+    {
+        if (status == CommonUIStatus.Setting)
+        {
+            returnBtt.ShowBttWithAni(false, () => { setBtt.ShowBttWithAni(true); });
+        }
+        else
+        {
+            setBtt.ShowBttWithAni(false, () => { returnBtt.ShowBttWithAni(true); });
+        }
+    }
+
+    public void BgShowToTop(float duration)
+    {
+        BgShowMove(duration, false, bgTopPosY);
+    }
+
+    public void BgShowToMiddle(float duration)
+    {
+        BgShowMove(duration, true, bgMiddlePosY);
+    }
+
+    /// <summary>
+    /// Slides the background to posY: isShow eases with the show curve (moving down into view),
+    /// otherwise with the hide curve.
+    /// </summary>
+    public void BgShowMove(float duration, bool isShow, float posY, Action onFinish = null)
+    {
+        bg.DOKill();
+        bg.DOAnchorPosY(posY, duration).SetEase(isShow ? bgShowCurve : bgHideCurve).OnComplete(() =>
+        {
+            if (onFinish != null)
+            {
+                onFinish();
+            }
+        });
+    }
+
+    public void EnableClick(bool flag)
+    {
+        setBtt.GetComponent<Button>().enabled = flag;
+        returnBtt.GetComponent<Button>().enabled = flag;
+        coinBoxBtt.GetComponent<Button>().enabled = flag;
+        PiggyBankIcon.GetComponent<Button>().enabled = flag;
+    }
+
+    /// <summary>
+    /// Pays the butterfly's coins: they fly from the given object into the coin box.
+    /// </summary>
+    public void AniCoin(GameObject from, Action endCall)
+    {
+        CreateGameLevel.Instance.CreateFlyCoins(false, transform, from.transform.position, endCall, GameData.Instance.bufferflyCoin, 3);
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the return button leads back from.
+/// </summary>
+public enum ReturnMode
+{
+    GameMode,
+    ChapterMode,
+    LevelMode
+}

@@ -1,0 +1,23 @@
+using System;
+
+/// <summary>
+/// The level being played or last unlocked: zero-based indices and the names shown for them.
+/// </summary>
+[Serializable]
+public class RuntimeSolvedLevelData
+{
+    public int ChapterIndex;
+    public string ChpaterName;
+    public int SectionIndex;
+    public string SectionName;
+    public int LevelIndex;
+    public string LevelName;
+
+    /// <summary>
+    /// Orders levels by one number: chapter * 10000 + section * 100 + level, so 2, 3, 5 gives 20305.
+    /// </summary>
+    public static int GetValue(int chapterIndex, int sectionIndex, int levelIndex)
+    {
+        return chapterIndex * 10000 + sectionIndex * 100 + levelIndex;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The screen the settings panel was opened from.
+/// </summary>
+public enum SettingMode
+{
+    startScene,
+    playScene,
+    PausedScene
+}

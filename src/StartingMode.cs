@@ -1,0 +1,7 @@
+/// <summary>
+/// How the level on the board was entered.
+/// </summary>
+public enum StartingMode
+{
+    Current
+}

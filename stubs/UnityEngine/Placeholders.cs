@@ -1,0 +1,98 @@
+// Stand-in for what Unity's deserializer gives unset fields, and the blank placeholders for prefabs and views not written.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    internal static class Placeholders
+    {
+        const int DepthCap = 3;
+
+        internal static GameObject NewPrefab(string name, Type componentType)
+        {
+            var go = new GameObject(name, true, true) { isPlaceholder = true };
+            if (componentType != null) go.AddComponent(componentType);
+            return go;
+        }
+
+        internal static GameObject NewChild(GameObject parent, string name)
+        {
+            var go = new GameObject(name, true, parent.isAsset) { isPlaceholder = true };
+            go.transform.Link(parent.transform);
+            return go;
+        }
+
+        // GetComponent of a missing concrete component on a placeholder adds it.
+        internal static Component Add(GameObject go, Type t)
+        {
+            if (!go.isPlaceholder || !typeof(Component).IsAssignableFrom(t) || typeof(Transform).IsAssignableFrom(t)
+                || t.IsAbstract || t.ContainsGenericParameters) return null;
+            return go.AddComponent(t);
+        }
+
+        internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+
+        // Serialized fields left null get what Unity would give them; on a placeholder, object references get blanks too.
+        internal static void Fill(object target, GameObject owner, int depth)
+        {
+            for (Type t = target.GetType(); t != null && !IsCore(t); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (IsSerialized(f) && f.GetValue(target) == null && Blank(f.FieldType, f.Name, owner, depth) is object v)
+                        f.SetValue(target, v);
+        }
+
+        static object Blank(Type t, string name, GameObject owner, int depth)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (t == typeof(AnimationCurve)) return new AnimationCurve();
+            if (IsUnityEvent(t) && !t.IsAbstract) return Activator.CreateInstance(t);
+            if (IsSerializableClass(t))
+            {
+                if (depth >= DepthCap) return null;
+                object o = New(t);
+                Fill(o, owner, depth + 1);
+                return o;
+            }
+            if (owner == null || !owner.isPlaceholder || depth >= DepthCap || t.IsAbstract) return null;
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                Transform child = owner.transform.children.Find(c => c.name == name) ?? NewChild(owner, name).transform;
+                if (t == typeof(GameObject)) return child.gameObject;
+                if (t.IsInstanceOfType(child)) return child;
+                foreach (Component c in child.gameObject.components)
+                    if (t.IsInstanceOfType(c)) return c;
+                return typeof(Transform).IsAssignableFrom(t) ? null : child.gameObject.AddComponent(t, depth + 1);
+            }
+            Object asset = null;
+            if (typeof(ScriptableObject).IsAssignableFrom(t)) asset = ScriptableObject.CreateInstance(t);
+            else if (typeof(Sprite).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t)
+                || typeof(Material).IsAssignableFrom(t) || typeof(AnimationClip).IsAssignableFrom(t)) asset = (Object)New(t);
+            if (asset != null) asset.name = name;
+            return asset;
+        }
+
+        internal static bool IsCore(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)
+            || t == typeof(ScriptableObject) || t == typeof(Transform) || t == typeof(RectTransform) || t == typeof(GameObject) || t == typeof(object);
+
+        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
+            && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+
+        internal static bool IsUnityEvent(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t.FullName != null && t.FullName.StartsWith("UnityEngine.Events.UnityEvent")) return true;
+            return false;
+        }
+
+        // A plain [Serializable] class of the game or the stand-ins (not a .NET collection, delegate or engine object).
+        internal static bool IsSerializableClass(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
+            && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+            && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System")
+            && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
+    }
+}
