@@ -40,8 +40,31 @@ namespace UnityEngine
         {
             for (Type t = target.GetType(); t != null && !IsCore(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (IsSerialized(f) && f.GetValue(target) == null && Blank(f.FieldType, f.Name, owner, depth) is object v)
-                        f.SetValue(target, v);
+                {
+                    if (!IsSerialized(f)) continue;
+                    object cur = f.GetValue(target);
+                    if (cur == null && Blank(f.FieldType, f.Name, owner, depth) is object v) f.SetValue(target, v);
+                    // A pre-sized array of object references (e.g. new Button[7]) gets a blank for each empty slot.
+                    else if (cur is Array a && !a.GetType().GetElementType().IsValueType && owner != null && owner.isPlaceholder)
+                        for (int i = 0; i < a.Length; i++)
+                            if (a.GetValue(i) == null) a.SetValue(Blank(a.GetType().GetElementType(), f.Name + i, owner, depth), i);
+                }
+        }
+
+        // The one concrete component class of an abstract field type (e.g. a base class with one kind), else null.
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
+        static Type Concrete(Type t)
+        {
+            if (concrete.TryGetValue(t, out Type found)) return found;
+            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] all;
+                try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types; }
+                foreach (Type c in all)
+                    if (c != null && !c.IsAbstract && !c.ContainsGenericParameters && t.IsAssignableFrom(c))
+                        found = found == null ? c : typeof(void);
+            }
+            return concrete[t] = found == typeof(void) ? null : found;
         }
 
         static object Blank(Type t, string name, GameObject owner, int depth)
@@ -58,7 +81,8 @@ namespace UnityEngine
                 Fill(o, owner, depth + 1);
                 return o;
             }
-            if (owner == null || !owner.isPlaceholder || depth >= DepthCap || t.IsAbstract) return null;
+            if (owner == null || !owner.isPlaceholder || depth >= DepthCap) return null;
+            if (t.IsAbstract && (!typeof(Component).IsAssignableFrom(t) || (t = Concrete(t)) == null)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 Transform child = owner.transform.children.Find(c => c.name == name) ?? NewChild(owner, name).transform;
