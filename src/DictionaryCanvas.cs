@@ -46,6 +46,7 @@ public class DictionaryCanvas : MonoBehaviour
     public void InitDictionary()
     {
         _tagTotalCount = GameData.Dic_GameDictionary._DictionaryAssets.Count;
+        _firstTagHead = GameData.Dic_CurrentTagIndex / _tagCount * _tagCount;
 
 
         _curtain.color = Color.clear;

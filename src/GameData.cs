@@ -893,15 +893,15 @@ public class GameData : MonoSingleton<GameData>
             newAsset._Head = head;
             newAsset._Words.Add(newWord.ToLower());
             Dic_GameDictionary._SolvedWordsAssets.Add(newAsset);
-            Dic_GameDictionary._NewSolvedWordsAssets.Add(newAsset);
         }
+        addNewWordToAssets(Dic_GameDictionary._NewSolvedWordsAssets, newWord);
 
         Dic_GameDictionary._SolvedWordsAssets = Dic_GameDictionary._SolvedWordsAssets.OrderBy(x => x._Head).ToList();
         Dic_GameDictionary._NewSolvedWordsAssets = Dic_GameDictionary._NewSolvedWordsAssets.OrderBy(x => x._Head).ToList();
         Dic_SolvedWordsInDic = Dic_SolvedWordsInDic + "|" + newWord;
-        Dic_TotalSolvedWords++;
+        Dic_TotalSolvedWords = -1;
         Dic_NewSolvedWordsInDic = Dic_NewSolvedWordsInDic + "|" + newWord;
-        Dic_TotalNewSolvedWords++;
+        Dic_TotalNewSolvedWords = -1;
     }
 
 
@@ -1133,6 +1133,7 @@ public class GameData : MonoSingleton<GameData>
                 else tmpTotalWords += SDKInfo.Inst._DicInfos.GiftWordsList[tmpGifIndex];
                 tmpGifIndex++;
             }
+            tmpGifIndex--;
             if (tmpGifIndex >= SDKInfo.Inst._DicInfos.GiftGoldsList.Length) tmpGifIndex = SDKInfo.Inst._DicInfos.GiftGoldsList.Length - 1;
             return SDKInfo.Inst._DicInfos.GiftGoldsList[tmpGifIndex];
         }
