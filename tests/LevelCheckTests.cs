@@ -32,4 +32,25 @@ public class LevelCheckTests : GameTest
         Assert.Contains(errors, e => e.Contains("butterfly"));
         Assert.Contains(errors, e => e.Contains("12"));
     }
+
+    private static bool Check(string word, string validWords)
+    {
+        GameLevel level = ScriptableObject.CreateInstance<GameLevel>();
+        level.Word = word;
+        level.ValidWords = validWords;
+        return LevelCheckHelper.checkLevel(level);
+    }
+
+    [Fact]
+    public void RepeatedLettersBannedWordsAnswerLimitAndMissingWord()
+    {
+        Assert.True(Check("CAT", "CAT|TAT"));
+        Assert.False(Check("TOOT", "TOO|TOT|TOOT"));
+        Assert.True(Check("GCD", "GCD"));
+        Assert.Contains(Debug.logs, l => l.EndsWith("GCD") && !l.StartsWith("Error"));
+        Assert.False(Check("ABCDEFGHIJKL", "A|B|C|D|E|F|G|H|I|J|K|L"));
+        Debug.logs.Clear();
+        Check(null, "CAT");
+        Assert.Equal(new[] { "Error: ingredient is null" }, Debug.logs);
+    }
 }
