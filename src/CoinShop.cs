@@ -99,6 +99,7 @@ public class CoinShop : MonoBehaviour
         {
             Function.delayCall(delegate
             {
+                AdsRewardPanel.Instance.Show();
             }, 0.3f);
         }
     }

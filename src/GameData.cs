@@ -719,7 +719,7 @@ public class GameData : MonoSingleton<GameData>
         }
         set
         {
-            if (CoinRewardTimeLeftSeconds == 0) PlayerPrefs.SetString("CoinRewardStartTime", GetTimeStamp());
+            PlayerPrefs.SetString("CoinRewardStartTime", GetTimeStamp());
             Debug.Log("翻倍时间加到：" + value);
             PlayerPrefs.SetInt("CoinRewardTotalSeconds", value);
         }

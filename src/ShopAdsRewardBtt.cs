@@ -41,7 +41,7 @@ public class ShopAdsRewardBtt : MonoBehaviour
         if (!MonoSingleton<GameData>.Instance.VipData.valid && AdProviderCaptain.getInstance().HasVideo())
         {
             long timeStamp = DateUtil.GetTimeStamp(DateTime.Now);
-            if (timeStamp >= LastTimeStamp + SDKInfo.Inst._AdsInfos.shopAdsInterval * 1000)
+            if (timeStamp >= (LastTimeStamp + SDKInfo.Inst._AdsInfos.shopAdsInterval) * 1000L)
             {
                 return true;
             }
@@ -51,7 +51,7 @@ public class ShopAdsRewardBtt : MonoBehaviour
 
     private void FinishAds()
     {
-        int num = (int)DateUtil.GetTimeStamp(DateTime.Now);
+        int num = (int)(DateUtil.GetTimeStamp(DateTime.Now) / 1000);
         LastTimeStamp = num;
     }
 
