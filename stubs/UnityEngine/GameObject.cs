@@ -24,7 +24,7 @@ namespace UnityEngine
             if (!asset) EngineLoop.scene.Add(this);
         }
 
-        public Transform transform { get; }
+        public Transform transform { get; private set; }
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
@@ -46,6 +46,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (r.m_Type0 != null && FindComponent(r.m_Type0) == null) AddComponent(r.m_Type0, depth);
+            if ((typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(Canvas)) && !(transform is RectTransform))
+                components[components.IndexOf(transform)] = transform = transform.ToRect();
             var c = (Component)Placeholders.New(type);
             c.m_GameObject = this;
             components.Add(c);

@@ -80,6 +80,21 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
+        // Unity turns an object's Transform into a RectTransform when a UI component is added to it.
+        internal RectTransform ToRect()
+        {
+            var r = new RectTransform { m_GameObject = m_GameObject };
+            r.CopyFrom(this);
+            r.m_Parent = m_Parent;
+            if (m_Parent != null) m_Parent.children[m_Parent.children.IndexOf(this)] = r;
+            foreach (Transform c in children)
+            {
+                c.m_Parent = r;
+                r.children.Add(c);
+            }
+            return r;
+        }
+
         internal virtual void CopyFrom(Transform t)
         {
             localPosition = t.localPosition;

@@ -16,14 +16,7 @@ namespace UnityEngine
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-        public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-        public override int GetHashCode() => HashCode.Combine(x, y);
         public override string ToString() => $"({x:F1}, {y:F1})";
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
@@ -46,7 +39,6 @@ namespace UnityEngine
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -101,11 +93,10 @@ namespace UnityEngine
 
     public struct Matrix4x4
     {
-        readonly float[] m; // row-major 4x4; null means identity
+        readonly float[] m; // row-major 4x4
 
         Matrix4x4(float[] m) { this.m = m; }
-        float this[int r, int c] => m == null ? (r == c ? 1f : 0f) : m[r * 4 + c];
-        public static Matrix4x4 identity => new Matrix4x4(null);
+        float this[int r, int c] => m == null ? 0f : m[r * 4 + c];
 
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -141,7 +132,7 @@ namespace UnityEngine
                     int p = c;
                     for (int i = c + 1; i < 4; i++)
                         if (MathF.Abs(a[i * 4 + c]) > MathF.Abs(a[p * 4 + c])) p = i;
-                    if (a[p * 4 + c] == 0f) return new Matrix4x4(new float[16]);
+                    if (a[p * 4 + c] == 0f) return default;
                     for (int j = 0; j < 4; j++)
                     {
                         (a[c * 4 + j], a[p * 4 + j]) = (a[p * 4 + j], a[c * 4 + j]);
@@ -245,10 +236,10 @@ namespace UnityEngine
 
     public struct Keyframe
     {
-        public float time { get; set; }
-        public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
+        public float time { get; }
+        public float value { get; }
+        public float inTangent { get; }
+        public float outTangent { get; }
         public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
@@ -288,7 +279,7 @@ namespace UnityEngine
     public enum KeyCode { Escape = 27, A = 97 }
 
     [Flags]
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 }
