@@ -2263,6 +2263,7 @@ public class CreateGameLevel : MonoBehaviour {
 		
 		CommonUIManager.Instance.titleText.SetMode (TitleMode.Level);
 		dataInfo = ResourceManager.LoadGameLevel(chapterIndex, sectionIndex, levelIndex);
+		answers = dataInfo.answers();
 
 		// Chapter, section and level are reported 1-based; indices 0, 2, 4 send the chapter key
 		// with "1" and "3_5".
@@ -2307,7 +2308,6 @@ public class CreateGameLevel : MonoBehaviour {
 
 		// The letter tiles are reshuffled on every load.
 		dataInfo.Word = Util.shuffle(dataInfo.Word);
-		answers = dataInfo.answers();
 		
 		cell_maxtrix.Clear();
 

@@ -1,12 +1,10 @@
 /// <summary>
-/// What the last joined word was. CreateGameLevel marks an answer Correct and WordsManager reacts
-/// to it as Win: both name the same value.
+/// What the last joined word was: CreateGameLevel sets it and WordsManager gives each its feedback.
 /// </summary>
 public enum SelectedResult
 {
     Error,
     Correct,
-    Win = Correct,
     Extra,
     Repeat
 }

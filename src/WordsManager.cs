@@ -75,7 +75,7 @@ public class WordsManager : MonoSingleton<WordsManager> {
                 }
 
                 break;
-            case SelectedResult.Win:
+            case SelectedResult.Correct:
                 rawImageBgColor = new Color32(0x21, 0xe7, 0x0e, 0xff);
                 drawColor = DrawLine.Instance.rightColor;
                 MonoSingleton<LevelSounds>.Instance.PlayAudio("word_got");
