@@ -121,11 +121,14 @@ namespace UnityEngine
             return asset;
         }
 
-        // A prefab's fields are those of the component it carries.
+        // A prefab's fields are those of the component it carries; "$components" lists the others it carries, in order.
         static void Fill(Object asset, Type type, JsonObject o)
         {
             object target = asset is GameObject go && type != typeof(GameObject) ? Fit(go, type, false) : asset;
             if (target != null) SerializedJson.ReadFields(o, target, ReadRef);
+            if (asset is GameObject owner && o["$components"] is JsonArray more)
+                foreach (JsonNode n in more)
+                    if (FindType((string)n["$type"], typeof(Component)) is Type t) SerializedJson.ReadFields(n.AsObject(), owner.AddComponent(t), ReadRef);
         }
 
         // An object-reference field: a string names a Resources path (else a blank named so); an object is an inline instance.
