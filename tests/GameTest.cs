@@ -19,6 +19,12 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        NewStart();
+    }
+
+    /// <summary>A new start of the program on the same PlayerPrefs file.</summary>
+    protected void NewStart()
+    {
         PlayerPrefs.filePath = prefsFile;
         EngineLoop.Reset();
         ResetStatics();
