@@ -247,6 +247,7 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
     public class AnimationCurve
     {
         Keyframe[] m_Keys;
