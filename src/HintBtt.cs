@@ -56,7 +56,7 @@ public class HintBtt : MonoBehaviour, IPointerClickHandler
 
                 if (SDKBridge.GetInstance().HintAd())
                 {
-                    if (!MonoSingleton<GameData>.Instance.allWaysAdsRemove || !MonoSingleton<GameData>.Instance.VipData.valid)
+                    if (!MonoSingleton<GameData>.Instance.isAdsRemove)
                     {
                         if (_clickCount >= SDKInfo.Inst.HintTimesAdsShow)
                         {

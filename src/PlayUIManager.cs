@@ -152,7 +152,7 @@ public class PlayUIManager : MonoBehaviour
 
         if (HintButtonBackGround == null)
         {
-            HintButtonBackGround = bottomBorder.transform.Find("Root/HintButtonBackGround").gameObject;
+            HintButtonBackGround = bottomBorder.transform.Find("HintButtonBackGround").gameObject;
         }
 
         if (bottleButton == null)
