@@ -1,5 +1,5 @@
 /*
- * A button handler that plays the click sound and opens the address in SDKInfo.Inst.APPURL through
+ * A button handler that plays the click sound and opens the contact address in CONTACTURL through
  * Application.OpenURL.
  */
 using UnityEngine;
@@ -12,7 +12,7 @@ public class Comtact : MonoBehaviour
     public void OnButtonClick()
     {
         MonoSingleton<LevelSounds>.Instance.PlayAudio("btn_click");
-        Application.OpenURL(SDKInfo.Inst.APPURL);
+        Application.OpenURL(CONTACTURL);
     }
 
 }

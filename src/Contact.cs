@@ -1,5 +1,5 @@
 /*
- * Plays the click sound, then opens the address held in SDKInfo.Inst.APPURL using
+ * Plays the click sound, then opens the contact address held in CONTACTURL using
  * Application.OpenURL.
  */
 using UnityEngine;
@@ -12,6 +12,6 @@ public class Contact : MonoBehaviour {
     public void OnButtonClick()
     {
         MonoSingleton<LevelSounds>.Instance.PlayAudio("btn_click");
-        Application.OpenURL(SDKInfo.Inst.APPURL);
+        Application.OpenURL(CONTACTURL);
     }
 }

@@ -24,7 +24,7 @@ public class PausedUIManager : MonoBehaviour {
 	List<GameObject> PausedButtons = new List<GameObject>();
 	void Awake ()
 	{
-		if (mode == SettingMode.PausedScene) {
+		if (mode == SettingMode.playScene) {
 			GetComponent<Canvas> ().worldCamera = Camera.allCameras [1];
 		} else {
 			GetComponent<Canvas> ().worldCamera = Camera.main;
@@ -81,7 +81,7 @@ public class PausedUIManager : MonoBehaviour {
 			}
 
 			StartCoroutine (RandomShowButton (settingButtons));
-		} else if (mode == SettingMode.PausedScene) {
+		} else if (mode == SettingMode.playScene) {
 			if (HelpButton == null) {
 				HelpButton = Scaler.transform.Find ("HelpButton").gameObject;
 			}
@@ -150,7 +150,7 @@ public class PausedUIManager : MonoBehaviour {
 	{
 		LevelSounds.Instance.PlayAudio ("btn_click");
 		HtpUIManager.Instance.Show (true);
-		Aux_BtnAni.grpIn ("HelpButton");
+		Aux_BtnAni.grpIn ("HtpButton");
 		HtpUIManager.Instance.isHtp = true;
 	}
 
@@ -172,7 +172,7 @@ public class PausedUIManager : MonoBehaviour {
 		if (closeBttProxy != null) {
 			closeBttProxy (this);
 		} else {
-			if (mode == SettingMode.PausedScene) {
+			if (mode == SettingMode.playScene) {
 				CreateGameLevel.Instance.isKeep = true;
 				PlayUIManager.Instance.mode = "Show";
 				PlayUIManager.Instance.timer = 0.5f;
@@ -223,7 +223,7 @@ public class PausedUIManager : MonoBehaviour {
 		} else {
 			
 			WordsManager.Instance.isLock = true;
-			Glb<SndMgr>.Inst.changeBgm ("map");
+			Glb<SndMgr>.Inst.changeBgm ("map", true);
 			SetTitleText ();
 			CommonUIManager.Instance.setBtt.SettingMode = SettingMode.startScene;
 			PlayUIManager.Instance.onDisableAni ();
@@ -272,7 +272,7 @@ public class PausedUIManager : MonoBehaviour {
 		SoundManger.Instance.setIsMusicOpen (SoundManger.Instance.IsMusicOpen);
 		SetMusicButton (SoundManger.Instance.IsMusicOpen);
 		if (SoundManger.Instance.IsMusicOpen) {
-			Glb<SndMgr>.Inst.changeBgm ("game");
+			Glb<SndMgr>.Inst.changeBgm ("game", true, true);
 		} else {
 			Glb<SndMgr>.Inst.stopBgm ();
 		}
@@ -285,7 +285,7 @@ public class PausedUIManager : MonoBehaviour {
 		SoundManger.Instance.setIsMusicOpen (SoundManger.Instance.IsMusicOpen);
 		SetMusicButton (SoundManger.Instance.IsMusicOpen);
 		if (SoundManger.Instance.IsMusicOpen) {
-			Glb<SndMgr>.Inst.changeBgm ("map");
+			Glb<SndMgr>.Inst.changeBgm ("map", true);
 		} else {
 			Glb<SndMgr>.Inst.stopBgm ();
 		}
@@ -314,7 +314,7 @@ public class PausedUIManager : MonoBehaviour {
 	{
 		LevelSounds.Instance.PlayAudio ("btn_click");
 		WordsManager.Instance.isLock = true;
-		Glb<SndMgr>.Inst.changeBgm ("map");
+		Glb<SndMgr>.Inst.changeBgm ("map", true);
 		SetTiltleEmpty ();
 		CommonUIManager.Instance.setBtt.SettingMode = SettingMode.startScene;
 		CommonUIManager.Instance.BgShowToTop (0.5f);
@@ -345,14 +345,14 @@ public class PausedUIManager : MonoBehaviour {
 	public void OnButtonThemes ()
 	{
 		ThemesUIManager.Instance.Show (true);
-		Aux_BtnAni.grpIn ("ThemesButton");
+		Aux_BtnAni.grpIn ("ThemesState");
 		ThemesUIManager.Instance.isThemes = true;
 	}
 
 	public void RateButtonClick ()
 	{
 		LevelSounds.Instance.PlayAudio ("btn_click");
-		Application.OpenURL (SDKInfo.CONTACTURL);
+		Application.OpenURL (SDKInfo.Inst.APPURL);
 	}
 
 

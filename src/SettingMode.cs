@@ -4,6 +4,5 @@
 public enum SettingMode
 {
     startScene,
-    playScene,
-    PausedScene
+    playScene
 }

@@ -28,7 +28,7 @@ public class SettingsButton : ABaseBttController
         else if (SettingMode == SettingMode.startScene)
         {
             UIMovement.GetInstance().UI_MyMoveIn(SettingUIPanel.Instance.Scaler);
-            Aux_BtnAni.grpIn("SettingButton", null);
+            Aux_BtnAni.grpIn("SettingsButton", null);
             SettingUIPanel.Instance.UIManager.mode = SettingMode.startScene;
             StartUIManager.Instance.isSetting = true;
         }

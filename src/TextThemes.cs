@@ -1,6 +1,7 @@
 /*
  * Colours this object's Text with EasterColor in the Easter theme state and with CheeseColor in
- * every other state. This happens on Start and whenever ExcuteThemes is called again.
+ * every other state. This happens on Start, which also registers the text with ThemesUIGamePlay so
+ * that each theme switch calls ExcuteThemes again.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,6 +11,7 @@ public class TextThemes : MonoBehaviour {
     public Color32 EasterColor;
     // Use this for initialization
     void Start () {
+        MonoSingleton<ThemesUIGamePlay>.Instance.TextImages.Add(gameObject);
         ExcuteThemes();
     }
 	

@@ -130,7 +130,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool playing;
-        int playFrame;
+        int playFrame, oneShotFrame = -1;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
@@ -138,7 +138,7 @@ namespace UnityEngine
         public bool mute { get; set; }
 
         // Every clip is blank (no samples): a clip played once is over by the next frame; a looping one plays on.
-        public bool isPlaying => playing && clip != null && (loop || Time.frameCount == playFrame);
+        public bool isPlaying => playing && clip != null && (loop || Time.frameCount == playFrame) || Time.frameCount == oneShotFrame;
 
         public void Play()
         {
@@ -150,8 +150,11 @@ namespace UnityEngine
         public void Pause() => playing = false;
         public void UnPause() => Play();
 
-        // A one-shot of a blank clip is over at once.
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        // A one-shot of a blank clip plays for the frame it starts in.
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip != null) oneShotFrame = Time.frameCount;
+        }
     }
 
     public class ParticleSystem : Component
