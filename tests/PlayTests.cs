@@ -9,7 +9,7 @@ using Xunit;
 public class PlayTests : GameTest
 {
     // From the boot, the start screen's Play opens the current level; guideDone skips the first-level guide.
-    private static CreateGameLevel OpenLevel(bool guideDone = true)
+    internal static CreateGameLevel OpenLevel(bool guideDone = true)
     {
         if (guideDone) PlayerPrefs.SetInt("isNG", 1);
         Boot();
@@ -19,7 +19,7 @@ public class PlayTests : GameTest
     }
 
     // Presses the word's first wheel letter, enters the others and releases, as a finger does.
-    private static void Spell(string word)
+    internal static void Spell(string word)
     {
         var used = new List<GameObject>();
         foreach (char c in word)
