@@ -360,7 +360,7 @@ public class LinkPictureWordPanel : MonoBehaviour
         Common_Expand.delayCall(this, () =>
         {
             StartCoroutine(WaitUtilFinishLoadWords(onFinish));
-        }, 3);
+        }, 3f);
     }
     
     IEnumerator WaitUtilFinishLoadWords(Action onFinish)

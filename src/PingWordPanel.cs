@@ -329,7 +329,7 @@ public class PingWordPanel : MonoBehaviour
                 {
                     UIEventSystem.EnableInput = true;
                 }, 0.2f);
-            }, 1);
+            }, 1f);
         }
     }
 

@@ -39,7 +39,7 @@ public class UIScrollWordReadyTip : MonoBehaviour
         int numIndex = (int)totalTime;
         timeImg.sprite = numSprites[numIndex - 1];
         CalculateImgSize();
-        MonoSingleton<LevelSounds>.Instance.PlayAudio(Event_start1,null);
+        MonoSingleton<LevelSounds>.Instance.PlayAudio(Event_start1);
         yield return null;
         while (true)
         {
@@ -56,10 +56,10 @@ public class UIScrollWordReadyTip : MonoBehaviour
             
             if (numIndex > 1)
             {
-                MonoSingleton<LevelSounds>.Instance.PlayAudio(Event_start1,null);
+                MonoSingleton<LevelSounds>.Instance.PlayAudio(Event_start1);
             } else
             {
-                MonoSingleton<LevelSounds>.Instance.PlayAudio(Event_start3,null);
+                MonoSingleton<LevelSounds>.Instance.PlayAudio(Event_start3);
             }
         }
         yield return null;
