@@ -88,8 +88,6 @@ public class LinkContentPanel : MonoBehaviour
         for (int i = 0; i < combinations.Count; i++)
         {
             LinkPictureCom picture = _picturePool.GetFromPool();
-            picture.transform.SetParent(pictureRoot);
-            picture.gameObject.SetActive(true);
             picture.transform.localScale = Vector3.one;
             picture.transform.localRotation = Quaternion.identity;
             ((RectTransform)picture.transform).anchoredPosition = new Vector2(0, top - i * pictureSpace);
@@ -104,8 +102,6 @@ public class LinkContentPanel : MonoBehaviour
         for (int i = 0; i < names.Count; i++)
         {
             LinkWord word = _wordPool.GetFromPool();
-            word.transform.SetParent(wordRoot);
-            word.gameObject.SetActive(true);
             word.transform.localScale = Vector3.one;
             ((RectTransform)word.transform).anchoredPosition = new Vector2(0, top - i * wordSpace);
             word.ShowWord(names[i].ToUpper());
@@ -211,8 +207,6 @@ public class LinkContentPanel : MonoBehaviour
     {
         _dragFrom = from;
         _dragLine = _linePool.GetFromPool();
-        _dragLine.transform.SetParent(lineRoot);
-        _dragLine.gameObject.SetActive(true);
         _dragLine.ShowNormalAni();
         _dragLine.Link(from, from);
         _lines.Add(_dragLine);

@@ -45,10 +45,6 @@ public class PingWordContent : MonoBehaviour
             if (_controller == null)
             {
                 _controller = GetComponent<PingWordControler>();
-                if (_controller == null)
-                {
-                    _controller = gameObject.AddComponent<PingWordControler>();
-                }
                 _controller.content = this;
             }
             return _controller;
@@ -97,8 +93,6 @@ public class PingWordContent : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             PingLetterText letter = Pool.GetFromPool();
-            letter.transform.SetParent(letterRoot);
-            letter.gameObject.SetActive(true);
             letter.index = i;
             letter.SetLetter(letters[i]);
             Vector2 pos = new Vector2(startX + space * i, 0);

@@ -29,7 +29,6 @@ public class PingWordControler : MonoBehaviour
         letter.onDrag = OnDrag;
         letter.onEnter = OnEnter;
         letter.onClickUp = OnRelease;
-        letter.onEndDrag = OnRelease;
     }
 
     public void ResetState()

@@ -1,7 +1,6 @@
 /*
  * Counts the words spelled in one round of the word-spelling bonus game and shows the count.
  */
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,11 +25,5 @@ public class PingWordCountShow : MonoBehaviour
     {
         _wordCount++;
         countText.text = _wordCount.ToString();
-        countText.transform.DOKill();
-        countText.transform.localScale = Vector3.one;
-        countText.transform.DOScale(1.3f, 0.15f).SetEase(Ease.OutSine).OnComplete(() =>
-        {
-            countText.transform.DOScale(1f, 0.15f).SetEase(Ease.InSine);
-        });
     }
 }
