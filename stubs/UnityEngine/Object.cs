@@ -133,7 +133,6 @@ namespace UnityEngine
         {
             if (v == null || v is string || v is ValueType) return v;
             if (v is Object o) return map.TryGetValue(o, out Object c) ? c : o;
-            if (v is AnimationCurve curve) return new AnimationCurve(curve.keys);
             Type t = v.GetType();
             if (Placeholders.IsUnityEvent(t)) return Activator.CreateInstance(t);
             if (depth > 10) return null;
@@ -157,7 +156,7 @@ namespace UnityEngine
 
         static bool Serializable(Type t)
         {
-            if (t.IsValueType || t == typeof(string) || t == typeof(AnimationCurve) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             return Placeholders.IsUnityEvent(t) || Placeholders.IsSerializableClass(t);

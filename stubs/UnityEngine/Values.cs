@@ -256,6 +256,7 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
     public class AnimationCurve
     {
         Keyframe[] m_Keys;
