@@ -181,8 +181,8 @@ public class ChapterUIPanel : MonoBehaviour
     {
         autoRefresh = false;
         var chapterIndex = GameData.Instance.ChapterIndex;
-        var sectionIndex = GameData.Instance.SectionIndex;
-        if (sectionIndex == 0)
+        var sectionIndex = GameData.Instance.SectionIndex - 1;
+        if (sectionIndex < 0)
         {
             chapterIndex--;
             sectionIndex = GameData.Instance.runtimeChapters[chapterIndex].chapter.Sections.Count - 1;

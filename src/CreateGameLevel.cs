@@ -2739,7 +2739,7 @@ public class CreateGameLevel : MonoBehaviour {
 
 		Tween tween = null;
 		float flyGoldDelayTimer = 0f;
-		int index = 1;
+		int index = 0;
 		
 		// Below 10 coins each sprite is worth 1; CoinCount must be positive, since 0 makes
 		// flyGoldCount 0 and the division throws.
@@ -2796,8 +2796,7 @@ public class CreateGameLevel : MonoBehaviour {
 			if (isDouble) {
 				value = value * 2;
 			}
-			// The counter starts at 1 and is bumped before the check, so endCall runs once it
-			// reaches flyGoldCount.
+			// endCall runs when the last coin lands.
 			tween.OnComplete(()=>{
 				Destroy(flyGold.gameObject);
 				
@@ -3317,9 +3316,8 @@ public class CreateGameLevel : MonoBehaviour {
 
 	/// <summary>
 	/// Hands each board square to PlayUIManager.onDisableAniMap after its own 0.1 to 0.3 s delay.
-	/// The counter is bumped before the check, and endCall is chained to the tween of the callback
-	/// where it equals aniMap.Count - 1, only when flag is set and that tween exists; with no
-	/// squares endCall never runs.
+	/// endCall is chained to the tween of the last square handed on, only when flag is set and
+	/// that tween exists; with no squares endCall never runs.
 	/// </summary>
 	public void onDisableAniMap (bool flag, System.Action endCall = null) {
 		Debug.Log("DisableAniMap!");
@@ -3332,7 +3330,7 @@ public class CreateGameLevel : MonoBehaviour {
 			DOTween.To(() => timer, x => timer = x, 1f, _sizeTime).OnComplete(()=> {
 				index++;
 				Tween tween = playUIManager.onDisableAniMap(item);
-				if (index == aniMap.Count - 1 && tween != null && flag) {
+				if (index == aniMap.Count && tween != null && flag) {
 					tween.OnComplete(()=> {
 						endCall();
 					});

@@ -41,15 +41,15 @@ public class LevelGrid : MonoSingleton<LevelGrid> {
   	}
 
     void OnDisable () {
-		foreach (Button o in GetComponentsInChildren<Button>()) {
+		foreach (Button o in GetComponentsInChildren<Button>(true)) {
 			Destroy(o.gameObject) ;
 		}
 
-		foreach (Text t in GetComponentsInChildren<Text>()) {
+		foreach (Text t in GetComponentsInChildren<Text>(true)) {
 			Destroy(t.gameObject) ;
 		}
 
-		foreach (LevelButtonBg l in GetComponentsInChildren<LevelButtonBg>()) {
+		foreach (LevelButtonBg l in GetComponentsInChildren<LevelButtonBg>(true)) {
 			Destroy(l.gameObject) ;
 		}
 

@@ -61,7 +61,7 @@ public class LevelUIManager : MonoBehaviour
 
     void OnEnable()
     {
-        CommonUIManager.Instance.returnBtt.ReturnMode = ReturnMode.GameMode;
+        CommonUIManager.Instance.returnBtt.ReturnMode = ReturnMode.LevelMode;
         var pos = Lsr.anchoredPosition;
         pos.x = mode == "Quit" ? leftPosX : rightPosX;
         Lsr.anchoredPosition = pos;

@@ -24,7 +24,7 @@ public class ReturnButton : ABaseBttController
 
             // Only this branch changes ReturnMode, so pressing again after it completes takes the
             // chapter-to-start path.
-            if (ReturnMode == ReturnMode.GameMode)
+            if (ReturnMode == ReturnMode.LevelMode)
             {
                 var curve = LevelUIManager.Instance.HideMoveCurve;
                 LevelUIManager.Instance.LsrMoveAni(819, curve);

@@ -1,9 +1,9 @@
 /// <summary>
-/// Where the return button leads back from.
+/// Where the return button leads back from: a level (its play screen or the level list) or the
+/// chapter list.
 /// </summary>
 public enum ReturnMode
 {
-    GameMode,
     ChapterMode,
     LevelMode
 }

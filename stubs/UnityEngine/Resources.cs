@@ -121,7 +121,8 @@ namespace UnityEngine
             return asset;
         }
 
-        // A prefab's fields are those of the component it carries; "$components" lists the others it carries, in order.
+        // A prefab's fields are those of the component it carries; "$components" lists the others it carries, in order;
+        // "$children" maps child names to children given the same way.
         static void Fill(Object asset, Type type, JsonObject o)
         {
             object target = asset is GameObject go && type != typeof(GameObject) ? Fit(go, type, false) : asset;
@@ -129,6 +130,14 @@ namespace UnityEngine
             if (asset is GameObject owner && o["$components"] is JsonArray more)
                 foreach (JsonNode n in more)
                     if (FindType((string)n["$type"], typeof(Component)) is Type t) SerializedJson.ReadFields(n.AsObject(), owner.AddComponent(t), ReadRef);
+            if (asset is GameObject parent && o["$children"] is JsonObject children)
+                foreach (var c in children)
+                {
+                    GameObject child = parent.transform.Find(c.Key).gameObject;
+                    Type t = FindType((string)c.Value["$type"], typeof(Component));
+                    if (t != null) child.AddComponent(t);
+                    Fill(child, t ?? typeof(GameObject), c.Value.AsObject());
+                }
         }
 
         // An object-reference field: a string names a Resources path (else a blank named so); an object is an inline instance.
