@@ -291,7 +291,7 @@ public class DailyReward : MonoBehaviour
                 {
                     isLock = false; //最后一个金币飞走后解屏
                 }
-            }, 1);
+            }, 1f);
 
             int tempG = gold; 
 

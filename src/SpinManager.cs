@@ -304,14 +304,14 @@ public class SpinManager : MonoBehaviour
     {
         int _index = 6;
         List<int> lists = new List<int>();
-        lists.Add(SDKInfo.Inst._spinRate.HintX2);
+        lists.Add(SDKInfo.Inst._spinRate.GoldX20);
+        lists.Add(SDKInfo.Inst._spinRate.GoldX40);
+        lists.Add(SDKInfo.Inst._spinRate.GoldX80);
         lists.Add(SDKInfo.Inst._spinRate.GoldX160);
         lists.Add(SDKInfo.Inst._spinRate.HintX1);
-        lists.Add(SDKInfo.Inst._spinRate.GoldX20);
-        lists.Add(SDKInfo.Inst._spinRate.Sale);
-        lists.Add(SDKInfo.Inst._spinRate.GoldX40);
+        lists.Add(SDKInfo.Inst._spinRate.HintX2);
         lists.Add(SDKInfo.Inst._spinRate.Empty);
-        lists.Add(SDKInfo.Inst._spinRate.GoldX80);
+        lists.Add(SDKInfo.Inst._spinRate.Sale);
 
         //GoldX20 0
         //GoldX40 1
