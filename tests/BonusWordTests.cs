@@ -30,18 +30,6 @@ public class BonusWordTests : GameTest
         return CreateGameLevel.Instance;
     }
 
-    private static void Spell(string word)
-    {
-        var used = new List<GameObject>();
-        foreach (char c in word)
-            used.Add(CreateGameLevel.Instance.words.First(w => !used.Contains(w) && w.GetComponent<Picture>().ImageName == c.ToString()));
-        used[0].GetComponent<WordDrawLine>().OnPointerDown(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerDown(new PointerEventData(null));
-        foreach (GameObject letter in used.Skip(1)) letter.GetComponent<WordDrawLine>().OnPointerEnter(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerUp(new PointerEventData(null));
-        EngineLoop.Run(1f);
-    }
-
     private static void OpenJar()
     {
         Bottle.OnButtonClick();
@@ -60,14 +48,6 @@ public class BonusWordTests : GameTest
     private static Text Counter(string name) => Jar.transform.Find("Canvas/FoundImage/" + name).GetComponent<Text>();
 
     private static GameObject AdsButton => (GameObject)typeof(ExtraWords).GetField("AdsButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Jar);
-
-    private static void Watch(bool toTheEnd)
-    {
-        GameObject video = (GameObject)typeof(EditorAdProvider).GetField("_videoAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdProviderCaptain.getInstance());
-        Assert.True(video.activeSelf);
-        video.transform.Find(toTheEnd ? "Reward" : "Interrupt").GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Run(3f);
-    }
 
     [Fact]
     public void BonusWordsAreSavedWithTheLevelCountedAndShownByBottleAndCounter()
@@ -196,6 +176,7 @@ public class BonusWordTests : GameTest
             Jar.OnButtonClickClose(true);
             Assert.Equal(100, Gold);
             Watch(true);
+            EngineLoop.Run(3f);
             Assert.Equal(150, Gold);
             Assert.Equal(10, PlayerPrefs.GetInt("ExtraWordCount"));
             Assert.Equal("CLAIM", CloseText);
@@ -203,6 +184,7 @@ public class BonusWordTests : GameTest
             // A video cut short still pays the single claim.
             Jar.OnButtonClickClose(true);
             Watch(false);
+            EngineLoop.Run(3f);
             Assert.Equal(175, Gold);
             Assert.Equal(2, PlayerPrefs.GetInt("RewardCount"));
             Assert.False(AdsButton.activeSelf);

@@ -2,9 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -64,6 +67,47 @@ public abstract class GameTest : IDisposable
     {
         new GameObject("GameBoot").AddComponent<GameBoot>();
         EngineLoop.Run(seconds);
+    }
+
+    /// <summary>From the boot, the start screen's Play opens the current level; guideDone skips the first-level guide.</summary>
+    protected static CreateGameLevel OpenLevel(bool guideDone = true)
+    {
+        if (guideDone) PlayerPrefs.SetInt("isNG", 1);
+        Boot();
+        StartUIManager.Instance.GetComponent<PlayButtonUIManager>().OnPlayButtonClick();
+        EngineLoop.Run(2f);
+        return CreateGameLevel.Instance;
+    }
+
+    /// <summary>Presses the word's first wheel letter, enters the others and releases, as a finger does.</summary>
+    protected static void Spell(string word)
+    {
+        var used = new List<GameObject>();
+        foreach (char c in word)
+            used.Add(CreateGameLevel.Instance.words.First(w => !used.Contains(w) && w.GetComponent<Picture>().ImageName == c.ToString()));
+        used[0].GetComponent<WordDrawLine>().OnPointerDown(new PointerEventData(null));
+        used[0].GetComponent<ClearDrawLine>().OnPointerDown(new PointerEventData(null));
+        foreach (GameObject letter in used.Skip(1)) letter.GetComponent<WordDrawLine>().OnPointerEnter(new PointerEventData(null));
+        used[0].GetComponent<ClearDrawLine>().OnPointerUp(new PointerEventData(null));
+        EngineLoop.Run(1f);
+    }
+
+    /// <summary>A grid row as "status:letter" per cell.</summary>
+    protected static string Row(CreateGameLevel level, int answer) =>
+        string.Join(",", level.cell_maxtrix[answer].Select(c => c.status + ":" + c.square.word));
+
+    /// <summary>Watches the video that is showing to its end, or cuts it short.</summary>
+    protected static void Watch(bool toTheEnd)
+    {
+        GameObject video = (GameObject)typeof(EditorAdProvider).GetField("_videoAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdProviderCaptain.getInstance());
+        Assert.True(video.activeSelf);
+        video.transform.Find(toTheEnd ? "Reward" : "Interrupt").GetComponent<Button>().onClick.Invoke();
+    }
+
+    /// <summary>The store's answer that a purchase is paid (the native side is absent here).</summary>
+    protected static void Pay(string productId)
+    {
+        typeof(SDKBridge).GetMethod("Message", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(SDKBridge.GetInstance(), new object[] { productId });
     }
 
     public void Dispose()

@@ -9,7 +9,7 @@ public class GuideTests : GameTest
         PlayerPrefs.SetInt("SolvedChapterIndex", chapter);
         PlayerPrefs.SetInt("SolvedSectionIndex", section);
         PlayerPrefs.SetInt("SolvedLevelIndex", level);
-        return PlayTests.OpenLevel(false);
+        return OpenLevel(false);
     }
 
     private static bool Shown(string text) => ShadeUIManager.Instance.gameObject.activeSelf
@@ -33,14 +33,14 @@ public class GuideTests : GameTest
         Assert.Equal("ACT", guide.answer);
 
         // Only the guided word's letters can be taken.
-        PlayTests.Spell("CAT");
+        Spell("CAT");
         Assert.Empty(level.solvedWords);
-        PlayTests.Spell("ACT");
+        Spell("ACT");
         EngineLoop.Run(1f);
         Assert.True(Shown("GelText"));
         Assert.Equal("CAT", guide.answer);
         Assert.Equal(0, PlayerPrefs.GetInt("isNG"));
-        PlayTests.Spell("CAT");
+        Spell("CAT");
         EngineLoop.Run(1f);
         Assert.False(guide.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("isNG"));
@@ -61,9 +61,9 @@ public class GuideTests : GameTest
         Assert.Equal("ARE", guide.ExtraWordAnswer);
         Assert.DoesNotContain("ARE", level.answers);
 
-        PlayTests.Spell("RAT");
+        Spell("RAT");
         Assert.Empty(level.solvedWords);
-        PlayTests.Spell("ARE");
+        Spell("ARE");
         EngineLoop.Run(1f);
         Assert.Equal(SelectedResult.Extra, level.SelectedResult);
         Assert.True(Shown("EwText"));
@@ -89,9 +89,9 @@ public class GuideTests : GameTest
         Assert.True(Shown("StarText"));
         Assert.Equal(level.dataInfo.starWord, guide.StarAnswer);
 
-        PlayTests.Spell("HAT");
+        Spell("HAT");
         Assert.Empty(level.solvedWords);
-        PlayTests.Spell("ART");
+        Spell("ART");
         EngineLoop.Run(1f);
         Assert.False(guide.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("isStar"));

@@ -21,26 +21,11 @@ public class HintTests : GameTest
         return CreateGameLevel.Instance;
     }
 
-    private static void Spell(string word)
-    {
-        var used = new List<GameObject>();
-        foreach (char c in word)
-            used.Add(CreateGameLevel.Instance.words.First(w => !used.Contains(w) && w.GetComponent<Picture>().ImageName == c.ToString()));
-        used[0].GetComponent<WordDrawLine>().OnPointerDown(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerDown(new PointerEventData(null));
-        foreach (GameObject letter in used.Skip(1)) letter.GetComponent<WordDrawLine>().OnPointerEnter(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerUp(new PointerEventData(null));
-        EngineLoop.Run(1f);
-    }
-
     private static void ClickHint()
     {
         ((IPointerClickHandler)PlayUIManager.Instance.hintBtt).OnPointerClick(new PointerEventData(null));
         EngineLoop.Run(0.5f);
     }
-
-    private static string Row(CreateGameLevel level, int answer) =>
-        string.Join(",", level.cell_maxtrix[answer].Select(c => c.status + ":" + c.square.word));
 
     private static string Status(CreateGameLevel level, string word) =>
         string.Join(",", level.cell_maxtrix[level.answers.IndexOf(word)].Select(c => c.status + ":" + c.square.word));

@@ -8,31 +8,6 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    // From the boot, the start screen's Play opens the current level; guideDone skips the first-level guide.
-    internal static CreateGameLevel OpenLevel(bool guideDone = true)
-    {
-        if (guideDone) PlayerPrefs.SetInt("isNG", 1);
-        Boot();
-        StartUIManager.Instance.GetComponent<PlayButtonUIManager>().OnPlayButtonClick();
-        EngineLoop.Run(2f);
-        return CreateGameLevel.Instance;
-    }
-
-    // Presses the word's first wheel letter, enters the others and releases, as a finger does.
-    internal static void Spell(string word)
-    {
-        var used = new List<GameObject>();
-        foreach (char c in word)
-            used.Add(CreateGameLevel.Instance.words.First(w => !used.Contains(w) && w.GetComponent<Picture>().ImageName == c.ToString()));
-        used[0].GetComponent<WordDrawLine>().OnPointerDown(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerDown(new PointerEventData(null));
-        foreach (GameObject letter in used.Skip(1)) letter.GetComponent<WordDrawLine>().OnPointerEnter(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerUp(new PointerEventData(null));
-        EngineLoop.Run(1f);
-    }
-
-    private static string Row(CreateGameLevel level, int answer) =>
-        string.Join(",", level.cell_maxtrix[answer].Select(c => c.status + ":" + c.square.word));
 
     [Fact]
     public void PlayOpensTheCurrentLevelWithItsGridAndWheel()

@@ -28,18 +28,6 @@ public class ProgressTests : GameTest
         return CreateGameLevel.Instance;
     }
 
-    private static void Spell(string word)
-    {
-        var used = new List<GameObject>();
-        foreach (char c in word)
-            used.Add(CreateGameLevel.Instance.words.First(w => !used.Contains(w) && w.GetComponent<Picture>().ImageName == c.ToString()));
-        used[0].GetComponent<WordDrawLine>().OnPointerDown(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerDown(new PointerEventData(null));
-        foreach (GameObject letter in used.Skip(1)) letter.GetComponent<WordDrawLine>().OnPointerEnter(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerUp(new PointerEventData(null));
-        EngineLoop.Run(1f);
-    }
-
     private static GameObject PlayButton(string name) => PlayUIManager.Instance.transform.Find("Root/" + name).gameObject;
 
     // Spells every answer and waits for the win's buttons.
@@ -47,14 +35,6 @@ public class ProgressTests : GameTest
     {
         foreach (string answer in level.answers.ToList()) Spell(answer);
         Assert.True(EngineLoop.RunUntil(() => PlayUIManager.Instance.isWinEnd, 10f));
-    }
-
-    private static void WatchVideo()
-    {
-        EngineLoop.Step();
-        var video = (GameObject)typeof(EditorAdProvider).GetField("_videoAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdProviderCaptain.getInstance());
-        Assert.True(video.activeSelf);
-        video.transform.Find("Reward").GetComponent<Button>().onClick.Invoke();
     }
 
     private static string Sections() =>
@@ -81,7 +61,8 @@ public class ProgressTests : GameTest
 
         Assert.True(PlayButton("GoldAdsButton").activeSelf);
         level.OnGoldAdsButtonClick();
-        WatchVideo();
+        EngineLoop.Step();
+        Watch(true);
         EngineLoop.Run(2f);
         Assert.Equal(100 + SDKInfo.Inst._AdsInfos.GoldAdsRewards, GameData.Instance.GetGoldValue());
         Assert.False(PlayButton("GoldAdsButton").activeSelf);
@@ -108,7 +89,8 @@ public class ProgressTests : GameTest
         Assert.Equal(new[] { 0, 1, 0 }, new[] { PlayerPrefs.GetInt("SolvedChapterIndex"), PlayerPrefs.GetInt("SolvedSectionIndex"), PlayerPrefs.GetInt("SolvedLevelIndex") });
 
         level.OnButtonNextAnimation(true);
-        WatchVideo();
+        EngineLoop.Step();
+        Watch(true);
         Assert.True(EngineLoop.RunUntil(() => !PlayUIManager.Instance.gameObject.activeSelf));
         Assert.Equal(100 + 2 * GameInitConfig.Instance.sectionFinishReward, GameData.Instance.GetGoldValue());
         Assert.True(ChapterUIPanel.Instance.gameObject.activeInHierarchy);

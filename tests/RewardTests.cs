@@ -35,19 +35,6 @@ public class RewardTests : GameTest
         return CreateGameLevel.Instance;
     }
 
-    // Joins the word's wheel letters as a finger does.
-    private static void Spell(string word)
-    {
-        var used = new List<GameObject>();
-        foreach (char c in word)
-            used.Add(CreateGameLevel.Instance.words.First(w => !used.Contains(w) && w.GetComponent<Picture>().ImageName == c.ToString()));
-        used[0].GetComponent<WordDrawLine>().OnPointerDown(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerDown(new PointerEventData(null));
-        foreach (GameObject letter in used.Skip(1)) letter.GetComponent<WordDrawLine>().OnPointerEnter(new PointerEventData(null));
-        used[0].GetComponent<ClearDrawLine>().OnPointerUp(new PointerEventData(null));
-        EngineLoop.Run(1f);
-    }
-
     // Spells every answer of the level on screen and waits out the win; Next goes on from the win.
     private static void PassLevel()
     {
@@ -60,18 +47,6 @@ public class RewardTests : GameTest
     {
         CreateGameLevel.Instance.OnButtonNextAnimation(false);
         EngineLoop.Run(4f);
-    }
-
-    private static void Watch(bool toTheEnd)
-    {
-        GameObject video = (GameObject)typeof(EditorAdProvider).GetField("_videoAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdProviderCaptain.getInstance());
-        Assert.True(video.activeSelf);
-        video.transform.Find(toTheEnd ? "Reward" : "Interrupt").GetComponent<Button>().onClick.Invoke();
-    }
-
-    private static void Pay(string productId)
-    {
-        typeof(SDKBridge).GetMethod("Message", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(SDKBridge.GetInstance(), new object[] { productId });
     }
 
     [Fact]

@@ -67,7 +67,7 @@ public class SettingsTests : GameTest
     [Fact]
     public void PauseInALevelHelpShareAndHome()
     {
-        CreateGameLevel level = PlayTests.OpenLevel();
+        CreateGameLevel level = OpenLevel();
         CommonUIManager.Instance.setBtt.OnButtonClick();
         EngineLoop.Run(1f);
         PausedUIManager pause = PausedPanel.Instance.UIManager;
@@ -126,7 +126,7 @@ public class SettingsTests : GameTest
     [Fact]
     public void MusicAndSoundFollowTheirSwitches()
     {
-        PlayTests.OpenLevel();
+        OpenLevel();
         AudioSource music = Channel("_bgm"), sounds = Channel("_snd");
         Assert.True(music.isPlaying);
         CommonUIManager.Instance.setBtt.OnButtonClick();
@@ -171,7 +171,7 @@ public class SettingsTests : GameTest
     [Fact]
     public void RatePanelOpensTheStoreOrTheBadReviewForm()
     {
-        CreateGameLevel level = PlayTests.OpenLevel();
+        CreateGameLevel level = OpenLevel();
         // Shown as the win sequence shows it.
         UIMovement.GetInstance().UI_MyMoveIn(CupUIManager.Instance.Scaler);
         EngineLoop.Run(1f);

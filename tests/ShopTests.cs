@@ -8,19 +8,6 @@ public class ShopTests : GameTest
 {
     private static int Gold => GameData.Instance.GetGoldValue();
 
-    // The native billing side answering a purchase: its message to SDKManager.
-    private static void Pay(string productId)
-    {
-        typeof(SDKBridge).GetMethod("Message", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(SDKBridge.GetInstance(), new object[] { productId });
-    }
-
-    private static void Watch(bool toTheEnd)
-    {
-        GameObject video = (GameObject)typeof(EditorAdProvider).GetField("_videoAd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdProviderCaptain.getInstance());
-        Assert.True(video.activeSelf);
-        video.transform.Find(toTheEnd ? "Reward" : "Interrupt").GetComponent<Button>().onClick.Invoke();
-    }
-
     // Boots on a day whose daily reward was already taken, so the start screen pops up nothing in the way.
     private static void BootAfterDailyReward()
     {
