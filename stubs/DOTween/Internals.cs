@@ -5,22 +5,12 @@ using UnityEngine;
 
 namespace DG.Tweening.Core
 {
-    // Lives on a hidden DontDestroyOnLoad object, made again once it has been destroyed (its tweens go with it).
     internal sealed class TweenRunner : MonoBehaviour
     {
         static TweenRunner current;
         readonly List<Tween> tweens = new List<Tween>();
 
-        internal static void Add(Tween t)
-        {
-            if (current == null)
-            {
-                var go = new GameObject("[DOTween]");
-                DontDestroyOnLoad(go);
-                current = go.AddComponent<TweenRunner>();
-            }
-            current.tweens.Add(t);
-        }
+        internal static void Add(Tween t) => EngineLoop.Runner(ref current, "[DOTween]").tweens.Add(t);
 
         internal static int Kill(object target, bool complete)
         {

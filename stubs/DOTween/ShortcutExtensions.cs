@@ -108,8 +108,7 @@ namespace DG.Tweening
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
             => On(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, Interp.V2);
 
-        // Jumps to a new offset vibrato times a second, each roughly opposite the last (within randomness degrees),
-        // fading with fadeOut; ends back at the start.
+        // Jumps vibrato times a second to an offset roughly opposite the last; ends back at the start.
         public static Tweener DOShakeAnchorPos(this RectTransform target, float duration, float strength, int vibrato,
             float randomness, bool snapping, bool fadeOut)
         {

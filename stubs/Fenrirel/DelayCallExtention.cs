@@ -12,7 +12,6 @@ namespace Fenrirel.Delay
         public static void KillDelay(this Component owner) => DelayRunner.Kill(owner);
     }
 
-    // Lives on a hidden DontDestroyOnLoad object, made again once it has been destroyed (its calls go with it).
     internal sealed class DelayRunner : MonoBehaviour
     {
         sealed class Call
@@ -26,15 +25,7 @@ namespace Fenrirel.Delay
         readonly List<Call> calls = new List<Call>();
 
         internal static void Add(Component owner, Action action, float sec)
-        {
-            if (current == null)
-            {
-                var go = new GameObject("[Delay]");
-                DontDestroyOnLoad(go);
-                current = go.AddComponent<DelayRunner>();
-            }
-            current.calls.Add(new Call { owner = owner, action = action, left = sec });
-        }
+            => EngineLoop.Runner(ref current, "[Delay]").calls.Add(new Call { owner = owner, action = action, left = sec });
 
         internal static void Kill(Component owner)
         {

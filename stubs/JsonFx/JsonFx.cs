@@ -127,8 +127,7 @@ namespace Pathfinding.Serialization.JsonFx
         public void Dispose() => TextWriter.Flush();
     }
 
-    // Reads JSON into the type asked for; untyped, objects become Dictionary<string, object>, numbers int, long or
-    // double, and arrays an array of their items' common type (object[] when mixed).
+    // Reads JSON into the type asked for; untyped, objects become Dictionary<string, object> and numbers int, long or double.
     public class JsonReader
     {
         readonly string input;
@@ -166,9 +165,7 @@ namespace Pathfinding.Serialization.JsonFx
                 Type itemType = type.GetElementType();
                 var items = new List<object>();
                 foreach (JsonElement item in e.EnumerateArray()) items.Add(Read(item, itemType));
-                Array array = Array.CreateInstance(itemType, items.Count);
-                for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-                return array;
+                return ToArray(items, itemType);
             }
             if (type.IsGenericType && typeof(IDictionary).IsAssignableFrom(type))
             {
@@ -211,9 +208,7 @@ namespace Pathfinding.Serialization.JsonFx
                         common = common == null || common == t ? t : typeof(object);
                         items.Add(v);
                     }
-                    Array array = Array.CreateInstance(common ?? typeof(object), items.Count);
-                    for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
-                    return array;
+                    return ToArray(items, common ?? typeof(object));
                 case JsonValueKind.String: return e.GetString();
                 case JsonValueKind.Number:
                     if (e.TryGetInt32(out int i32)) return i32;
@@ -223,6 +218,13 @@ namespace Pathfinding.Serialization.JsonFx
                 case JsonValueKind.False: return false;
                 default: return null;
             }
+        }
+
+        static Array ToArray(List<object> items, Type itemType)
+        {
+            Array array = Array.CreateInstance(itemType, items.Count);
+            for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+            return array;
         }
     }
 }

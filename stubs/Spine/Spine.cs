@@ -101,8 +101,7 @@ namespace Spine
 
         internal string CurrentName(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex]?.name : null;
 
-        // One frame: every animation is at its end, so a looping entry completes a loop each frame and a
-        // non-looping one completes once and ends; a queued entry then takes the track.
+        // Blank data: a looping entry completes every frame, another once and ends; a queued entry then takes the track.
         internal void Update(float delta)
         {
             for (int i = 0; i < tracks.Count; i++)

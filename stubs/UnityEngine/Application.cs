@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's Application, Screen, LayerMask, GUI (immediate-mode labels: nothing is drawn),
-// RectTransformUtility and UnityException.
+// Stand-in for UnityEngine's Application, Screen, LayerMask, GUI (nothing drawn), RectTransformUtility, UnityException.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,7 +50,7 @@ namespace UnityEngine
 
     public sealed class GUISkin
     {
-        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle label { get; } = new GUIStyle();
     }
 
     public static class GUI

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's asset types (Sprite, textures, AudioClip, AnimationClip, Material, Shader): they keep their
-// state; nothing is drawn or heard. Texture2D encodes its (blank) pixels as a real PNG.
+// Stand-in for UnityEngine's asset types (Sprite, textures, AudioClip, AnimationClip, Material, Shader); nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +22,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { }
 
         public static RenderTexture active { get; set; }
@@ -33,8 +31,6 @@ namespace UnityEngine
     {
         readonly int width, height;
         readonly byte[] pixels; // RGB, bottom row first, as Unity stores them
-
-        public Texture2D() : this(0, 0, TextureFormat.RGB24, false) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's engine components (Canvas, CanvasGroup, renderers, Animation, Animator, AudioSource,
-// ParticleSystem): they keep their state; nothing is drawn or heard.
+// Stand-in for UnityEngine's engine components (canvas, renderers, animation, audio, particles); nothing is drawn or heard.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,7 +21,7 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public Material sharedMaterial { get; set; }
+        public Material sharedMaterial { get; }
 
         public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.colors = new Dictionary<int, Color>(block);
         public void SetPropertyBlock(MaterialPropertyBlock properties) => block = new Dictionary<int, Color>(properties.colors);
@@ -103,28 +102,17 @@ namespace UnityEngine
         }
     }
 
+    // No controller is loaded: states and triggers lead nowhere.
     public class Animator : Behaviour
     {
-        readonly HashSet<string> triggers = new HashSet<string>();
-        string state;
-
         public float playbackTime { get; set; }
 
-        public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
-
-        public void SetTrigger(string name) => triggers.Add(name);
-
-        // No controller is loaded, so no transition consumes the triggers.
+        public void Play(string stateName) { }
+        public void Play(string stateName, int layer, float normalizedTime) { }
+        public void SetTrigger(string name) { }
         public void Update(float deltaTime) { }
-
         public void StopPlayback() { }
-
-        public void Rebind()
-        {
-            state = null;
-            triggers.Clear();
-        }
+        public void Rebind() { }
     }
 
     public class AudioSource : Behaviour

@@ -62,7 +62,7 @@ namespace UnityEngine
 
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }
         internal static void EndFrame() => down.Clear();
-        internal static void Reset() { pressed.Clear(); down.Clear(); mousePosition = Vector3.zero; multiTouchEnabled = true; }
+        internal static void Reset() { pressed.Clear(); down.Clear(); mousePosition = Vector3.zero; }
     }
 
     public static class EngineLoop
@@ -94,6 +94,18 @@ namespace UnityEngine
             Input.Reset();
             Resources.UnloadUnusedAssets();
             BuildCameras();
+        }
+
+        // A library's runner on a hidden DontDestroyOnLoad object, made again once destroyed (its work goes with it).
+        internal static T Runner<T>(ref T current, string name) where T : MonoBehaviour
+        {
+            if (current == null)
+            {
+                var go = new GameObject(name);
+                Object.DontDestroyOnLoad(go);
+                current = go.AddComponent<T>();
+            }
+            return current;
         }
 
         static void BuildCameras()
@@ -174,7 +186,7 @@ namespace UnityEngine
             GameObject go = b.gameObject;
             if (go.isAsset || !go.activeInHierarchy)
             {
-                if (b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); }
+                Disable(b);
                 if (b is MonoBehaviour mb) StopCoroutines(mb, c => true);
                 return;
             }
@@ -216,7 +228,7 @@ namespace UnityEngine
             {
                 if (c is Behaviour b)
                 {
-                    if (b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); }
+                    Disable(b);
                     if (b.awoken) Send(b, "OnDestroy");
                 }
                 c.gameObject.components.Remove(c);
@@ -227,7 +239,7 @@ namespace UnityEngine
             List<GameObject> all = Subtree(root);
             foreach (GameObject go in all)
                 foreach (Component x in go.components.ToArray())
-                    if (x is Behaviour b && b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); }
+                    if (x is Behaviour b) Disable(b);
             foreach (GameObject go in all)
                 foreach (Component x in go.components.ToArray())
                     if (x is Behaviour b && b.awoken && !b.destroyed) Send(b, "OnDestroy");
@@ -238,6 +250,11 @@ namespace UnityEngine
                 scene.Remove(go);
                 foreach (Component x in go.components) Kill(x);
             }
+        }
+
+        static void Disable(Behaviour b)
+        {
+            if (b.onEnabled) { b.onEnabled = false; Send(b, "OnDisable"); }
         }
 
         static void Kill(Component c)
@@ -261,17 +278,17 @@ namespace UnityEngine
         internal static MethodInfo Method(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out MethodInfo m)) return m;
-            for (Type t = type; t != null && m == null; t = t.BaseType)
-                foreach (MethodInfo x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (x.Name == name && x.GetParameters().Length == 0 && !x.ContainsGenericParameters) { m = x; break; }
-            return methods[(type, name)] = m;
+            return methods[(type, name)] = Find(type, name, x => x.GetParameters().Length == 0 && !x.ContainsGenericParameters);
         }
 
         internal static MethodInfo CoroutineMethod(Type type, string name)
+            => Find(type, name, x => x.ReturnType == typeof(IEnumerator) && x.GetParameters().Length <= 1);
+
+        static MethodInfo Find(Type type, string name, Predicate<MethodInfo> match)
         {
             for (Type t = type; t != null; t = t.BaseType)
                 foreach (MethodInfo x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (x.Name == name && x.ReturnType == typeof(IEnumerator) && x.GetParameters().Length <= 1) return x;
+                    if (x.Name == name && match(x)) return x;
             return null;
         }
 

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: the pointer/drag handler interfaces, event data and
-// EventTrigger (no input module dispatches events here; the host or a test calls the handlers),
-// plus the empty UnityEngine.U2D and UnityEngine.Assertions namespaces.
+// Stand-in for UnityEngine.EventSystems (no input module: the host or a test calls the handlers), U2D and Assertions.
 namespace UnityEngine.EventSystems
 {
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
@@ -18,10 +16,7 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-    }
+    public class EventSystem : UIBehaviour { }
 
     public class BaseEventData
     {

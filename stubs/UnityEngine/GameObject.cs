@@ -56,7 +56,7 @@ namespace UnityEngine
             return c;
         }
 
-        Component FindComponent(Type t)
+        internal Component FindComponent(Type t)
         {
             foreach (Component c in components)
                 if (t.IsInstanceOfType(c)) return c;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.JsonUtility (Unity's field rules, on System.Text.Json), with the field walker
-// that Resources' asset reader shares.
+// Stand-in for UnityEngine.JsonUtility (Unity's field rules, on System.Text.Json); Resources' asset reader shares it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,8 +26,7 @@ namespace UnityEngine
         }
     }
 
-    // Unity's serialization rules: public or [SerializeField] instance fields, not [NonSerialized], static or readonly;
-    // [Serializable] classes/structs nested, List<T> and T[], enums, the engine's value structs; no dictionaries or properties.
+    // Unity's rules: public or [SerializeField] fields, not static, readonly or [NonSerialized]; no dictionaries or properties.
     internal static class SerializedJson
     {
         // Reads a UnityEngine.Object reference (asset files only; JsonUtility leaves such fields as they are).
@@ -60,7 +58,7 @@ namespace UnityEngine
         static Type ElementType(Type t)
         {
             if (t.IsArray) return t.GetArrayRank() == 1 ? t.GetElementType() : null;
-            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+            return Placeholders.IsList(t) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static JsonNode Write(object value, Type t)

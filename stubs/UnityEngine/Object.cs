@@ -71,10 +71,8 @@ namespace UnityEngine
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                Object copy = original is ScriptableObject
-                    ? ScriptableObject.CreateInstance(original.GetType()) : (Object)Placeholders.New(original.GetType());
+                Object copy = Placeholders.NewAsset(original.GetType(), original.name + "(Clone)");
                 CopyFields(original, copy, map, 0);
-                copy.name = original.name + "(Clone)";
                 copy.hideFlags = original.hideFlags;
                 return copy;
             }
@@ -142,7 +140,7 @@ namespace UnityEngine
                 for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
                 return r;
             }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            if (Placeholders.IsList(t))
             {
                 var r = (IList)Activator.CreateInstance(t);
                 foreach (object e in (IList)v) r.Add(CopyValue(e, map, depth + 1));
@@ -158,7 +156,7 @@ namespace UnityEngine
         {
             if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            if (Placeholders.IsList(t)) return Serializable(t.GetGenericArguments()[0]);
             return Placeholders.IsUnityEvent(t) || Placeholders.IsSerializableClass(t);
         }
     }

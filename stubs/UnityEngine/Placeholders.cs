@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (IsList(t)) return Activator.CreateInstance(t);
             if (t == typeof(AnimationCurve)) return new AnimationCurve();
             if (IsUnityEvent(t) && !t.IsAbstract) return Activator.CreateInstance(t);
             if (IsSerializableClass(t))
@@ -85,19 +85,23 @@ namespace UnityEngine
             if (t.IsAbstract && (!typeof(Component).IsAssignableFrom(t) || (t = Concrete(t)) == null)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                Transform child = owner.transform.children.Find(c => c.name == name) ?? NewChild(owner, name).transform;
+                Transform child = owner.transform.Find(name);
                 if (t == typeof(GameObject)) return child.gameObject;
-                if (t.IsInstanceOfType(child)) return child;
-                foreach (Component c in child.gameObject.components)
-                    if (t.IsInstanceOfType(c)) return c;
+                if (child.gameObject.FindComponent(t) is Component c) return c;
                 return typeof(Transform).IsAssignableFrom(t) ? null : child.gameObject.AddComponent(t, depth + 1);
             }
-            Object asset = null;
-            if (typeof(ScriptableObject).IsAssignableFrom(t)) asset = ScriptableObject.CreateInstance(t);
-            else if (typeof(Sprite).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t)
-                || typeof(Material).IsAssignableFrom(t) || typeof(AnimationClip).IsAssignableFrom(t)) asset = (Object)New(t);
-            if (asset != null) asset.name = name;
-            return asset;
+            return typeof(ScriptableObject).IsAssignableFrom(t) || IsArt(t) ? NewAsset(t, name) : null;
+        }
+
+        internal static bool IsArt(Type t) => typeof(Sprite).IsAssignableFrom(t) || typeof(AudioClip).IsAssignableFrom(t)
+            || typeof(Texture).IsAssignableFrom(t) || typeof(Material).IsAssignableFrom(t) || typeof(AnimationClip).IsAssignableFrom(t);
+
+        // A blank asset named so (a ScriptableObject with its fields filled).
+        internal static Object NewAsset(Type t, string name)
+        {
+            Object o = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)New(t);
+            o.name = name;
+            return o;
         }
 
         internal static bool IsCore(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)
@@ -105,6 +109,8 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
             && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+
+        internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
         internal static bool IsUnityEvent(Type t)
         {

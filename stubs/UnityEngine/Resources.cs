@@ -58,7 +58,7 @@ namespace UnityEngine
             if (type == typeof(Object))
                 type = path.StartsWith("Sounds/") ? typeof(AudioClip) : path.StartsWith("Animations/") ? typeof(AnimationClip) : typeof(GameObject);
             bool prefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
-            if (!prefab && !IsBlankArt(type)) return null;
+            if (!prefab && !Placeholders.IsArt(type)) return null;
             var key = (path, prefab ? typeof(GameObject) : type);
             if (!blanks.TryGetValue(key, out Object blank) || !blank)
                 blanks[key] = blank = Blank(LastSegment(path), type);
@@ -70,23 +70,15 @@ namespace UnityEngine
         {
             if (type.IsInstanceOfType(asset)) return asset;
             if (!(asset is GameObject go) || !typeof(Component).IsAssignableFrom(type)) return null;
-            foreach (Component c in go.components)
-                if (type.IsInstanceOfType(c)) return c;
-            return add ? Placeholders.Add(go, type) : null;
+            return go.FindComponent(type) ?? (add ? Placeholders.Add(go, type) : null);
         }
-
-        static bool IsBlankArt(Type t) => (t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Texture)
-            || t == typeof(Texture2D) || t == typeof(Material) || t == typeof(AnimationClip));
 
         // A blank of the type asked for: a placeholder prefab (carrying the component), a ScriptableObject or a blank asset.
         static Object Blank(string name, Type type)
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
                 return Placeholders.NewPrefab(name, type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type) ? null : type);
-            if (type.IsAbstract || type == typeof(Object)) return null;
-            Object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Placeholders.New(type);
-            o.name = name;
-            return o;
+            return type.IsAbstract || type == typeof(Object) ? null : Placeholders.NewAsset(type, name);
         }
 
         static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);

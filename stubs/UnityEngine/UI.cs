@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI: the UI components keep their state (text, sprite, colour, values,
-// listeners); nothing is drawn.
+// Stand-in for UnityEngine.UI: the UI components keep their state; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

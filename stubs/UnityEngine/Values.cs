@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's value types and maths: Vector2/3, Quaternion, Matrix4x4, Color/Color32,
-// Rect, Mathf, Random, AnimationCurve/Keyframe and the small engine enums the game uses.
+// Stand-in for UnityEngine's value types, Mathf, Random, AnimationCurve and the small engine enums the game uses.
 using System;
 
 namespace UnityEngine
