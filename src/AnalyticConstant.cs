@@ -19,9 +19,7 @@ public static class AnalyticConstant
     public const string INTERSTITIAL_LUCK_SPIN = "interstitial_luck_spin";
     public const string INTERSTITIAL_SMALL_GAME_LEVEL_PASS = "interstitial_small_game_level_pass";
 
-    /// <summary>
-    /// Parameter keys; the chapter number is appended to KEY_CHAPTER, e.g. "chapter_3".
-    /// </summary>
+    // Parameter keys; the chapter number is appended to KEY_CHAPTER.
     public const string KEY_CHAPTER = "chapter_";
     public const string KEY_COIN = "coin";
 

@@ -23,10 +23,6 @@ public class AsynResourceLoader
 
     public void Load<T>(string path, Action<T> onLoaded) where T : UnityEngine.Object
     {
-        T asset = Resources.Load<T>(path);
-        if (onLoaded != null)
-        {
-            onLoaded(asset);
-        }
+        onLoaded(Resources.Load<T>(path));
     }
 }

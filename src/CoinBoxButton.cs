@@ -9,25 +9,18 @@ public class CoinBoxButton : MonoBehaviour
 {
     public Text coinText;
 
-    private Canvas _frontCanvas;
-
     void OnEnable()
     {
-        GameData.onGoldChange += OnGoldChange;
-        Refresh();
+        GameData.onGoldChange += Refresh;
+        Refresh(0);
     }
 
     void OnDisable()
     {
-        GameData.onGoldChange -= OnGoldChange;
+        GameData.onGoldChange -= Refresh;
     }
 
-    private void OnGoldChange(int value)
-    {
-        Refresh();
-    }
-
-    private void Refresh()
+    private void Refresh(int added)
     {
         coinText.text = GameData.Instance.GetGoldValue().ToString();
     }
@@ -39,23 +32,17 @@ public class CoinBoxButton : MonoBehaviour
 
     public void ShowToFrontOrder(int order)
     {
-        if (_frontCanvas == null)
-        {
-            _frontCanvas = GetComponent<Canvas>();
-            if (_frontCanvas == null)
-            {
-                _frontCanvas = gameObject.AddComponent<Canvas>();
-            }
-        }
-        _frontCanvas.overrideSorting = true;
-        _frontCanvas.sortingOrder = order;
+        Canvas canvas = gameObject.GetComponentOrAdd<Canvas>();
+        canvas.overrideSorting = true;
+        canvas.sortingOrder = order;
     }
 
     public void CancelShowToFront()
     {
-        if (_frontCanvas != null)
+        Canvas canvas = GetComponent<Canvas>();
+        if (canvas != null)
         {
-            _frontCanvas.overrideSorting = false;
+            canvas.overrideSorting = false;
         }
     }
 

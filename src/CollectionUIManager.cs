@@ -1,7 +1,6 @@
 /*
- * The collection panel: each item marked with a CollectionText shows the collection picture of
- * its chapter, in full colour once the chapter is finished and darkened before. isCollection is
- * set while the panel is open and lets Escape close it.
+ * The collection panel: each CollectionText item shows its chapter's picture, in full colour once
+ * the chapter is finished. isCollection is set while it is open (Escape closes it).
  */
 using UnityEngine;
 using UnityEngine.UI;

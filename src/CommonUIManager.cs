@@ -1,8 +1,6 @@
 /*
- * The shared canvas under every screen: the background that slides between its top and middle
- * positions, and the top bar with the settings and return buttons (one shown at a time, by
- * status), the title, the coin box and the piggy bank icon. It is created active, since every
- * screen shows it.
+ * The shared canvas under every screen: the sliding background and the top bar (settings or return
+ * button, title, coin box, piggy bank icon). Created active, since every screen shows it.
  */
 using System;
 using DG.Tweening;
@@ -76,10 +74,6 @@ public class CommonUIManager : MonoBehaviour
         BgShowMove(duration, true, bgMiddlePosY);
     }
 
-    /// <summary>
-    /// Slides the background to posY: isShow eases with the show curve (moving down into view),
-    /// otherwise with the hide curve.
-    /// </summary>
     public void BgShowMove(float duration, bool isShow, float posY, Action onFinish = null)
     {
         bg.DOKill();
@@ -100,9 +94,7 @@ public class CommonUIManager : MonoBehaviour
         PiggyBankIcon.GetComponent<Button>().enabled = flag;
     }
 
-    /// <summary>
-    /// Pays the butterfly's coins: they fly from the given object into the coin box.
-    /// </summary>
+    // The butterfly's coins fly from `from` into the coin box.
     public void AniCoin(GameObject from, Action endCall)
     {
         CreateGameLevel.Instance.CreateFlyCoins(false, transform, from.transform.position, endCall, GameData.Instance.bufferflyCoin, 3);

@@ -13,9 +13,6 @@ public static class DateUtil
         return (long)(time.ToUniversalTime() - Epoch).TotalMilliseconds;
     }
 
-    /// <summary>
-    /// The local time of a GetTimeStamp value.
-    /// </summary>
     public static DateTime ParseTimeStamp(long timeStamp)
     {
         return Epoch.AddMilliseconds(timeStamp).ToLocalTime();
@@ -31,9 +28,7 @@ public static class DateUtil
         return time.ToString("o", CultureInfo.InvariantCulture);
     }
 
-    /// <summary>
-    /// Reads a FormateDateTime string; an empty or unreadable one gives now.
-    /// </summary>
+    // An empty or unreadable string gives now.
     public static DateTime ParseDateTimeOrNow(string str)
     {
         DateTime time;

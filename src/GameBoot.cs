@@ -1,7 +1,6 @@
 /*
- * The boot object of the first scene: shows the loading canvas, loads the game's data, preloads the
- * play canvas (needed before the first Esc), shows the start screen with its pop-up chain and then
- * hides the loading canvas.
+ * The boot object of the first scene: loading canvas, game data, play canvas preload (needed before
+ * the first Esc), then the start screen.
  */
 using System.Collections;
 using UnityEngine;

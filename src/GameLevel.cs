@@ -18,9 +18,6 @@ public class GameLevel : ScriptableObject
     public int sectionIndex;
     public int levelIndex;
 
-    /// <summary>
-    /// The answers in their stored order, e.g. "ACT|CAT" gives ACT, CAT.
-    /// </summary>
     public List<string> answers()
     {
         if (string.IsNullOrEmpty(ValidWords))
@@ -30,17 +27,12 @@ public class GameLevel : ScriptableObject
         return new List<string>(ValidWords.Split('|'));
     }
 
-    /// <summary>
-    /// Index of starWord among answers(), -1 when it is not one of them.
-    /// </summary>
     public int starWordIndex()
     {
         return answers().IndexOf(starWord);
     }
 
-    /// <summary>
-    /// One-based label for logs, in the folder names' form, e.g. "Chapter001-Section002-Level003".
-    /// </summary>
+    // One-based label for logs, e.g. "Chapter001-Section002-Level003".
     public string NonProgramIndexStr()
     {
         return string.Format("Chapter{0}-Section{1}-Level{2}", (chapterIndex + 1).ToString("000"),

@@ -24,9 +24,7 @@ public class GlobalCoroutineExecutor : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Runs routine to its end, waits delay seconds more, then calls onDone.
-    /// </summary>
+    // Runs routine to its end, waits delay seconds more, then calls onDone.
     public static void Execute(IEnumerator routine, float delay, Action onDone)
     {
         Instance.StartCoroutine(Run(routine, delay, onDone));
@@ -36,9 +34,6 @@ public class GlobalCoroutineExecutor : MonoBehaviour
     {
         yield return routine;
         yield return new WaitForSeconds(delay);
-        if (onDone != null)
-        {
-            onDone();
-        }
+        onDone();
     }
 }

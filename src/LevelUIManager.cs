@@ -1,7 +1,6 @@
 /*
  * The level list canvas (LevelScrollRect > LevelGrid). Enabling it slides the list in: from the
- * left when coming back from a level (mode "Quit"), otherwise from the right, after the chapter
- * panel that went left. While it shows, the return button leads back to the chapters.
+ * left when coming back from a level (mode "Quit"), otherwise from the right.
  */
 using DG.Tweening;
 using UnityEngine;

@@ -1,8 +1,6 @@
 /*
  * The board of the picture-linking bonus game: pictures on one side, their words shuffled on the
- * other. The player presses a picture or a word and draws a line to one of the other kind. A right
- * link counts (LinkPictureWordPanel.AddCorrectLinkCount) and, once every picture is linked, ends
- * the board with the right tip; a wrong link ends it with the error tip.
+ * other; the player draws a line from one to the other kind. A wrong link ends the board.
  */
 using System.Collections.Generic;
 using DG.Tweening;
@@ -68,9 +66,7 @@ public class LinkContentPanel : MonoBehaviour
         _linePool.root = lineRoot;
     }
 
-    /// <summary>
-    /// names gives the words' order from top to bottom; without it the words are shuffled.
-    /// </summary>
+    // names gives the words' order from the top; without it they are shuffled.
     public void Create(List<LinkPictureCombinationDomain> combinations, List<string> names = null)
     {
         InitPools();
@@ -133,9 +129,6 @@ public class LinkContentPanel : MonoBehaviour
         item.DOScale(1f, aniTime).SetDelay(delay).SetEase(Ease.OutBack);
     }
 
-    /// <summary>
-    /// Ends the board: everything on it shrinks away and goes back to the pools.
-    /// </summary>
     public void ShowOutAni()
     {
         _finished = true;

@@ -32,9 +32,6 @@ public class MonoObjPool<T> where T : MonoBehaviour, IPoolObj<T>, new()
         return obj;
     }
 
-    /// <summary>
-    /// Releases every object handed out; with ban set, the hidden ones are destroyed too.
-    /// </summary>
     public void ReleaseAll()
     {
         List<T> used = new List<T>(_used);

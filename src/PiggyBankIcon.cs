@@ -1,7 +1,6 @@
 /*
- * The piggy bank of the shared top bar: its pig shows the bank's status (partial, full,
- * overflowing), shakes as coins land and plays the collect animation; a click opens the purchase
- * that breaks the bank.
+ * The piggy bank of the top bar: its pig shows the bank's status, shakes or collects as coins land;
+ * a click opens the purchase that breaks the bank.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -46,10 +45,7 @@ public class PiggyBankIcon : ABaseBttController
         pig.transform.DOPunchRotation(new Vector3(0, 0, 10f), 0.3f, 3);
     }
 
-    /// <summary>
-    /// balance is the bank's balance before the coins came: a bank that was already overflowing
-    /// takes nothing, so it only shakes.
-    /// </summary>
+    // balance is from before the coins came: a bank already overflowing only shakes.
     public void collect(int balance)
     {
         if (balance >= MonoSingleton<PiggyBankManager>.Instance.PiggyBankConfig.overFlowAmount)

@@ -1,9 +1,6 @@
 /*
- * The piggy bank: once activated it saves PerLevelReward gold for every level passed for the
- * first time, up to overFlowAmount. It is Partial below fullAmount, Full from there and Overflow
- * at overFlowAmount. It opens from ThresholdChapter; a player already at FullBankChapter starts
- * with a full bank. The chapters come from SDKInfo's PiggyBankConfig until the native side sends
- * its own (SDKBridge.UpdatePigChapters). Breaking the bank is a purchase (PiggyPurchaseUI).
+ * The piggy bank: saves PerLevelReward gold for each level passed for the first time, up to
+ * overFlowAmount. Its chapters come from SDKInfo's PiggyBankConfig or SDKBridge.UpdatePigChapters.
  */
 using System;
 using UnityEngine;
@@ -76,19 +73,13 @@ public class PiggyBankManager : MonoSingleton<PiggyBankManager>
         return !Activated() && PassThresholdChapter(chapterIndex);
     }
 
-    /// <summary>
-    /// Only a level never passed before pays into the bank.
-    /// </summary>
     public bool ShouldCollectGold(GameLevel level)
     {
         int value = RuntimeSolvedLevelData.GetValue(level.chapterIndex, level.sectionIndex, level.levelIndex);
         return value > GameData.Instance.FinishLvValue;
     }
 
-    /// <summary>
-    /// Adds one level's reward. check asks ShouldCollectGold first; the game passes false because
-    /// it decided when the level started (passing the level records it as finished).
-    /// </summary>
+    // The game passes check false: it asked ShouldCollectGold when the level started.
     public void collectToPet(GameLevel level, bool check)
     {
         if (check && !ShouldCollectGold(level))

@@ -1,7 +1,6 @@
 /*
  * The letters of the word-spelling bonus game: Create lays out a word's letters in slots, shuffled
- * (or in the given order), and PingWordControler lets the player reorder them. It also plays the
- * content's in and out animations and the pass animation that skips a word.
+ * unless given, for PingWordControler to reorder; also the in, out and pass (skip) animations.
  */
 using System;
 using System.Collections.Generic;
@@ -27,10 +26,7 @@ public class PingWordContent : MonoBehaviour
         get { return _word; }
     }
 
-    /// <summary>
-    /// Hands the current letters over (to fly away) and leaves the content empty; the taker
-    /// releases them.
-    /// </summary>
+    // Hands the letters over (to fly away); the taker releases them.
     public List<PingLetterText> TakeLetters()
     {
         List<PingLetterText> letters = new List<PingLetterText>(_letters);
@@ -85,7 +81,17 @@ public class PingWordContent : MonoBehaviour
         _word = word;
         if (letters == null)
         {
-            letters = Shuffle(word);
+            // A shuffle that spells the word is turned by one letter.
+            string shuffled = word.shuffle();
+            if (shuffled == word && word.Length > 1)
+            {
+                shuffled = word.Substring(1) + word[0];
+            }
+            letters = new List<string>();
+            foreach (char c in shuffled)
+            {
+                letters.Add(c.ToString());
+            }
         }
         int count = letters.Count;
         float space = Mathf.Min(letterSpace, maxWidth / count);
@@ -106,31 +112,6 @@ public class PingWordContent : MonoBehaviour
         }
     }
 
-    private List<string> Shuffle(string word)
-    {
-        List<string> letters = new List<string>();
-        for (int i = 0; i < word.Length; i++)
-        {
-            letters.Add(word.Substring(i, 1));
-        }
-        for (int i = letters.Count - 1; i > 0; i--)
-        {
-            int j = UnityEngine.Random.Range(0, i + 1);
-            string temp = letters[i];
-            letters[i] = letters[j];
-            letters[j] = temp;
-        }
-        if (string.Concat(letters) == word && letters.Count > 1)
-        {
-            letters.Add(letters[0]);
-            letters.RemoveAt(0);
-        }
-        return letters;
-    }
-
-    /// <summary>
-    /// The letters read in slot order.
-    /// </summary>
     public string SpelledWord()
     {
         string[] slots = new string[_letters.Count];
@@ -141,7 +122,7 @@ public class PingWordContent : MonoBehaviour
         return string.Concat(slots);
     }
 
-    public void ReleaseLetters()
+    private void ReleaseLetters()
     {
         ReleaseLetters(_letters);
         _letters.Clear();
@@ -179,9 +160,6 @@ public class PingWordContent : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Skips the word: its letters shrink away one by one, 0.06 s apart, then onFinish runs.
-    /// </summary>
     public void ShowPassAni(Action onFinish)
     {
         controller.ResetState();
@@ -194,10 +172,7 @@ public class PingWordContent : MonoBehaviour
         this.delayCall(() =>
         {
             ReleaseLetters();
-            if (onFinish != null)
-            {
-                onFinish();
-            }
+            onFinish();
         }, _letters.Count * 0.06f + 0.15f);
     }
 }

@@ -1,8 +1,6 @@
 /*
- * Input of the word-spelling bonus game: the player drags a letter across the others, each letter
- * it passes over takes its slot, and on release the letters are read in slot order. When they
- * spell the word it lights up and flies into the word counter (FlyingWord holds meanwhile), then
- * the next word comes while the round's time lasts.
+ * Input of the word-spelling bonus game: a dragged letter swaps slots with those it passes over;
+ * a spelled word flies into the word counter (FlyingWord meanwhile), then the next word comes.
  */
 using System.Collections.Generic;
 using DG.Tweening;

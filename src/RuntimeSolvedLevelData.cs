@@ -13,9 +13,7 @@ public class RuntimeSolvedLevelData
     public int LevelIndex;
     public string LevelName;
 
-    /// <summary>
-    /// Orders levels by one number: chapter * 10000 + section * 100 + level, so 2, 3, 5 gives 20305.
-    /// </summary>
+    // Orders levels by one number: 2, 3, 5 gives 20305.
     public static int GetValue(int chapterIndex, int sectionIndex, int levelIndex)
     {
         return chapterIndex * 10000 + sectionIndex * 100 + levelIndex;

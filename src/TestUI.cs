@@ -1,7 +1,6 @@
 /*
- * A developer overlay that may be placed on the start screen; the game never creates it, so
- * Instance stays null unless one is in the scene. It hides while the player leaves the start
- * screen and shows again on coming home.
+ * A developer overlay on the start screen; nothing creates it, so Instance is null unless one is
+ * in the scene.
  */
 using UnityEngine;
 
@@ -17,14 +16,6 @@ public class TestUI : MonoBehaviour
     void Awake()
     {
         _instance = this;
-    }
-
-    void OnDestroy()
-    {
-        if (_instance == this)
-        {
-            _instance = null;
-        }
     }
 
     public void hideHome()

@@ -1,6 +1,5 @@
 /*
- * Spreads the characters of a Text apart: ModifyMesh moves the n-th character of each line AddX
- * units to the right of where it was laid out, so a line grows by AddX per character gap.
+ * Spreads the characters of a Text apart: the n-th character of each line moves n * AddX right.
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -9,11 +9,8 @@ public static class UIFlyGoldUItil
 {
     private const float FLY_TIME = 0.8f;
 
-    /// <summary>
-    /// count coins share gold, the first also carrying the remainder (gold 25 over 10 coins: 7 then
-    /// nine of 2); each is worth double when DoFlyGold. Fewer coins fly when gold is below count.
-    /// onEnd runs after the last coin has landed.
-    /// </summary>
+    // count coins share gold, the first carrying the remainder; each is worth double when
+    // DoFlyGold. onEnd runs after the last coin has landed.
     public static void CreateFlyCoins(bool DoFlyGold, Transform parent, Vector3 from, int gold, AnimationCurve curve, Action onEnd, int count = 10)
     {
         if (gold < count)
@@ -47,8 +44,7 @@ public static class UIFlyGoldUItil
             Transform psFire = PoolMaster.GetInstance().SpawnItem(PoolType.PSFire, from, Quaternion.identity);
             PoolMaster.GetInstance().SetFollowTarget(psFire, flyGold.transform);
 
-            // Out 220 to 520 units in a random direction, halfway toward the box turned by up to
-            // 15 degrees, then the box.
+            // Out in a random direction, halfway toward the box turned by up to 15 degrees, the box.
             Vector3[] path = new Vector3[4];
             path[0] = from;
             path[3] = coinBoxPos;
