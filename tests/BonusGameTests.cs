@@ -27,7 +27,6 @@ public class BonusGameTests : GameTest
         link.guidCombinations.AddRange(LinkPictureWordConfig.Instance.allWords.Take(3).Select((c, i) => new LinkWordGuidDomain { combination = c, txtOrder = i }));
         UIScrollWordPanel scroll = Resources.Load<UIScrollWordPanel>("Prefab/Canvas/ScrollWordCanvas");
         scroll.contentRoot.sizeDelta = new Vector2(1000, 1200);
-        Object.Destroy(scroll.lineWordPre.panel.gameObject);
         scroll.setting.abcSet.abcSprites = Resources.Load<ThemeGroupConfig>("Themes/ThemeGroupConfig").themes[0].abc;
         scroll.guidWords.Add(new ScrollGuidWordDomain { lineStr = "UPCATZ", word = "CAT", wordBeginIndex = 2 });
         scroll.guidWords.Add(new ScrollGuidWordDomain { lineStr = "XBOOKJ", word = "BOOK", wordBeginIndex = 1 });

@@ -85,6 +85,9 @@ namespace UnityEngine
             if (t.IsAbstract && (!typeof(Component).IsAssignableFrom(t) || (t = Concrete(t)) == null)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
+                // A field typed as a game component that an ancestor carries points at that ancestor's (e.g. a row's panel).
+                for (Transform p = owner.transform.parent; p != null && t.Assembly != typeof(GameObject).Assembly; p = p.parent)
+                    if (p.gameObject.FindComponent(t) is Component up) return up;
                 Transform child = owner.transform.Find(name);
                 if (t == typeof(GameObject)) return child.gameObject;
                 if (child.gameObject.FindComponent(t) is Component c) return c;

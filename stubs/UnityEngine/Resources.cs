@@ -114,26 +114,38 @@ namespace UnityEngine
         }
 
         // A prefab's fields are those of the component it carries; "$components" lists the others it carries, in order;
-        // "$children" maps child names to children given the same way.
+        // "$children" maps child names to children given the same way; "$size" is a RectTransform's size. The whole tree
+        // is built before any field is read, so that a field may name an object of the prefab by its path ("./Child/Sub").
         static void Fill(Object asset, Type type, JsonObject o)
         {
+            var reads = new List<(object, JsonObject)>();
+            Build(asset, type, o, reads);
+            Transform root = (asset as GameObject)?.transform;
+            foreach (var (target, fields) in reads) SerializedJson.ReadFields(fields, target, (n, t) => ReadRef(n, t, root));
+        }
+
+        static void Build(Object asset, Type type, JsonObject o, List<(object, JsonObject)> reads)
+        {
             object target = asset is GameObject go && type != typeof(GameObject) ? Fit(go, type, false) : asset;
-            if (target != null) SerializedJson.ReadFields(o, target, ReadRef);
-            if (asset is GameObject owner && o["$components"] is JsonArray more)
+            if (target != null) reads.Add((target, o));
+            if (!(asset is GameObject owner)) return;
+            if (o["$components"] is JsonArray more)
                 foreach (JsonNode n in more)
-                    if (FindType((string)n["$type"], typeof(Component)) is Type t) SerializedJson.ReadFields(n.AsObject(), owner.AddComponent(t), ReadRef);
-            if (asset is GameObject parent && o["$children"] is JsonObject children)
+                    if (FindType((string)n["$type"], typeof(Component)) is Type t) reads.Add((owner.AddComponent(t), n.AsObject()));
+            if (o["$size"] is JsonArray size && owner.transform is RectTransform rt) rt.sizeDelta = new Vector2((float)size[0], (float)size[1]);
+            if (o["$children"] is JsonObject children)
                 foreach (var c in children)
                 {
-                    GameObject child = parent.transform.Find(c.Key).gameObject;
+                    GameObject child = owner.transform.Find(c.Key).gameObject;
                     Type t = FindType((string)c.Value["$type"], typeof(Component));
-                    if (t != null) child.AddComponent(t);
-                    Fill(child, t ?? typeof(GameObject), c.Value.AsObject());
+                    if (t != null && child.FindComponent(t) == null) child.AddComponent(t);
+                    Build(child, t ?? typeof(GameObject), c.Value.AsObject(), reads);
                 }
         }
 
-        // An object-reference field: a string names a Resources path (else a blank named so); an object is an inline instance.
-        static Object ReadRef(JsonNode n, Type type)
+        // An object-reference field: "./path" names an object of the same prefab; another string names a Resources path
+        // (else a blank named so); an object is an inline instance.
+        static Object ReadRef(JsonNode n, Type type, Transform root)
         {
             if (n == null) return null;
             if (n is JsonObject o)
@@ -145,6 +157,7 @@ namespace UnityEngine
                 return Fit(inline, type, true);
             }
             string path = (string)n;
+            if (root != null && path.StartsWith("./")) return Fit(root.Find(path.Substring(2)).gameObject, type, true);
             if (Shipped(path) is Object asset) return Fit(asset, type, true);
             Object blank = Blank(LastSegment(path), type);
             return blank == null ? null : Fit(blank, type, true);
