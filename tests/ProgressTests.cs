@@ -48,7 +48,6 @@ public class ProgressTests : GameTest
     [Fact]
     public void PassingALevelSavesProgressAndNextPlaysTheNext()
     {
-        SDKInfo.Inst._doubleAdsState = DoubleAdsState.Open;
         CreateGameLevel level = OpenLevel();
 
         Pass(level);

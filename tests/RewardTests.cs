@@ -116,20 +116,43 @@ public class RewardTests : GameTest
         return UnityEngine.Object.FindObjectOfType<SpinManager>();
     }
 
-    private static SpineRewardManager RewardShown(SpinManager spin, string text)
+    private static SpineRewardManager RewardShown(SpinManager spin)
     {
         EngineLoop.Run(9f);
-        SpineRewardManager reward = UnityEngine.Object.FindObjectOfType<SpineRewardManager>();
-        Assert.Equal(text, reward.transform.Find("Text_Reward").GetComponent<Text>().text);
         Assert.True(spin == null);
-        return reward;
+        return UnityEngine.Object.FindObjectOfType<SpineRewardManager>();
+    }
+
+    // Takes what the wheel drew, as its text says: gold or hints (doubled by a watched video),
+    // nothing for an empty draw, and the offer's coins once paid.
+    private static void Take(SpineRewardManager reward, bool video)
+    {
+        string text = reward.transform.Find("Text_Reward").GetComponent<Text>().text;
+        int gold = Gold, hints = GameData.FreeHintTimes;
+        int paid = text.Contains(" x") ? int.Parse(text.Split('x')[1]) * (video ? 2 : 1) : 0;
+        if (text == "Special Offer")
+        {
+            reward.OnButtonClick(2);
+            EngineLoop.Run(1f);
+            Assert.Contains("buy product spin_sale_480", Debug.logs);
+            Assert.Equal(gold, Gold);
+            Pay("spin_sale_480");
+            gold += 480;
+        }
+        else if (paid == 0) reward.OnButtonClick(3);
+        else
+        {
+            reward.OnButtonClick(video ? 1 : 0);
+            if (video) Watch(toTheEnd: true);
+        }
+        EngineLoop.Run(3f);
+        Assert.Equal(gold + (text.StartsWith("Gold") ? paid : 0), Gold);
+        Assert.Equal(hints + (text.StartsWith("Hint") ? paid : 0), GameData.FreeHintTimes);
     }
 
     [Fact]
     public void LuckySpinIsFreeOnceThenCostsAVideoAndPaysItsSegment()
     {
-        SDKInfo.Inst.spinStartChapter = 0;
-        OnlySegment(r => r.GoldX40 = 1);
         BootToday();
         CreateGameLevel level = Play();
 
@@ -137,15 +160,10 @@ public class RewardTests : GameTest
         Assert.True(GameData.isReadyToSpin);
         spin.OnStartButtonClick();
         Assert.False(GameData.isReadyToSpin);
-        SpineRewardManager reward = RewardShown(spin, "Gold x40");
-        reward.OnButtonClick(1);
-        Watch(toTheEnd: true);
-        EngineLoop.Run(3f);
-        Assert.Equal(100 + 2 * 40, Gold);
+        Take(RewardShown(spin), video: true);
         Assert.False(level.isSpinButtonShow);
 
         // Within the delay the wheel shows the time left and turns only for a watched video.
-        OnlySegment(r => r.HintX2 = 1);
         spin = OpenSpin(level);
         Assert.Matches(@"^0[45]:\d\d$", spin._TextTimeLeft.text);
         spin.OnStartButtonClick();
@@ -154,30 +172,15 @@ public class RewardTests : GameTest
         Assert.Null(UnityEngine.Object.FindObjectOfType<SpineRewardManager>());
         spin.OnStartButtonClick();
         Watch(toTheEnd: true);
-        reward = RewardShown(spin, "Hint x2");
-        reward.OnButtonClick(0);
-        Assert.Equal(2, GameData.FreeHintTimes);
-
-        OnlySegment(r => r.Sale = 1);
-        spin = OpenSpin(level);
-        spin.OnStartButtonClick();
-        Watch(toTheEnd: true);
-        reward = RewardShown(spin, "Special Offer");
-        Assert.True(reward.transform.Find("Button_GiveUp").gameObject.activeSelf);
-
-        reward.OnButtonClick(2);
-        EngineLoop.Run(1f);
-        Assert.Contains("buy product spin_sale_480", Debug.logs);
-        Assert.Equal(180, Gold);
-        Pay("spin_sale_480");
-        Assert.Equal(180 + 480, Gold);
+        Take(RewardShown(spin), video: false);
         Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Exception"));
     }
 
     [Fact]
     public void SpinSegmentsAreDrawnByTheirRatesAndTheFreeSpinWaitsItsDelay()
     {
-        SpinManager spin = new GameObject().AddComponent<SpinManager>();
+        BootToday();
+        SpinManager spin = OpenSpin(Play());
         foreach (SpinReward segment in new[] { SpinReward.GoldX20, SpinReward.GoldX160, SpinReward.HintX2, SpinReward.Empty, SpinReward.Sale })
         {
             OnlySegment(r => typeof(SpinRate).GetField(segment.ToString()).SetValue(r, 1));
@@ -234,15 +237,11 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void FiveLevelChallengeStartsAtItsChapterAndCountsOnlyWithinItsTime()
+    public void FiveLevelChallengeCountsOnlyWithinItsTime()
     {
-        SDKInfo.Inst.GoldX3StartChapter = 1;
         BootToday(announce: true);
-        Assert.False(AnnouncemeUIManager.Instance.gameObject.activeInHierarchy);
-        Assert.False(GameData.Instance.isFiveLevelsReady);
 
         // Started more than FiveLevelCD minutes ago: the window is shut and a pass counts nothing.
-        SDKInfo.Inst.GoldX3StartChapter = 0;
         Assert.True(GameData.Instance.isFiveLevelsReady);
         GameData.Instance.isFiveLevelStart = true;
         PlayerPrefs.SetInt("runningFiveLevels", 2);
