@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,41 +18,36 @@ public class ShopTests : GameTest
         Boot();
     }
 
-    // The shop's goods as its view holds them: a pack of 200 coins, two days of gold doubling, ad removal.
-    private static NormalGoodContainer ShopGoods()
-    {
-        NormalGoodContainer goods = CoinShop.Instance.normalShop.GetComponent<NormalGoodContainer>();
-        goods.buyGoldBttsRoot.Find("Coins200").GetComponent<ShopBuyCoinBtt>().gold = 200;
-        ShopBuyDoubleBtt twoDays = goods.dobuleBuyRoot.Find("Double2").GetComponent<ShopBuyDoubleBtt>();
-        twoDays.pIdIndex = 6;
-        twoDays.day = 2;
-        goods.alwaysRemoveAdsBtt.GetComponent<CoinRemoveAdsBtt>().pIdIndex = 9;
-        return goods;
-    }
-
-    private static void OpenShop()
+    // Opens the shop from the start screen's coin box; its normal goods as the shipped canvas holds them.
+    private static NormalGoodContainer OpenShop()
     {
         CommonUIManager.Instance.coinBoxBtt.OnButtonClick();
         EngineLoop.Run(1f);
         Assert.True(CoinShop.Instance.gameObject.activeInHierarchy);
+        return CoinShop.Instance.normalShop.GetComponentsInChildren<NormalGoodContainer>()[0];
     }
 
     [Fact]
-    public void ShopGoodsAreAskedForAndPaidOnlyWhenTheStoreAnswers()
+    public void ShopListsItsGoodsAsksTheStoreForEachAndPaysOnlyWhenItAnswers()
     {
         BootAfterDailyReward();
-        NormalGoodContainer goods = ShopGoods();
-        OpenShop();
-        ShopBuyCoinBtt coins = goods.buyGoldBttsRoot.GetComponentInChildren<ShopBuyCoinBtt>();
-        ShopBuyDoubleBtt twoDays = goods.dobuleBuyRoot.GetComponentInChildren<ShopBuyDoubleBtt>();
-        CoinRemoveAdsBtt removeAds = goods.alwaysRemoveAdsBtt.GetComponent<CoinRemoveAdsBtt>();
-        Assert.True(goods.gameObject.activeInHierarchy && coins.ani.gameObject.activeSelf && twoDays.ani.gameObject.activeSelf && removeAds.gameObject.activeSelf);
+        NormalGoodContainer goods = OpenShop();
+        ShopBuyCoinBtt[] packs = goods.buyGoldBttsRoot.GetComponentsInChildren<ShopBuyCoinBtt>();
+        Assert.Equal(new[] { "200 $0.99", "600 $2.99", "1500 $4.99", "3500 $9.99", "8000 $19.99", "20000 $49.99" },
+            packs.Select(p => p.goldText.text + " " + p.transform.Find("Price").GetComponent<Text>().text));
+        ShopBuyDoubleBtt twoDays = goods.dobuleBuyRoot.GetComponentsInChildren<ShopBuyDoubleBtt>()[0];
+        CoinRemoveAdsBtt removeAds = goods.alwaysRemoveAdsBtt.GetComponentsInChildren<CoinRemoveAdsBtt>()[0];
+        Assert.True(packs.All(p => p.ani.gameObject.activeSelf) && twoDays.ani.gameObject.activeSelf && removeAds.gameObject.activeSelf);
+        Assert.True(twoDays.Text_Price.gameObject.activeSelf);
+        Assert.Equal("$1.99", twoDays.Text_Price.text);
 
+        packs[0].OnClick();
+        packs[1].OnClick();
         removeAds.OnClick();
-        coins.OnClick();
         twoDays.OnClick();
         EngineLoop.Run(1f);
-        Assert.Equal(new[] { "buy product remove_ads", "buy product coins_200", "buy product gold_double_1" }, Debug.logs.FindAll(l => l.StartsWith("buy product")));
+        Assert.Equal(new[] { "buy product coins_200", "buy product coins_600", "buy product remove_ads", "buy product gold_double_1" },
+            Debug.logs.FindAll(l => l.StartsWith("buy product")));
         Assert.Equal(100, Gold);
         Assert.False(GameData.Instance.isAdsRemove);
         Assert.False(GameData.isGoldDouble);
@@ -62,9 +58,9 @@ public class ShopTests : GameTest
         EngineLoop.Run(1f);
         Assert.True(GameData.Instance.isAdsRemove);
         Assert.False(removeAds.gameObject.activeSelf);
-        coins.OnClick();
-        Pay("coins_200");
-        Assert.Equal(300, Gold);
+        packs[1].OnClick();
+        Pay("coins_600");
+        Assert.Equal(700, Gold);
         twoDays.OnClick();
         Pay("gold_double_1");
         Assert.InRange(GameData.CoinRewardTimeLeftSeconds, 2 * 86400 - 2, 2 * 86400);
@@ -81,8 +77,7 @@ public class ShopTests : GameTest
     public void ShopVideoPaysWhenWatchedAndThenWaitsItsInterval()
     {
         BootAfterDailyReward();
-        ShopAdsRewardBtt video = ShopGoods().adsRewardBtt;
-        OpenShop();
+        ShopAdsRewardBtt video = OpenShop().adsRewardBtt;
         Assert.True(video.gameObject.activeSelf);
 
         video.Claim();
@@ -101,10 +96,13 @@ public class ShopTests : GameTest
         // A later start finds the time of the last video and waits the interval the settings give.
         int interval = SDKInfo.Inst._AdsInfos.shopAdsInterval;
         int watchedAt = PlayerPrefs.GetInt("_show_ads_lasttime");
-        PlayerPrefs.SetInt("_show_ads_lasttime", watchedAt - interval + 5);
-        Assert.False(new GameObject().AddComponent<ShopAdsRewardBtt>().CanShow());
-        PlayerPrefs.SetInt("_show_ads_lasttime", watchedAt - interval);
-        Assert.True(new GameObject().AddComponent<ShopAdsRewardBtt>().CanShow());
+        foreach (int wait in new[] { interval - 5, interval })
+        {
+            NewStart();
+            PlayerPrefs.SetInt("_show_ads_lasttime", watchedAt - wait);
+            BootAfterDailyReward();
+            Assert.Equal(wait == interval, OpenShop().adsRewardBtt.gameObject.activeSelf);
+        }
     }
 
     [Fact]
@@ -242,8 +240,6 @@ public class ShopTests : GameTest
         BootAfterDailyReward();
         Assert.False(VipRewardPanel.Instance.gameObject.activeInHierarchy);
         VipBuyPanel panel = VipBuyPanel.Instance;
-        panel.vipGood.id = "vip_monthly";
-        panel.vipGood.price = 4.99;
         VipBuyBtt button = StartUIManager.Instance.VipPurchaseButton.GetComponent<VipBuyBtt>();
         Assert.True(button.gameObject.activeInHierarchy);
 
@@ -267,9 +263,7 @@ public class ShopTests : GameTest
         Assert.Contains("\"valid\":true", PlayerPrefs.GetString("Vip_data_key"));
 
         // A VIP is offered no video for coins in the shop.
-        ShopAdsRewardBtt video = ShopGoods().adsRewardBtt;
-        OpenShop();
-        Assert.False(video.gameObject.activeSelf);
+        Assert.False(OpenShop().adsRewardBtt.gameObject.activeSelf);
         Input.PressKey(KeyCode.Escape);
         EngineLoop.Run(1f);
         Assert.False(AdsRewardPanel.Instance.gameObject.activeInHierarchy);
@@ -309,8 +303,7 @@ public class ShopTests : GameTest
         BootAfterDailyReward();
         CoinShop shop = CoinShop.Instance;
         ChristmasGoodContainer christmas = shop.christmasShop.GetComponent<ChristmasGoodContainer>();
-        ShopBuyCoinBtt_Christmas popular = christmas.transform.Find("shop_content/goods/Popular").GetComponent<ShopBuyCoinBtt_Christmas>();
-        popular.pIdIndex = 1;
+        ShopBuyCoinBtt_Christmas popular = christmas.transform.Find("shop_content/goods/Christmas2").GetComponent<ShopBuyCoinBtt_Christmas>();
         OpenShop();
         // Off Android SDKBridge never says it is Christmas: the normal goods show.
         Assert.True(shop.normalShop.activeSelf);
