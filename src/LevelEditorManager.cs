@@ -3,7 +3,8 @@
  * answer words as a grid of WordCell buttons inside a container, one row of cells per word, in one
  * or two columns. Designers change cell types on the grid, import word lists or reshuffle the key
  * letters, and SaveLevel validates the marked star and hint cells. SaveLevel then builds a fresh
- * GameLevel from them and runs LevelCheckHelper. The chosen position is packed into one
+ * GameLevel from them, runs LevelCheckHelper and writes the level's file. The chosen position
+ * is packed into one
  * PlayerPrefs integer so the editor reopens at the last loaded level. LoadLevel must run before
  * the key-word and save buttons, since they all read dataInfo. cell_maxtrix is rebuilt by
  * refreshCells and read back by SaveLevel.
@@ -406,14 +407,19 @@ public class LevelEditorManager:MonoBehaviour
     }
 
     /// <summary>
-    /// Looks for the asset file at
-    /// Assets/Resources/Map/&lt;chapter&gt;/&lt;section&gt;/&lt;level&gt;.asset.
+    /// The level's file, in the shipped levels' form:
+    /// Assets/Resources/Map/&lt;chapter&gt;/&lt;section&gt;/&lt;level&gt;.json.
     /// </summary>
+    private string levelPath()
+    {
+        return string.Format("{0}/Resources/Map/{1}/{2}/{3}.json",
+             Application.dataPath,
+             chapter, section, level);
+    }
+
     private bool levelExist()
     {
-        return File.Exists(string.Format("{0}/Resources/Map/{1}/{2}/{3}.asset",
-             Application.dataPath,
-             chapter, section, level));
+        return File.Exists(levelPath());
     }
 
     void Update()
@@ -560,6 +566,7 @@ public class LevelEditorManager:MonoBehaviour
             return false;
         }
         
+        File.WriteAllText(levelPath(), "{\"$type\":\"GameLevel\"," + JsonUtility.ToJson(gl).Substring(1));
         // Reloads the current chapter/section/level through LoadLevel, rebuilding the grid.
         LoadLevel();
         return true;

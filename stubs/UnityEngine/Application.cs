@@ -14,7 +14,8 @@ namespace UnityEngine
         public static bool isPlaying => true;
         // The player's bundle version as a new project sets it.
         public static string version => "1.0";
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+        // The folder whose Resources the game loads, as Assets holds Assets/Resources in the editor.
+        public static string dataPath => Path.GetDirectoryName(Resources.rootPath);
 
         public static string persistentDataPath
         {
