@@ -4,35 +4,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 public class BonusGameTests : GameTest
 {
-    // What the bonus games' prefabs hold and their blanks lack: the chooser's three cards, a letter's
-    // raycast graphic, the link tips' scalers inside their tips, the scroll area's size and letters,
-    // and the first-play guide boards of LinkPicture and ScrollWord.
-    static void Views()
-    {
-        ExtraPlayPanel chooser = Resources.Load<ExtraPlayPanel>("Prefab/Canvas/ExtraPlayPanel");
-        chooser.initSelectBtt.gameObject.AddComponent<ExtraPanelScrollWordBtt>();
-        chooser.scaler.transform.Find("PingWord").gameObject.AddComponent<ExtraPanelPingWordBtt>();
-        chooser.scaler.transform.Find("LinkPicture").gameObject.AddComponent<ExtraPanelLinkPictureWordBtt>();
-        chooser.btts.AddRange(chooser.GetComponentsInChildren<ExtraPanelShowBtt>(true).Select(b => b.gameObject));
-        PingLetterText letter = Resources.Load<PingWordPanel>("Prefab/Canvas/PingWordPanel").wordContent.letterPre;
-        letter.raycastTarget = letter.GetComponent<Image>();
-        LinkPictureWordPanel link = Resources.Load<LinkPictureWordPanel>("Prefab/Canvas/LinkPictureWordPanel");
-        link.readyTipScaler.transform.SetParent(link.readyTip.transform);
-        link.rightTipScaler.transform.SetParent(link.rightTip.transform);
-        link.errorTipScaler.transform.SetParent(link.errorTip.transform);
-        link.guidCombinations.AddRange(LinkPictureWordConfig.Instance.allWords.Take(3).Select((c, i) => new LinkWordGuidDomain { combination = c, txtOrder = i }));
-        UIScrollWordPanel scroll = Resources.Load<UIScrollWordPanel>("Prefab/Canvas/ScrollWordCanvas");
-        scroll.contentRoot.sizeDelta = new Vector2(1000, 1200);
-        scroll.setting.abcSet.abcSprites = Resources.Load<ThemeGroupConfig>("Themes/ThemeGroupConfig").themes[0].abc;
-        scroll.guidWords.Add(new ScrollGuidWordDomain { lineStr = "UPCATZ", word = "CAT", wordBeginIndex = 2 });
-        scroll.guidWords.Add(new ScrollGuidWordDomain { lineStr = "XBOOKJ", word = "BOOK", wordBeginIndex = 1 });
-        scroll.guidWords.Add(new ScrollGuidWordDomain());
-    }
-
     static ExtraPlayPanel OpenChooser()
     {
         StartUIManager.Instance.transform.Find("ExtraPlayOpenBtt").GetComponent<ExtraPlayOpenBtt>().OnPointerClick(null);
@@ -43,14 +17,13 @@ public class BonusGameTests : GameTest
     static ExtraPanelShowBtt Card<T>() where T : ExtraPanelBaseBtt =>
         ExtraPlayPanel.Instance.GetComponentsInChildren<T>(true)[0].GetComponent<ExtraPanelShowBtt>();
 
-    // Boots, opens the chooser on the start screen, selects the game's card and taps it again.
+    // Boots, opens the chooser on the start screen and taps the game's card: twice, as only ScrollWord's comes selected.
     static void Enter<T>() where T : ExtraPanelBaseBtt
     {
         Boot();
-        Views();
         OpenChooser();
         ExtraPanelShowBtt card = Card<T>();
-        card.Select();
+        if (typeof(T) != typeof(ExtraPanelScrollWordBtt)) card.OnPointerClick(null);
         card.OnPointerClick(null);
         EngineLoop.Run(1f);
     }
@@ -63,7 +36,6 @@ public class BonusGameTests : GameTest
     public void StartScreenChooserSelectsOnTheFirstTapAndEntersOnTheSecond()
     {
         Boot();
-        Views();
         ExtraPlayPanel chooser = OpenChooser();
         Assert.True(chooser.gameObject.activeSelf);
         Assert.Equal(ExtraPlayPanel.FromUI.StartUI, chooser.From);
@@ -86,25 +58,27 @@ public class BonusGameTests : GameTest
         AssertNoException();
     }
 
-    [Fact]
-    public void WinScreenSwitchComesFromTheConfiguredChapterEveryLevelIntervalAndOpensTheChooser()
+    static void SpellAll(CreateGameLevel level)
     {
-        Boot();
-        Views();
-        ExtraGameSwitch gameSwitch = CreateGameLevel.Instance.GameSwitch;
-        GameData.Instance.ChapterIndex = 0;
-        gameSwitch.OnLevelPass();
-        gameSwitch.OnLevelPass();
-        Assert.False(gameSwitch.CanSwitch());
-        GameData.Instance.ChapterIndex = 1;
-        gameSwitch.OnLevelPass();
-        Assert.False(gameSwitch.CanSwitch());
-        gameSwitch.OnLevelPass();
-        Assert.True(gameSwitch.CanSwitch());
-        gameSwitch.Show();
-        Assert.False(gameSwitch.CanSwitch());
+        foreach (string answer in level.answers.ToList()) Spell(answer);
+    }
 
-        gameSwitch.Button_Switch();
+    [Fact]
+    public void WinScreenSwitchShowsAfterTheConfiguredNumberOfPassedLevelsAndOpensTheChooser()
+    {
+        PlayerPrefs.SetInt("SolvedChapterIndex", 1);
+        foreach (string guide in new[] { "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
+        CreateGameLevel level = OpenLevel();
+        GameObject gameSwitch = level.GameSwitch.gameObject;
+        SpellAll(level);
+        Assert.True(EngineLoop.RunUntil(() => PlayUIManager.Instance.isWinEnd, 10f));
+        Assert.False(gameSwitch.activeInHierarchy);
+        level.OnButtonNextAnimation(false);
+        EngineLoop.Run(3f);
+        SpellAll(level);
+        Assert.True(EngineLoop.RunUntil(() => gameSwitch.activeInHierarchy, 10f));
+
+        level.GameSwitch.Button_Switch();
         EngineLoop.Run(1f);
         Assert.Equal(ExtraPlayPanel.FromUI.PlayUI, ExtraPlayPanel.Instance.From);
         ExtraPanelShowBtt link = Card<ExtraPanelLinkPictureWordBtt>();
@@ -114,6 +88,23 @@ public class BonusGameTests : GameTest
         Assert.False(PlayUIManager.Instance.Root.activeSelf);
         Assert.True(LinkPictureWordPanel.Instance.gameObject.activeSelf);
         AssertNoException();
+    }
+
+    [Fact]
+    public void WinScreenSwitchCountsOnlyLevelsPassedFromTheConfiguredChapterAndStartsAgainWhenShown()
+    {
+        Boot();
+        ExtraGameSwitch gameSwitch = CreateGameLevel.Instance.GameSwitch;
+        GameData.Instance.ChapterIndex = 0;
+        gameSwitch.OnLevelPass();
+        gameSwitch.OnLevelPass();
+        Assert.False(gameSwitch.CanSwitch());
+        GameData.Instance.ChapterIndex = 1;
+        gameSwitch.OnLevelPass();
+        gameSwitch.OnLevelPass();
+        Assert.True(gameSwitch.CanSwitch());
+        gameSwitch.Show();
+        Assert.False(gameSwitch.CanSwitch());
     }
 
     static string PlayData(DateTime lastRefresh, int count) =>
@@ -126,7 +117,6 @@ public class BonusGameTests : GameTest
         PlayerPrefs.SetString("_link_word_data", PlayData(DateTime.Now.AddHours(-24.01), 0));
         PlayerPrefs.SetString("_scroll_word_data", PlayData(DateTime.Now.AddDays(-2), 1));
         Boot();
-        Views();
         ExtraPlayPanel chooser = OpenChooser();
         ExtraPanelShowBtt ping = Card<ExtraPanelPingWordBtt>(), link = Card<ExtraPanelLinkPictureWordBtt>();
         Assert.True(ping.lockRoot.activeSelf);
@@ -143,7 +133,7 @@ public class BonusGameTests : GameTest
         Assert.Equal(0, PingWordData.Data.nowCount);
 
         // The last play: its refresh time counts from now, not from the last refill two days ago.
-        Card<ExtraPanelScrollWordBtt>().Select();
+        Card<ExtraPanelScrollWordBtt>().OnPointerClick(null);
         Card<ExtraPanelScrollWordBtt>().OnPointerClick(null);
         EngineLoop.Run(1f);
         Assert.Equal(0, ScrollWordData.Data.nowCount);

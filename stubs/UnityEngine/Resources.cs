@@ -114,8 +114,9 @@ namespace UnityEngine
         }
 
         // A prefab's fields are those of the component it carries; "$components" lists the others it carries, in order;
-        // "$children" maps child names to children given the same way; "$size" is a RectTransform's size. The whole tree
-        // is built before any field is read, so that a field may name an object of the prefab by its path ("./Child/Sub").
+        // "$children" maps child names to children given the same way; "$size" is a RectTransform's size; "$active": false
+        // makes an object inactive. The whole tree is built before any field is read, so that a field may name an object of
+        // the prefab by its path ("./Child/Sub").
         static void Fill(Object asset, Type type, JsonObject o)
         {
             var reads = new List<(object, JsonObject)>();
@@ -133,6 +134,7 @@ namespace UnityEngine
                 foreach (JsonNode n in more)
                     if (FindType((string)n["$type"], typeof(Component)) is Type t) reads.Add((owner.AddComponent(t), n.AsObject()));
             if (o["$size"] is JsonArray size && owner.transform is RectTransform rt) rt.sizeDelta = new Vector2((float)size[0], (float)size[1]);
+            if (o["$active"] is JsonNode active) owner.m_Active = (bool)active;
             if (o["$children"] is JsonObject children)
                 foreach (var c in children)
                 {
