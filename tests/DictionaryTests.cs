@@ -7,65 +7,61 @@ using Xunit;
 
 public class DictionaryTests : GameTest
 {
-    // The inspector's wiring of the button and the dictionary prefab: two page buttons, six tabs
-    // with their two colours, the gift prefab carrying Dic_GiftOpen, and the word cell's "new" mark.
-    static DictionaryButton Button()
-    {
-        DictionaryCanvas canvas = Resources.Load<DictionaryCanvas>("DictionaryCanvas");
-        Transform t = canvas.transform;
-        Wire(canvas, "_changeButtons", new[] { (RectTransform)t.Find("Prev"), (RectTransform)t.Find("Next") });
-        Wire(canvas, "_tagManagers", Enumerable.Range(0, 6).Select(i =>
-        {
-            Dic_Tags tag = t.Find("Tag" + i).GetComponent<Dic_Tags>();
-            Wire(tag, "_colorTag", new[] { Color.white, Color.red });
-            Wire(tag, "_colorText", new[] { Color.black, Color.yellow });
-            return tag;
-        }).ToArray());
-        Wire(canvas, "Prefab_giftOpen", Resources.Load<Dic_GiftOpen>("Dic_GiftOpen").gameObject);
-        Dic_Word word = Resources.Load<Dic_Word>("Effects/Dic_Word");
-        Wire(word, "_go_newTags", new[] { word.transform.Find("New").gameObject });
-        DictionaryButton button = Resources.Load<DictionaryButton>("DictionaryButton");
-        Wire(button, "DictionaryPrefab", canvas.gameObject);
-        return Object.Instantiate(button);
-    }
-
-    static void Wire(object target, string field, object value) => Member(target, field).SetValue(target, value);
-
-    static T Get<T>(object target, string field) => (T)Member(target, field).GetValue(target);
-
-    static FieldInfo Member(object target, string field) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+    static T Get<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 
     static void Solve(params string[] words)
     {
         foreach (string w in words) GameData.Dic_AddSolvedWord(w);
     }
 
-    // The shown words of the open dictionary: "new:" marks a new one; "????" is a locked one.
+    // Spells the words and waits for the win's buttons.
+    static void Win(params string[] words)
+    {
+        foreach (string w in words) Spell(w);
+        Assert.True(EngineLoop.RunUntil(() => PlayUIManager.Instance.isWinEnd, 10f));
+    }
+
+    static DictionaryButton StartButton() => Get<GameObject>(StartUIManager.Instance, "Dictinary_Button").GetComponent<DictionaryButton>();
+
+    // The start screen's dictionary button, tapped.
+    static DictionaryCanvas OpenFromStart()
+    {
+        StartButton().OnButtonClick();
+        EngineLoop.Run(2f);
+        return Object.FindObjectOfType<DictionaryCanvas>();
+    }
+
+    static void Close(DictionaryCanvas dic)
+    {
+        dic.OnCloseBttClick();
+        EngineLoop.Run(1f);
+        Assert.Null(Object.FindObjectOfType<DictionaryCanvas>());
+    }
+
+    // The shown words of the open dictionary, locked ones ("????") left out: "new:" marks a new one.
     static string[] Words(DictionaryCanvas dic) => Get<List<Dic_Word>>(dic, "_wordsList")
-        .Select(w => (w.transform.Find("New").gameObject.activeSelf ? "new:" : "") + Get<Text>(w, "_textWord").text).ToArray();
+        .Select(w => (Get<GameObject[]>(w, "_go_newTags")[0].activeSelf ? "new:" : "") + Get<Text>(w, "_textWord").text).Where(w => w != "????").ToArray();
 
     static string[] Tabs(DictionaryCanvas dic) => Get<Dic_Tags[]>(dic, "_tagManagers")
         .Select(t => !t.gameObject.activeSelf ? "-" : Get<Text>(t, "_textHead").text + (t.transform.localScale.x > 1.1f ? "*" : "")).ToArray();
 
     [Fact]
-    public void OpeningShowsWordsAndBarAndTheReadyGiftPaysItsGold()
+    public void TheStartScreenButtonShowsSolvedWordsAndTheReadyGiftPaysOnce()
     {
+        CreateGameLevel level = OpenLevel();
+        Win("CAT", "ACT");
+        level.OnButtonNextAnimation(false);
+        EngineLoop.Run(3f);
+        Win("ATE", "EAT", "TEA");
+        NewStart();
         Boot();
-        Solve("CAT", "ACT", "ATE", "EAT", "TEA");
-        DictionaryButton button = Button();
-        EngineLoop.Run(4f);
-        Image tag = Get<GameObject>(button, "_tag").GetComponent<Image>();
-        Assert.True(tag.gameObject.activeSelf);
-        Assert.Equal("Material_Shine(Clone)", tag.material.name);
+        Assert.True(Get<GameObject>(StartButton(), "_tag").activeSelf);
 
-        button.OnButtonClick();
-        EngineLoop.Run(2f);
-        DictionaryCanvas dic = Object.FindObjectOfType<DictionaryCanvas>();
+        DictionaryCanvas dic = OpenFromStart();
         Assert.Equal(new[] { "A*", "B", "C", "D", "E", "F" }, Tabs(dic));
-        string[] a = Words(dic);
-        Assert.Equal(13, a.Length);
-        Assert.Equal(new[] { "new:act", "new:ate" }, a.Where(w => w != "????"));
+        Assert.Equal(new[] { "new:act", "new:ate" }, Words(dic));
+        Assert.Equal(13, Get<List<Dic_Word>>(dic, "_wordsList").Count);
         Assert.Equal("2/13", Get<Text>(dic, "_text_Count").text);
         Assert.Equal(0.006f + 0.994f * 5 / 212, Get<Image>(dic, "_processBar").fillAmount, 5);
         Transform ui = Get<RectTransform>(dic, "_dictionaryUI");
@@ -77,46 +73,61 @@ public class DictionaryTests : GameTest
         SpineRewardManager reward = Object.FindObjectOfType<SpineRewardManager>();
         Assert.Equal("Gold x20", Get<Text>(reward, "Text_Reward").text);
         reward.OnButtonClick(0);
+        reward.OnButtonClick(0);
         EngineLoop.Run(3f);
         Assert.Equal(gold + 20, GameData.Instance.GetGoldValue());
-        Assert.Equal(5, GameData.Dic_GiftOpenCount);
-        Assert.Empty(GameData.Dic_GiftReadyList);
-        EngineLoop.Run(8f);
-        Assert.False(tag.gameObject.activeSelf);
+        Assert.Null(Object.FindObjectOfType<Dic_GiftOpen>());
+        dic.OnTagClick(4);
+        EngineLoop.Run(1f);
+        Assert.Equal(new[] { "new:eat" }, Words(dic));
+        Close(dic);
+
+        NewStart();
+        Boot();
+        Assert.False(Get<GameObject>(StartButton(), "_tag").activeSelf);
+        dic = OpenFromStart();
+        Assert.Equal(new[] { "A", "B", "C", "D", "E*", "F" }, Tabs(dic));
+        Assert.Equal(new[] { "eat" }, Words(dic));
+        Assert.Null(Object.FindObjectOfType<Dic_GiftOpen>());
+        Assert.Equal(gold + 20, GameData.Instance.GetGoldValue());
         Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
     }
 
     [Fact]
-    public void TabsShowTheirWordsAndTheChosenTabIsKept()
+    public void ASectionsWinScreenButtonOpensTheTabChosenBefore()
     {
+        PlayerPrefs.SetInt("SolvedSectionIndex", 0);
+        PlayerPrefs.SetInt("SolvedLevelIndex", 2);
+        PlayerPrefs.SetInt("_Finish_lv_value_key", 1);
+        foreach (string guide in new[] { "isNG", "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
         Boot();
-        Solve("HAT", "HEAT", "EAT");
-        DictionaryButton button = Button();
-        button.OnButtonClick();
-        EngineLoop.Run(2f);
-        DictionaryCanvas dic = Object.FindObjectOfType<DictionaryCanvas>();
-        dic.OnTagClick(4);
-        EngineLoop.Run(1f);
-        Assert.Equal(new[] { "A", "B", "C", "D", "E*", "F" }, Tabs(dic));
-        Assert.Equal(new[] { "new:eat" }, Words(dic).Where(w => w != "????"));
-
+        DictionaryCanvas dic = OpenFromStart();
         dic.OnChangeButtonClick(1);
         EngineLoop.Run(1f);
-        dic.OnTagClick(1);
+        dic.OnChangeButtonClick(1);
         EngineLoop.Run(1f);
-        Assert.Equal(new[] { "G", "H*", "I", "J", "K", "L" }, Tabs(dic));
-        Assert.Equal(new[] { "new:hat", "new:heat" }, Words(dic).Where(w => w != "????"));
-        dic.OnCloseBttClick();
+        dic.OnTagClick(3);
         EngineLoop.Run(1f);
-        Assert.Null(Object.FindObjectOfType<DictionaryCanvas>());
+        Assert.Equal(new[] { "M", "N", "O", "P*", "Q", "R" }, Tabs(dic));
+        Close(dic);
 
-        button.OnButtonClick();
+        StartUIManager.Instance.GetComponent<PlayButtonUIManager>().OnPlayButtonClick();
+        EngineLoop.Run(2f);
+        CreateGameLevel level = CreateGameLevel.Instance;
+        Win(level.answers.ToArray());
+        Assert.True(Get<GameObject>(level, "Dic_Button").activeSelf);
+        level.OnDictionaryButtonClick();
         EngineLoop.Run(2f);
         dic = Object.FindObjectOfType<DictionaryCanvas>();
-        Assert.Equal(7, GameData.Dic_CurrentTagIndex);
-        Assert.Equal(new[] { "G", "H*", "I", "J", "K", "L" }, Tabs(dic));
-        Assert.Equal(new[] { "hat", "heat" }, Words(dic).Where(w => w != "????"));
+        Assert.Equal(new[] { "M", "N", "O", "P*", "Q", "R" }, Tabs(dic));
+        Assert.Equal(new[] { "new:post", "new:pot" }, Words(dic));
+        Assert.Equal("2/26", Get<Text>(dic, "_text_Count").text);
         Assert.Equal(new[] { -40f, -40f }, Get<RectTransform[]>(dic, "_changeButtons").Select(b => b.anchoredPosition.x));
+        Close(dic);
+
+        level.OnDictionaryButtonClick();
+        EngineLoop.Run(2f);
+        Assert.Equal(new[] { "post", "pot" }, Words(Object.FindObjectOfType<DictionaryCanvas>()));
         Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
     }
 
