@@ -140,6 +140,7 @@ public class BonusWordTests : GameTest
         OpenLevel(found: 27, claims: 4);
         OpenJar();
         Assert.Equal("+50", Counter("CoinText").text);
+        Assert.False(AdsButton.activeSelf); // the shipped double state, Default, offers no double button
         Click(false);
         Assert.Equal(150, Gold);
         Assert.Equal(5, PlayerPrefs.GetInt("RewardCount"));
@@ -163,26 +164,34 @@ public class BonusWordTests : GameTest
         Assert.Equal(4, PlayerPrefs.GetInt("ExtraWordCount"));
 
         NewStart();
-        OpenLevel(found: 15);
-        OpenJar();
-        Input.PressKey(KeyCode.Escape);
-        EngineLoop.Run(1f);
-        Assert.True(Jar.gameObject.activeSelf);
-        Assert.True(AdsButton.activeSelf);
-        Jar.OnButtonClickClose(true);
-        Assert.Equal(100, Gold);
-        Watch(true);
-        EngineLoop.Run(3f);
-        Assert.Equal(150, Gold);
-        Assert.Equal(10, PlayerPrefs.GetInt("ExtraWordCount"));
-        Assert.Equal("CLAIM", CloseText);
+        SDKInfo.Inst._doubleAdsState = DoubleAdsState.Open;
+        try
+        {
+            OpenLevel(found: 15);
+            OpenJar();
+            Input.PressKey(KeyCode.Escape);
+            EngineLoop.Run(1f);
+            Assert.True(Jar.gameObject.activeSelf);
+            Assert.True(AdsButton.activeSelf);
+            Jar.OnButtonClickClose(true);
+            Assert.Equal(100, Gold);
+            Watch(true);
+            EngineLoop.Run(3f);
+            Assert.Equal(150, Gold);
+            Assert.Equal(10, PlayerPrefs.GetInt("ExtraWordCount"));
+            Assert.Equal("CLAIM", CloseText);
 
-        // A video cut short still pays the single claim.
-        Jar.OnButtonClickClose(true);
-        Watch(false);
-        EngineLoop.Run(3f);
-        Assert.Equal(175, Gold);
-        Assert.Equal(2, PlayerPrefs.GetInt("RewardCount"));
-        Assert.False(AdsButton.activeSelf);
+            // A video cut short still pays the single claim.
+            Jar.OnButtonClickClose(true);
+            Watch(false);
+            EngineLoop.Run(3f);
+            Assert.Equal(175, Gold);
+            Assert.Equal(2, PlayerPrefs.GetInt("RewardCount"));
+            Assert.False(AdsButton.activeSelf);
+        }
+        finally
+        {
+            SDKInfo.Inst._doubleAdsState = DoubleAdsState.Default;
+        }
     }
 }
