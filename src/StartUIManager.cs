@@ -345,7 +345,7 @@ public class StartUIManager : MonoBehaviour
 
     private void Hide()
     {
-        QuitUIManager.Instance.Show(true);
+        QuitUIManager.Instance.Show(false);
         Aux_BtnAni.grpOut("QuitButton");
     }
 }

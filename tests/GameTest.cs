@@ -69,6 +69,23 @@ public abstract class GameTest : IDisposable
         EngineLoop.Run(seconds);
     }
 
+    /// <summary>From the boot, with today's daily reward already taken so the start screen has no pop-up.</summary>
+    protected static void BootWithoutDaily()
+    {
+        PlayerPrefs.SetInt("year", DateTime.Today.Year);
+        PlayerPrefs.SetInt("month", DateTime.Today.Month);
+        PlayerPrefs.SetInt("day", DateTime.Today.Day);
+        Boot();
+    }
+
+    /// <summary>The player presses Back (Escape); the game runs on for a second.</summary>
+    protected static void PressEscape()
+    {
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Step();
+        EngineLoop.Run(1f);
+    }
+
     /// <summary>From the boot, the start screen's Play opens the current level; guideDone skips the first-level guide.</summary>
     protected static CreateGameLevel OpenLevel(bool guideDone = true)
     {

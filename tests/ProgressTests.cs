@@ -19,10 +19,10 @@ public class ProgressTests : GameTest
         foreach (string guide in new[] { "isNG", "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
     }
 
-    // From the boot, the start screen's Play opens the current level.
+    // From the boot with no daily pop-up, the start screen's Play opens the current level.
     private static CreateGameLevel OpenLevel()
     {
-        Boot();
+        BootWithoutDaily();
         StartUIManager.Instance.GetComponent<PlayButtonUIManager>().OnPlayButtonClick();
         EngineLoop.Run(2f);
         return CreateGameLevel.Instance;
@@ -120,8 +120,13 @@ public class ProgressTests : GameTest
         Assert.Equal("Collection001", clear.CollectionImage.GetComponent<Image>().sprite.name);
         Assert.True(ChapterUIPanel.Instance.gameObject.activeInHierarchy);
 
-        clear.OnButtonClose();
-        EngineLoop.Run(2f);
+        // Escape closes only the chapter clear: the chapters stay, with nothing logged.
+        int logged = Debug.logs.Count;
+        PressEscape();
+        EngineLoop.Run(1f);
+        Assert.Empty(Debug.logs.Skip(logged));
+        Assert.False(clear);
+        Assert.True(ChapterUIPanel.Instance.gameObject.activeInHierarchy);
         Assert.Equal("sovledFlag,sovledFlag,noSovledFlag", Sections());
         Assert.True(ChapterUIPanel.Instance.NowChapters[0].head.clearImg.gameObject.activeSelf);
         Assert.False(ChapterUIPanel.Instance.NowChapters[1].head.clearImg.gameObject.activeSelf);
@@ -202,7 +207,7 @@ public class ProgressTests : GameTest
     public void TheCollectionShowsFinishedChaptersInColour()
     {
         SavedProgress(1, 0, 0, 101);
-        Boot();
+        BootWithoutDaily();
         StartUIManager.Instance.GetComponent<Collection>().OnButtonClick();
         EngineLoop.Run(1f);
         CollectionUIManager collection = CollectionUIManager.Instance;
@@ -216,6 +221,14 @@ public class ProgressTests : GameTest
         EngineLoop.Run(1f);
         Assert.False(collection.gameObject.activeSelf);
         Assert.False(collection.isCollection);
+
+        // Escape closes only the collection: the start screen stays, with no quit dialog.
+        StartUIManager.Instance.GetComponent<Collection>().OnButtonClick();
+        EngineLoop.Run(1f);
+        PressEscape();
+        Assert.False(collection.gameObject.activeSelf);
+        Assert.True(StartUIManager.Instance.gameObject.activeSelf);
+        Assert.Equal("Show", StartUIManager.Instance.mode);
 
         new GameObject().AddComponent<GoBackScene>().OnButtonClick();
         EngineLoop.Step();

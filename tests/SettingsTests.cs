@@ -7,22 +7,6 @@ using Xunit;
 
 public class SettingsTests : GameTest
 {
-    // From the boot, with today's daily reward already taken so the start screen has no pop-up.
-    private static void BootWithoutDaily()
-    {
-        PlayerPrefs.SetInt("year", DateTime.Today.Year);
-        PlayerPrefs.SetInt("month", DateTime.Today.Month);
-        PlayerPrefs.SetInt("day", DateTime.Today.Day);
-        Boot();
-    }
-
-    private static void PressEscape()
-    {
-        Input.PressKey(KeyCode.Escape);
-        EngineLoop.Step();
-        EngineLoop.Run(1f);
-    }
-
     private static AudioSource Channel(string name) => Glb<SndMgr>.Inst.transform.Find(name).GetComponent<AudioSource>();
 
     [Fact]
@@ -49,6 +33,14 @@ public class SettingsTests : GameTest
         PressEscape();
         Assert.True(QuitUIManager.Instance.gameObject.activeSelf);
         Assert.Equal("Close", StartUIManager.Instance.mode);
+
+        // Escape again dismisses the dialog and the start screen stays; the next one shows it again.
+        PressEscape();
+        Assert.False(QuitUIManager.Instance.gameObject.activeSelf);
+        Assert.Equal("Show", StartUIManager.Instance.mode);
+        Assert.True(StartUIManager.Instance.gameObject.activeSelf);
+        PressEscape();
+        Assert.True(QuitUIManager.Instance.gameObject.activeSelf);
 
         // OK asks the native side to quit (nothing answers here) and puts the dialog away.
         QuitUIManager.Instance.OkButtonClick();
