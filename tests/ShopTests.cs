@@ -9,15 +9,6 @@ public class ShopTests : GameTest
 {
     private static int Gold => GameData.Instance.GetGoldValue();
 
-    // Boots on a day whose daily reward was already taken, so the start screen pops up nothing in the way.
-    private static void BootAfterDailyReward()
-    {
-        PlayerPrefs.SetInt("year", DateTime.Today.Year);
-        PlayerPrefs.SetInt("month", DateTime.Today.Month);
-        PlayerPrefs.SetInt("day", DateTime.Today.Day);
-        Boot();
-    }
-
     // Opens the shop from the start screen's coin box; its normal goods as the shipped canvas holds them.
     private static NormalGoodContainer OpenShop()
     {
@@ -30,7 +21,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ShopListsItsGoodsAsksTheStoreForEachAndPaysOnlyWhenItAnswers()
     {
-        BootAfterDailyReward();
+        BootWithoutDaily();
         NormalGoodContainer goods = OpenShop();
         ShopBuyCoinBtt[] packs = goods.buyGoldBttsRoot.GetComponentsInChildren<ShopBuyCoinBtt>();
         Assert.Equal(new[] { "200 $0.99", "600 $2.99", "1500 $4.99", "3500 $9.99", "8000 $19.99", "20000 $49.99" },
@@ -76,7 +67,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ShopVideoPaysWhenWatchedAndThenWaitsItsInterval()
     {
-        BootAfterDailyReward();
+        BootWithoutDaily();
         ShopAdsRewardBtt video = OpenShop().adsRewardBtt;
         Assert.True(video.gameObject.activeSelf);
 
@@ -100,7 +91,7 @@ public class ShopTests : GameTest
         {
             NewStart();
             PlayerPrefs.SetInt("_show_ads_lasttime", watchedAt - wait);
-            BootAfterDailyReward();
+            BootWithoutDaily();
             Assert.Equal(wait == interval, OpenShop().adsRewardBtt.gameObject.activeSelf);
         }
     }
@@ -108,7 +99,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ClosingTheShopWithoutBuyingOffersCoinsForAVideo()
     {
-        BootAfterDailyReward();
+        BootWithoutDaily();
         OpenShop();
         Input.PressKey(KeyCode.Escape);
         EngineLoop.Run(1f);
@@ -237,7 +228,7 @@ public class ShopTests : GameTest
     public void VipIsSubscribedThroughTheStoreAndValidOnlyWhenItAnswers()
     {
         SDKBridge.GetInstance().VipActivate("1");
-        BootAfterDailyReward();
+        BootWithoutDaily();
         Assert.False(VipRewardPanel.Instance.gameObject.activeInHierarchy);
         VipBuyPanel panel = VipBuyPanel.Instance;
         VipBuyBtt button = StartUIManager.Instance.VipPurchaseButton.GetComponent<VipBuyBtt>();
@@ -273,7 +264,7 @@ public class ShopTests : GameTest
     public void VipRewardIsOfferedOnceADayWhileSubscribed()
     {
         SubscriptionInfo("{\"subs\":[{\"id\":\"vip_monthly\",\"time\":1700000000000,\"autoRenewing\":true}]}");
-        BootAfterDailyReward();
+        BootWithoutDaily();
         VipRewardPanel panel = VipRewardPanel.Instance;
         Assert.True(GameData.Instance.VipData.valid);
         Assert.True(panel.gameObject.activeInHierarchy);
@@ -300,7 +291,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ChristmasGoodsComeFromTheirConfigAndPayOnlyWhenTheStoreAnswers()
     {
-        BootAfterDailyReward();
+        BootWithoutDaily();
         CoinShop shop = CoinShop.Instance;
         ChristmasGoodContainer christmas = shop.christmasShop.GetComponent<ChristmasGoodContainer>();
         ShopBuyCoinBtt_Christmas popular = christmas.transform.Find("shop_content/goods/Christmas2").GetComponent<ShopBuyCoinBtt_Christmas>();
