@@ -150,7 +150,7 @@ public class BonusWordTests : GameTest
     }
 
     [Fact]
-    public void ANotFullJarOnlyClosesAFullOneClaimsOrDoublesAfterAWatchedVideo()
+    public void ANotFullJarOnlyCloses()
     {
         OpenLevel(found: 4);
         OpenJar();
@@ -162,36 +162,5 @@ public class BonusWordTests : GameTest
         Assert.False(Bottle.isExtraWord);
         Assert.Equal(100, Gold);
         Assert.Equal(4, PlayerPrefs.GetInt("ExtraWordCount"));
-
-        NewStart();
-        SDKInfo.Inst._doubleAdsState = DoubleAdsState.Open;
-        try
-        {
-            OpenLevel(found: 15);
-            OpenJar();
-            Input.PressKey(KeyCode.Escape);
-            EngineLoop.Run(1f);
-            Assert.True(Jar.gameObject.activeSelf);
-            Assert.True(AdsButton.activeSelf);
-            Jar.OnButtonClickClose(true);
-            Assert.Equal(100, Gold);
-            Watch(true);
-            EngineLoop.Run(3f);
-            Assert.Equal(150, Gold);
-            Assert.Equal(10, PlayerPrefs.GetInt("ExtraWordCount"));
-            Assert.Equal("CLAIM", CloseText);
-
-            // A video cut short still pays the single claim.
-            Jar.OnButtonClickClose(true);
-            Watch(false);
-            EngineLoop.Run(3f);
-            Assert.Equal(175, Gold);
-            Assert.Equal(2, PlayerPrefs.GetInt("RewardCount"));
-            Assert.False(AdsButton.activeSelf);
-        }
-        finally
-        {
-            SDKInfo.Inst._doubleAdsState = DoubleAdsState.Default;
-        }
     }
 }

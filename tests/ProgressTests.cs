@@ -37,6 +37,20 @@ public class ProgressTests : GameTest
         Assert.True(EngineLoop.RunUntil(() => PlayUIManager.Instance.isWinEnd, 10f));
     }
 
+    // With the first section passed, the chapter panel opens its level list and a solved level plays again.
+    private static CreateGameLevel ReplayLevel(int index)
+    {
+        SavedProgress(0, 1, 0, 2);
+        Boot();
+        ChapterUIPanel.Instance.ShowFromRight(true);
+        EngineLoop.Run(1f);
+        Click(ChapterUIPanel.Instance.NowChapters[0].Sections[0]);
+        EngineLoop.Run(1f);
+        LevelUIManager.Instance.GetComponentsInChildren<LevelButton>()[index].GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Run(2f);
+        return CreateGameLevel.Instance;
+    }
+
     private static string Sections() =>
         string.Join(",", ChapterUIPanel.Instance.NowChapters.SelectMany(c => c.Sections).Select(b => b.flagImg.sprite.name));
 
@@ -58,14 +72,6 @@ public class ProgressTests : GameTest
         Assert.Equal("notSolved", PlayerPrefs.GetString("001State"));
         Assert.Equal(100, GameData.Instance.GetGoldValue());
 
-        Assert.True(PlayButton("GoldAdsButton").activeSelf);
-        level.OnGoldAdsButtonClick();
-        EngineLoop.Step();
-        Watch(true);
-        EngineLoop.Run(2f);
-        Assert.Equal(100 + SDKInfo.Inst._AdsInfos.GoldAdsRewards, GameData.Instance.GetGoldValue());
-        Assert.False(PlayButton("GoldAdsButton").activeSelf);
-
         level.OnButtonNextAnimation(false);
         EngineLoop.Run(3f);
         Assert.Equal(new[] { "ATE", "EAT", "TEA" }, level.answers);
@@ -73,6 +79,32 @@ public class ProgressTests : GameTest
         Assert.False(level.isPassGame);
         Assert.False(PlayButton("NextButton").activeSelf);
         Assert.All(level.aniMap, s => Assert.Equal(1f, s.GetComponent<Image>().color.a));
+        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void ThePlus50VideoComesAfterTheConfiguredWinsAndPaysWhenWatched()
+    {
+        CreateGameLevel level = ReplayLevel(0);
+        for (int win = 1; win <= SDKInfo.Inst._AdsInfos.GoldAdsDelay; win++)
+        {
+            if (win > 1)
+            {
+                level.OnButtonNextAnimation(false);
+                EngineLoop.Run(3f);
+            }
+            foreach (string answer in level.answers.ToList()) Spell(answer);
+            Assert.True(EngineLoop.RunUntil(() => PlayButton("NextButton").activeSelf, 10f));
+            EngineLoop.Run(1f);
+            Assert.Equal(win == SDKInfo.Inst._AdsInfos.GoldAdsDelay, PlayButton("GoldAdsButton").activeSelf);
+        }
+
+        level.OnGoldAdsButtonClick();
+        EngineLoop.Step();
+        Watch(true);
+        EngineLoop.Run(2f);
+        Assert.Equal(100 + SDKInfo.Inst._AdsInfos.GoldAdsRewards, GameData.Instance.GetGoldValue());
+        Assert.False(PlayButton("GoldAdsButton").activeSelf);
         Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Exception"));
     }
 
@@ -237,15 +269,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void ReplayingAnEarlierLevelNeitherMovesProgressNorPaysAgain()
     {
-        SavedProgress(0, 1, 0, 2);
-        Boot();
-        ChapterUIPanel.Instance.ShowFromRight(true);
-        EngineLoop.Run(1f);
-        Click(ChapterUIPanel.Instance.NowChapters[0].Sections[0]);
-        EngineLoop.Run(1f);
-        LevelUIManager.Instance.GetComponentsInChildren<LevelButton>()[2].GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Run(2f);
-        CreateGameLevel level = CreateGameLevel.Instance;
+        CreateGameLevel level = ReplayLevel(2);
 
         Pass(level);
         Assert.Equal("Next", PlayButton("NextButton").transform.Find("Text").GetComponent<Text>().text);
