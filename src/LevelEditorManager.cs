@@ -3,8 +3,7 @@
  * answer words as a grid of WordCell buttons inside a container, one row of cells per word, in one
  * or two columns. Designers change cell types on the grid, import word lists or reshuffle the key
  * letters, and SaveLevel validates the marked star and hint cells. SaveLevel then builds a fresh
- * GameLevel from them, runs LevelCheckHelper and writes the level's file. The chosen position
- * is packed into one
+ * GameLevel from them, runs LevelCheckHelper and writes it. The chosen position is packed into one
  * PlayerPrefs integer so the editor reopens at the last loaded level. LoadLevel must run before
  * the key-word and save buttons, since they all read dataInfo. cell_maxtrix is rebuilt by
  * refreshCells and read back by SaveLevel.

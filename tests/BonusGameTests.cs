@@ -66,8 +66,7 @@ public class BonusGameTests : GameTest
     [Fact]
     public void WinScreenSwitchShowsAfterTheConfiguredNumberOfPassedLevelsAndOpensTheChooser()
     {
-        PlayerPrefs.SetInt("SolvedChapterIndex", 1);
-        foreach (string guide in new[] { "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
+        SavedProgress(1, 0, 0, 101);
         CreateGameLevel level = OpenLevel();
         GameObject gameSwitch = level.GameSwitch.gameObject;
         SpellAll(level);

@@ -96,10 +96,7 @@ public class DictionaryTests : GameTest
     [Fact]
     public void ASectionsWinScreenButtonOpensTheTabChosenBefore()
     {
-        PlayerPrefs.SetInt("SolvedSectionIndex", 0);
-        PlayerPrefs.SetInt("SolvedLevelIndex", 2);
-        PlayerPrefs.SetInt("_Finish_lv_value_key", 1);
-        foreach (string guide in new[] { "isNG", "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
+        SavedProgress(0, 0, 2, 1);
         Boot();
         DictionaryCanvas dic = OpenFromStart();
         dic.OnChangeButtonClick(1);

@@ -62,6 +62,16 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>Saved progress: the level to play next (c, s, l) and the value of the last level passed; the guides done.</summary>
+    protected static void SavedProgress(int c, int s, int l, int finished)
+    {
+        PlayerPrefs.SetInt("SolvedChapterIndex", c);
+        PlayerPrefs.SetInt("SolvedSectionIndex", s);
+        PlayerPrefs.SetInt("SolvedLevelIndex", l);
+        PlayerPrefs.SetInt("_Finish_lv_value_key", finished);
+        foreach (string guide in new[] { "isNG", "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
+    }
+
     /// <summary>Starts the game from its boot object, as the host does, and runs it for a while.</summary>
     protected static void Boot(float seconds = 3f)
     {

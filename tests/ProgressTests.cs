@@ -9,16 +9,6 @@ using Xunit;
 
 public class ProgressTests : GameTest
 {
-    // Saved progress: the level to play next (c, s, l) and the value of the last level passed.
-    private static void SavedProgress(int c, int s, int l, int finished)
-    {
-        PlayerPrefs.SetInt("SolvedChapterIndex", c);
-        PlayerPrefs.SetInt("SolvedSectionIndex", s);
-        PlayerPrefs.SetInt("SolvedLevelIndex", l);
-        PlayerPrefs.SetInt("_Finish_lv_value_key", finished);
-        foreach (string guide in new[] { "isNG", "isExtraWord", "isStar", "isButterfly" }) PlayerPrefs.SetInt(guide, 1);
-    }
-
     // From the boot with no daily pop-up, the start screen's Play opens the current level.
     private static CreateGameLevel OpenLevel()
     {
