@@ -3504,7 +3504,7 @@ public class CreateGameLevel : MonoBehaviour {
 		DateTime currentTime = DateTime.FromBinary(currentTimeL);
 		TimeSpan ts = from.Subtract(currentTime);
 		if (ts.TotalMinutes <= SDKInfo.Inst.FiveLevelCD) {
-			text.text = string.Format("{0:D2}:{1:D2}", SDKInfo.Inst.FiveLevelCD - ts.Minutes - 1, 60 - ts.Seconds);
+			text.text = string.Format("{0:D2}:{1:D2}", SDKInfo.Inst.FiveLevelCD - ts.Minutes - (ts.Seconds > 0 ? 1 : 0), (60 - ts.Seconds) % 60);
 		} else {
 			text.text = string.Empty;
 		}

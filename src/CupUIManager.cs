@@ -68,6 +68,7 @@ public class CupUIManager : MonoBehaviour
     {
         GetComponent<Canvas>().worldCamera = Camera.main;
         _init = true;
+        LevelSounds.Instance.PlayAudio("win_star_show");
     }
 
     void OnEnable()

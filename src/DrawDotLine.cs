@@ -227,7 +227,7 @@ public class DrawDotLine : MonoBehaviour
             {
                 addBezierPaths(3, new Vector3[]{ origPoints [i], controlPoints [controlPoints.Count - 1], origPoints [i + 1] });
 
-            }else if (count < 3)
+            }else
             {
                 m_Paths.Add(origPoints [i]);
             }

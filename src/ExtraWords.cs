@@ -274,7 +274,7 @@ public class ExtraWords : MonoBehaviour
             Destroy(flyGold.gameObject);
             MonoSingleton<GameData>.Instance.AddGold(splitCoin);
             coinIndex++;
-            if (coinIndex == count - 1 && endCall != null)
+            if (coinIndex == count && endCall != null)
             {
                 endCall();
             }

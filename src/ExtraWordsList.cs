@@ -11,7 +11,7 @@ public class ExtraWordsList : MonoBehaviour
         ExtraWordsListUIManager.Instance.gameObject.SetActive(false);
 
         var wordsImage = ExtraWordsListUIManager.Instance.ExtraWordsListImage.transform.Find("WordsImage");
-        var texts = wordsImage.GetComponentsInChildren<Text>();
+        var texts = wordsImage.GetComponentsInChildren<Text>(true);
         foreach (var text in texts)
         {
             Destroy(text.gameObject);

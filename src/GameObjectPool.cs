@@ -112,6 +112,10 @@ public class GameObjectPool : MonoSingleton<GameObjectPool>
     /// <param name="key"></param>
     public void Clear(string key)
     {
+        if (!cache.ContainsKey(key))
+        {
+            return;
+        }
         foreach (var go in cache[key])
         {
             GameObject.Destroy(go);

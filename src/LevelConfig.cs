@@ -22,13 +22,13 @@ public class LevelConfig : ScriptableObject
 
 	public void SetABC(int x, int y, string abc)
 	{
-		var index = x * column + y;
+		var index = x * row + y;
 		abcData[index] = abc;
 	}
 
 	public string GetABC(int x, int y)
 	{
-		var index = x * column + y;
+		var index = x * row + y;
 		return abcData[index];
 	}
 
@@ -59,7 +59,7 @@ public class LevelConfig : ScriptableObject
 		while (true)
 		{
 			var ab = GetABCAndCheckRange(x, y);
-			if (ab == null)
+			if (string.IsNullOrEmpty(ab))
 			{
 				break;
 			}
@@ -80,7 +80,7 @@ public class LevelConfig : ScriptableObject
 		while (true)
 		{
 			var ab = GetABCAndCheckRange(x, y);
-			if (ab == null)
+			if (string.IsNullOrEmpty(ab))
 			{
 				break;
 			}
@@ -112,7 +112,7 @@ public class LevelConfig : ScriptableObject
 				//找横向的词
 				{
 					var prid = GetABCAndCheckRange(x - 1, y);
-					if (prid == null)
+					if (string.IsNullOrEmpty(prid))
 					{
 						//根据这个点找
 						string word;
@@ -126,7 +126,7 @@ public class LevelConfig : ScriptableObject
 				//找纵向的词
 				{
 					var prid = GetABCAndCheckRange(x, y - 1);
-					if (prid == null)
+					if (string.IsNullOrEmpty(prid))
 					{
 						//根据这个点找
 						string word;

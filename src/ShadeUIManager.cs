@@ -306,7 +306,7 @@ public class ShadeUIManager : MonoBehaviour
             else
             {
                 record.Remove(i);
-                temp = head;
+                temp = value;
             }
         }
 
@@ -384,7 +384,7 @@ public class ShadeUIManager : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.A))
+        if (MonoSingleton<Test>.Instance.IsTest && Input.GetKeyDown(KeyCode.A))
         {
             Debug.Log("测试...");
             ShowNg();
@@ -401,7 +401,7 @@ public class ShadeUIManager : MonoBehaviour
         if (CreateGameLevel.Instance.IsNG())
         {
             var list = CreateGameLevel.Instance.unsolvedWords();
-            KeyValuePair<int, string> keyValue = new KeyValuePair<int, string>();
+            KeyValuePair<int, string> keyValue = new KeyValuePair<int, string>(0, string.Empty);
             if (list.Count > 0)
             {
                 foreach (var item in list)
@@ -411,6 +411,8 @@ public class ShadeUIManager : MonoBehaviour
                 }
             }
             answer = keyValue.Value;
+            // Words solved before a new start count as guide steps done, so the last word ends the guide.
+            isHideFlag = System.Math.Max(isHideFlag, CreateGameLevel.Instance.solvedWords.Count);
 
             if (string.IsNullOrEmpty(keyValue.Value) &&isHideFlag==0)
             {

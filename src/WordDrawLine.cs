@@ -22,6 +22,7 @@ public class WordDrawLine : MonoBehaviour, IPointerEnterHandler, IPointerDownHan
                     if (ShadeUIManager.Instance.isHideFlag < 2) OnPointerEnter(eventData);
                     return;
                 }
+                if (answer.Length <= CreateGameLevel.Instance.selecteIndex) return;
 
                 if (!GetComponent<Picture>().ImageName.ToUpper().Equals(answer[CreateGameLevel.Instance.selecteIndex].ToString().ToUpper()))
                     return;//检查失败，该拖动过程，不会把这个单词拖到字典
@@ -40,6 +41,7 @@ public class WordDrawLine : MonoBehaviour, IPointerEnterHandler, IPointerDownHan
             if (CreateGameLevel.Instance.IsStar()) {
                 //检查子关卡answer，和当前拖动的单词相匹配
                 string answer = ShadeUIManager.Instance.StarAnswer;
+                if (answer.Length <= CreateGameLevel.Instance.selecteIndex) return;
                 if (!GetComponent<Picture>().ImageName.ToUpper().Equals(answer[CreateGameLevel.Instance.selecteIndex].ToString().ToUpper()))
                     return;//检查失败，该拖动过程，不会把这个单词拖到字典
                 CreateGameLevel.Instance.selecteIndex++;

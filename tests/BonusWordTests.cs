@@ -117,6 +117,11 @@ public class BonusWordTests : GameTest
         EngineLoop.Run(1f);
         Assert.False(listCanvas.gameObject.activeSelf);
         Assert.Empty(words.GetComponentsInChildren<Text>());
+        list.OnButtonClickShow();
+        EngineLoop.Run(1f);
+        Assert.Equal(new[] { "AT" }, words.GetComponentsInChildren<Text>().Select(t => t.text));
+        list.OnButtonClickClose();
+        EngineLoop.Run(1f);
 
         Click(false);
         Assert.Equal(125, Gold);

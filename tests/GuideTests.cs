@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class GuideTests : GameTest
@@ -52,6 +53,20 @@ public class GuideTests : GameTest
     }
 
     [Fact]
+    public void FirstSwipeGuideLeftAfterItsFirstWordEndsOnTheLastAfterANewStart()
+    {
+        OpenAt(0, 0, 0);
+        Spell("ACT");
+        NewStart();
+        CreateGameLevel level = OpenAt(0, 0, 0);
+        Assert.True(Shown("GelText"));
+        Spell("CAT");
+        EngineLoop.Run(1f);
+        Assert.Equal(1, PlayerPrefs.GetInt("isNG"));
+        Assert.True(level.transform.Find("Root/bottomBorder/HintButtonBackGround").GetComponent<Button>().enabled);
+    }
+
+    [Fact]
     public void BonusWordGuideOnTheSecondSectionsFirstLevelOnce()
     {
         PlayerPrefs.SetInt("isNG", 1);
@@ -91,7 +106,7 @@ public class GuideTests : GameTest
 
         Spell("HAT");
         Assert.Empty(level.solvedWords);
-        Spell("ART");
+        Spell("ARTH"); // a drag on past the star word's letters keeps them
         EngineLoop.Run(1f);
         Assert.False(guide.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("isStar"));

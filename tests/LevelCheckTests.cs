@@ -53,4 +53,21 @@ public class LevelCheckTests : GameTest
         Check(null, "CAT");
         Assert.Equal(new[] { "Error: ingredient is null" }, Debug.logs);
     }
+
+    private static LevelConfig Grid(int row, int column, string[] cells)
+    {
+        LevelConfig grid = ScriptableObject.CreateInstance<LevelConfig>();
+        grid.row = row;
+        grid.column = column;
+        grid.abcData = cells;
+        return grid;
+    }
+
+    [Fact]
+    public void AGridRowAndColumnEachGiveTheirWordsOnEitherSideOfAnEmptyCell()
+    {
+        string[] cells = { "C", "A", "T", "", "D", "O", "G" };
+        Assert.Equal(new[] { "CAT", "DOG" }, Grid(1, 7, cells).GetAllExistWords());
+        Assert.Equal(new[] { "CAT", "DOG" }, Grid(7, 1, cells).GetAllExistWords());
+    }
 }
