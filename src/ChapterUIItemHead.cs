@@ -124,7 +124,7 @@ public class ChapterUIItemHead : MonoBehaviour
         var m_pos = rt.anchoredPosition;
         rt.DOAnchorPosY(m_pos.y + 32, 0.6f, false).SetEase(clearAniCurve);
         rt.DOScale(1.3f, 0.15f).SetEase(Ease.OutSine);//幅度变换，
-        yield return null;
+        yield return new WaitForSeconds(0.15f);
         rt.DOScale(0.8f, 0.18f).SetEase(Ease.InSine);
     }
 

@@ -148,6 +148,7 @@ public class ChapterUISectionBtt : MonoBehaviour, IPointerClickHandler
         var newbgcolor = bg.color;
         var newtextcolor = nameTxt.color;
         bg.color = oldbgcolor;
+        nameTxt.color = oldtextcolor;
         bg.DOColor(newbgcolor, 3f);
         nameTxt.DOColor(newtextcolor, 3f);
     }

@@ -19,6 +19,7 @@ public class Function
         Int64 days = Convert.ToInt64(diff.TotalDays);
         Debug.Log(days);
         Int64 time = ((days * 24) + SDKInfo.Inst.Notify_TimeIn24Hour) * 60 * 60 - Convert.ToInt64(diff.TotalSeconds);
+        if (time < 0) time += 60 * 60 * 24;
         Debug.Log(time / 60 / 60);
         time += (SDKInfo.Inst.Notify_Delay - Common_Expand.BoolToInt((time / 60 / 60 > 24 || SDKInfo.Inst.Notify_Delay > 0))) * 60 * 60 * 24;
 

@@ -240,6 +240,7 @@ public class GameData : MonoSingleton<GameData>
                     {
                         FinishLv(solvedLevel.ChapterIndex, solvedLevel.SectionIndex, solvedLevel.LevelIndex);
                         SetSovledLv(solvedLevel.ChapterIndex + 1, 0, 0);
+                        value = RuntimeSolvedLevelData.GetValue(solvedLevel.ChapterIndex, solvedLevel.SectionIndex, solvedLevel.LevelIndex);
                     }                   
                 }
             }
@@ -256,7 +257,7 @@ public class GameData : MonoSingleton<GameData>
 
         _allwaysAdsRemove = Common_Expand.IntToBool(PlayerPrefs.GetInt("DeleteAds", 0));
 
-        IsNewPlay = Common_Expand.IntToBool(PlayerPrefs.GetInt("IsNewPlay", 0));
+        IsNewPlay = Common_Expand.IntToBool(PlayerPrefs.GetInt("IsNewPlay", 1));
         isNotification = Common_Expand.IntToBool(PlayerPrefs.GetInt("isNotification", 1));
 
         year = PlayerPrefs.GetInt("year", 0);
@@ -812,7 +813,7 @@ public class GameData : MonoSingleton<GameData>
         int count = 0;
         StringBuilder sb = new StringBuilder();
         sb.Append(Dic_SolvedWordsInDic);
-        WordsAssets = WordsAssets.OrderBy(x => x._Head).ToList();
+        WordsAssets.Sort((a, b) => a._Head.CompareTo(b._Head));
         for (int i = 0, j = WordsAssets.Count; i < j; i++)
         {
             WordsAssets[i]._Words = WordsAssets[i]._Words.OrderBy(x => x).ToList();

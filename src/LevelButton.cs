@@ -37,13 +37,13 @@ public class LevelButton : MonoBehaviour
 
     private void Start()
     {
+        levelImage = transform.Find("LevelImage").gameObject;
+
         InitWordsCount();//获取单词长度,用于住创建abc图片
         InitData();//初始化 Vector3 和 obejct 数组
         InitWords();//初始化 对象转化为obejct放入数组
         InitSelectedWordsPosition(Radius, wordsCount);//初始化坐标
         WordsMoveToPosition();//设置坐标
-
-        levelImage = transform.Find("LevelImage").gameObject;
 
         MonoSingleton<ThemesUIGamePlay>.Instance.Images.Add(levelImage);
 

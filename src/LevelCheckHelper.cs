@@ -69,11 +69,11 @@ public class LevelCheckHelper
         // Ends up true when at least one check failed and false when all of them passed.
         bool flag = false;
 
-        // A null Word logs an error and returns false at once, without running the other checks.
+        // A null Word logs an error and returns true at once, without running the other checks.
         if (level.Word == null)
         {
             Debug.LogError("ingredient is null");
-            return false;
+            return true;
         }
 
         // Word's characters form the multiset of available letters, one entry per character.

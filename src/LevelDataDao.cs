@@ -40,24 +40,32 @@ public class LevelDataDao
 
     public static string KeySolvedWord(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        return string.Format("{0}{1}{2}{3}", chapterIndex, sectionIndex, levelIndex, "W");
+        return Key(chapterIndex, sectionIndex, levelIndex, "W");
     }
     public static string KeyState(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        return string.Format("{0}{1}{2}{3}", chapterIndex, sectionIndex, levelIndex, "State");
+        return Key(chapterIndex, sectionIndex, levelIndex, "State");
     }
     public static string KeyHint(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        return string.Format("{0}{1}{2}{3}", chapterIndex, sectionIndex, levelIndex, "Hint");
+        return Key(chapterIndex, sectionIndex, levelIndex, "Hint");
     }
     public static string KeyExtra(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        return string.Format("{0}{1}{2}{3}", chapterIndex, sectionIndex, levelIndex, "Extra");
+        return Key(chapterIndex, sectionIndex, levelIndex, "Extra");
     }
 
     public static string KeyIsStarComplete(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        return string.Format("{0}{1}{2}{3}", chapterIndex, sectionIndex, levelIndex, "IsStarComplete");
+        return Key(chapterIndex, sectionIndex, levelIndex, "IsStarComplete");
+    }
+
+    // Indices below 10 keep the joined form that saved progress is under ("000W"); a larger one
+    // is set apart by '_', so chapter 1 section 11 and chapter 11 section 1 get their own keys.
+    private static string Key(int chapterIndex, int sectionIndex, int levelIndex, string name)
+    {
+        string format = chapterIndex < 10 && sectionIndex < 10 && levelIndex < 10 ? "{0}{1}{2}{3}" : "{0}_{1}_{2}_{3}";
+        return string.Format(format, chapterIndex, sectionIndex, levelIndex, name);
     }
 
     private static List<int> fillRawWordToContainer(string raw)

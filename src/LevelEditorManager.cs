@@ -125,12 +125,12 @@ public class LevelEditorManager:MonoBehaviour
     }
 
     /// <summary>
-    /// On a missing level it logs and returns early, keeping the previously unloaded dataInfo
-    /// reference and leaving the grid and PlayerPrefs untouched.
+    /// On a missing level it logs and returns early, keeping the previous dataInfo loaded and
+    /// leaving the grid and PlayerPrefs untouched.
     /// </summary>
     private void LoadLevel()
     {
-        if (dataInfo != null)
+        if (dataInfo != null && levelExist())
             Resources.UnloadAsset(dataInfo);
 
         GameLevel gl = ResourceManager.LoadGameLevel(chapter, section, level);

@@ -317,7 +317,7 @@ public class LevelGrid : MonoSingleton<LevelGrid> {
 						}
 					}
 				}
-				else if (Test.Instance.IsTest) {
+				else {
 					solvedImage.ImageName = "Lock";
 					solvedTextes.Add(string.Empty);
 
@@ -325,10 +325,12 @@ public class LevelGrid : MonoSingleton<LevelGrid> {
 
 					levelButton.transform.Find("LevelImage").GetComponent<Image>().color = new Color32(191, 180, 151, 255);
 
-					levelButton.GetComponent<Button>().enabled = true;
+					levelButton.GetComponent<Button>().enabled = Test.Instance.IsTest;
 
-					levelButton.GetComponent<Button>().onClick
-						.AddListener( delegate () { levelButton.GetComponent<LevelButton>().OnButtonClick();} );
+					if (Test.Instance.IsTest) {
+						levelButton.GetComponent<Button>().onClick
+							.AddListener( delegate () { levelButton.GetComponent<LevelButton>().OnButtonClick();} );
+					}
 				}
 			}
 		}

@@ -29,6 +29,7 @@ public class GuideTests : GameTest
     {
         CreateGameLevel level = OpenAt(0, 0, 0);
         ShadeUIManager guide = ShadeUIManager.Instance;
+        Assert.True(GameData.Instance.IsNewPlay);
         Assert.True(Shown("LegText"));
         Assert.Equal("ACT", guide.answer);
 

@@ -191,6 +191,23 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void ALaterSectionOfTheChapterListsItsLevelsLocked()
+    {
+        // The developer console puts progress back to the first section while a level of the second is open.
+        SavedProgress(0, 1, 0, 2);
+        OpenLevel();
+        InputField section = Object.Instantiate(Resources.Load<InputField>("TestConsole/Section"));
+        section.text = "1";
+        TestConsole.Instance.OnChapterSetionLevelChange(TestConsole.TYPE_SECTION, section);
+        PausedPanel.Instance.UIManager.OnButtonQuit();
+        EngineLoop.Run(1.5f);
+        Assert.True(LevelUIManager.Instance.gameObject.activeInHierarchy);
+        Assert.Equal("Lock,Lock", Rows());
+        Assert.All(LevelUIManager.Instance.GetComponentsInChildren<LevelButton>(), b => Assert.False(b.GetComponent<Button>().enabled));
+        Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void BackLeadsFromALevelToTheChaptersAndOnToTheStart()
     {
         SavedProgress(0, 1, 0, 2);

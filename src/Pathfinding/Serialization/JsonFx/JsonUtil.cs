@@ -119,7 +119,7 @@ public class NJsonWriter :Pathfinding.Serialization.JsonFx.JsonWriter
                         this.TextWriter.Write("\\n");
                         break;
                     case '\v':
-                        this.TextWriter.Write("\\v");
+                        this.TextWriter.Write("\\u000B");
                         break;
                     case '\f':
                         this.TextWriter.Write("\\f");
