@@ -58,6 +58,7 @@ public abstract class BaseTimerBar : MonoBehaviour
     {
         Audio.Stop();
         _active = false;
+        StopAllCoroutines();
     }
 
     public void Show()

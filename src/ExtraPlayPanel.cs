@@ -137,7 +137,6 @@ public class ExtraPlayPanel : MonoBehaviour
 
     public void Hide()
     {
-        LevelSounds.Instance.PlayAudio("btn_click"); 
         UIMovement.GetInstance().UI_MyMoveOut(scaler);
         if (SDKBridge.GetInstance().FloatingWindowBanner())
         {

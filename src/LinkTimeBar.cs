@@ -35,6 +35,7 @@ public class LinkTimeBar : MonoBehaviour
     {
         Audio.Stop();
         _active = false;
+        StopAllCoroutines();
     }
     #region 激活
     public void Show()

@@ -108,20 +108,20 @@ public class PingWordPictureGroup : MonoBehaviour
         Vector2 moveVec = toPos - fromPos;
 
         //0.3、路径  0.8、放大
-        DOTween.To(() => 0, (val) =>
+        DOTween.To(() => 0f, (val) =>
         {
             Vector2 newPos = fromPos + moveVec * val;
             newPos.y += 128 * pathCure.Evaluate(val);
             obj.anchoredPosition = newPos;
-        }, 1, 0.3f)
+        }, 1f, 0.3f)
         .SetEase(Ease.Linear)
         .OnComplete(() =>
         {
-            DOTween.To(() => 0, (val) =>
+            DOTween.To(() => 0f, (val) =>
             {
                 float scale = scaleCure.Evaluate(val) * 0.25f;
                 obj.transform.localScale = new Vector3(1 + scale, 1 - scale, 1) * imageScale;
-            }, 1, 0.8f)
+            }, 1f, 0.8f)
             .SetEase(Ease.Linear);
         });
     }
@@ -133,12 +133,12 @@ public class PingWordPictureGroup : MonoBehaviour
         Vector2 moveVec = toPos - fromPos;
 
         //0.3、路径  0.8、放大
-        DOTween.To(() => 0, (val) =>
+        DOTween.To(() => 0f, (val) =>
         {
             Vector2 newPos = fromPos + moveVec * val;
             newPos.y += 128 * pathCure.Evaluate(val);
             obj.anchoredPosition = newPos;
-        }, 1, 0.3f)
+        }, 1f, 0.3f)
         .SetEase(Ease.Linear)
         .OnComplete(() =>
         {

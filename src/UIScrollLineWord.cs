@@ -148,6 +148,7 @@ public class UIScrollLineWord : MonoBehaviour,IPoolObj<UIScrollLineWord>
 
             float endT = System.Math.Max(endLimit,mousePosition.x);
             float whileEndT = endLimit;
+            nowMouseIndex = _selectBeginIndex;
             for (int i = _selectBeginIndex; i < _nowAbcs.Count; i++)
             {
                 UIScrollLineAbc abc = _nowAbcs[i];

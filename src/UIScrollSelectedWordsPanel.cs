@@ -191,7 +191,7 @@ public class UIScrollSelectedWordsPanel : MonoBehaviour
             }
         }
 
-        if (_waitScroll)
+        if (_waitScroll && !waitFlyWord)
         {
             _waitScroll = false;
             RefreshContentPos();

@@ -397,7 +397,7 @@ public class UIScrollWordPanel : MonoBehaviour
 
     private void RandCreateLine()
     {
-        if(_tempWords.Count > 1)
+        if(_tempWords.Count > 0)
         {
             var item = _tempWords[0];
             _tempWords.RemoveAt(0);

@@ -145,13 +145,18 @@ public class BonusGameTests : GameTest
         AssertNoException();
     }
 
-    // Presses the line's letter at from, moves over the letter at to, and lets go.
-    static void Select(UIScrollLineWord line, int from, int to)
+    // Presses the line's letter at from, moves over the letter at to (then back left of the first's middle), and lets go.
+    static void Select(UIScrollLineWord line, int from, int to, bool back = false)
     {
         UIScrollLineAbc first = line.NowAbcs[from], last = line.NowAbcs[to];
         ((IPointerDownHandler)first).OnPointerDown(null);
         Input.mousePosition = last.transform.position + new Vector3(last.Width * 0.75f, 0);
         EngineLoop.Step();
+        if (back)
+        {
+            Input.mousePosition = first.transform.position + new Vector3(first.Width * 0.25f, 0);
+            EngineLoop.Step();
+        }
         ((IPointerUpHandler)last).OnPointerUp(null);
     }
 
@@ -199,6 +204,7 @@ public class BonusGameTests : GameTest
         Select(line, 0, 1);
         Select(line, 0, 2);
         Select(line, 3, 5);
+        Select(line, 2, 4, back: true);
         Assert.Empty(panel.selectedPanel.AllSelectedWords);
         Select(line, 2, 4);
         Select(line, 0, 5);
