@@ -319,8 +319,9 @@ public class Aux_BtnAni : MonoBehaviour, IPointerClickHandler
 
     void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
     {
-        // Ignores a click arriving in the frame an in or out animation started.
-        if (_aniFrame == Time.frameCount)
+        // Ignores a click while an in or out animation runs, from the frame it started, so their
+        // tweens are not stopped before they end.
+        if (_inTween || _aniFrame == Time.frameCount)
         {
             return;
         }
@@ -344,6 +345,7 @@ public class Aux_BtnAni : MonoBehaviour, IPointerClickHandler
             };
             foreach (var item in _click)
             {
+                item._onEnd.RemoveAllListeners();
                 item._onEnd.AddListener(localEndCall);
                 item.replay();
             }

@@ -69,8 +69,8 @@ public class CoinRemoveAdsBtt : MonoBehaviour
         }
         Common_Expand.delayCall(this, delegate
         {
-            base.gameObject.SetActive(false);
             GetComponentInParent<GoodContainer>().Refresh();
+            base.gameObject.SetActive(false);
         }, num);
         CoinShop.Instance.hasBuySomeThing = true;
     }

@@ -287,7 +287,7 @@ public class DailyReward : MonoBehaviour
             Common_Expand.delayCall(this, () =>
             {
                 index++;
-                if (index == 4)
+                if (index == 5)
                 {
                     isLock = false; //最后一个金币飞走后解屏
                 }

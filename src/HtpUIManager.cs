@@ -179,6 +179,7 @@ public class HtpUIManager : MonoBehaviour
     public void InitShow()
     {
         mTargetValue = 0;
+        buttons.Clear();
         buttons.Add(CloseButton);
         buttons.Add(GoButton);
         buttons.Add(BackButton);

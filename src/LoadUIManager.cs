@@ -1,7 +1,8 @@
 /*
  * Shows the loading canvas with a picture chosen by the saved Loading index, and hides it by
  * playing a Spine animation before running a callback. Instance finds an existing manager or
- * instantiates the LoadCanvas prefab; Awake keeps only the first instance and initializes it.
+ * instantiates the LoadCanvas prefab; Awake keeps only the first instance and initializes it,
+ * also when Instance found it before Awake ran.
  */
 using System;
 using UnityEngine;
@@ -33,7 +34,7 @@ public class LoadUIManager : MonoBehaviour {
 	public Sprite[] images;
 
 	void Awake () {
-		if (_instance == null) {
+		if (_instance == null || _instance == this) {
 			_instance = this;
 			Initialize();
 		}

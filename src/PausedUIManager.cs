@@ -67,6 +67,7 @@ public class PausedUIManager : MonoBehaviour {
 				RateButton = Scaler.transform.Find ("RateButton").gameObject;
 			}
 
+			settingButtons.Clear ();
 			if (settingButtons.Count == 0) {
 				settingButtons.Add (CloseButton);
 				settingButtons.Add (MusicButton);
@@ -98,6 +99,7 @@ public class PausedUIManager : MonoBehaviour {
 				QuitButton = Scaler.transform.Find ("QuitButton").gameObject;
 			}
 
+			PausedButtons.Clear ();
 			if (PausedButtons.Count == 0) {
 				PausedButtons.Add (CloseButton);
 				PausedButtons.Add (MusicButton);

@@ -467,6 +467,7 @@ public class SDKBridge : MonoBehaviour
 
         // 写入到指定目录
         byte[] bytes = mTexture.EncodeToPNG();
+        GameObject.Destroy(mTexture);
         System.IO.File.WriteAllBytes(mFileName, bytes);
 
         GetInstance().callSdkPresenter(Java_Method.Share, content, path, name);

@@ -106,8 +106,8 @@ public class ShopAdsRewardBtt : MonoBehaviour
                 }
                 Common_Expand.delayCall(this, delegate
                 {
-                    base.gameObject.SetActive(false);
                     GetComponentInParent<GoodContainer>().Refresh();
+                    base.gameObject.SetActive(false);
                 }, num);
             }, 15);
         }

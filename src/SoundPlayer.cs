@@ -67,6 +67,7 @@ public class SoundPlayer : MonoBehaviour
         {
             _audio = gameObject.AddComponent<AudioSource>();
         }
+        _audio.mute = Mute;
     }
 
     public static void PlaySound(SoundData sound)

@@ -76,7 +76,8 @@ public class TextScale : BaseMeshEffect
                 // pureIndex is the chosen corner within the same character's six vertices.
                 int pureIndex = j - j % 6 + alignIndex;
                 if (pureIndex >= vertexs.Count || pureIndex < 0) continue;
-                Vector2 linePos = vertexs[pureIndex].position;
+                // An anchor already edited (an earlier slot) has moved by offSet alone; undo that.
+                Vector2 linePos = (Vector2)vertexs[pureIndex].position - (pureIndex < j ? offSet : Vector2.zero);
 
                 UIVertex scale_vertext = vertexs[j];
                 Vector2 pOffSet = (Vector2)scale_vertext.position - linePos;

@@ -27,7 +27,7 @@ public class ThemesSquare : MonoBehaviour
 		if(state == ThemesState.Easter)
 		{
 			Color32 color = new Color32(237, 217, 50,255);
-            ExcuteBg(CheeseBg,color);
+            ExcuteBg(EasterBg,color);
 		}
 		else
 		{

@@ -37,7 +37,7 @@ public class UIMovement : MonoBehaviour
         yield return m_animationChips[3];
         m_animationChips[4] = Resources.Load("Animations/UI_MoveOut_Popup") as AnimationClip;
         yield return m_animationChips[4];
-        m_animationChips[5] = Resources.Load("Animations/UI_MoveOut_Paper") as AnimationClip;
+        m_animationChips[5] = Resources.Load("Animations/UI_MoveIn_Paper") as AnimationClip;
         yield return m_animationChips[5];
     }
     void Start()
@@ -77,7 +77,7 @@ public class UIMovement : MonoBehaviour
     }
     public void UIMoveOut(GameObject go, Vector2 ToDirection, float time, GameObject Go_Destroy, GameObject Go_Fade)
     {
-        Vector2 m_Pos = go.transform.localPosition;
+        Vector2 m_Pos = go.transform.position;
         float X = 0;
         float Y = 0;
 

@@ -15,12 +15,12 @@ namespace CommonCode {
 
         public Color rwFrom {
             get { return _from; }
-            set { _from = value; }
+            set { _from = value; _dis = _to - _from; }
         }
 
         public Color rwTo {
             get { return _to; }
-            set { _to = value; }
+            set { _to = value; _dis = _to - _from; }
         }
 
         protected override void onAwake() {
