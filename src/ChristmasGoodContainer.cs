@@ -24,6 +24,7 @@ public class ChristmasGoodContainer : GoodContainer
 
     private void OnEnable()
     {
+        randomShowObjects.Clear();
         for (int i = 0; i < goods.childCount; i++)
         {
             ShopBuyCoinBtt_Christmas component = goods.GetChild(i).gameObject.GetComponent<ShopBuyCoinBtt_Christmas>();

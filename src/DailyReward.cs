@@ -117,6 +117,7 @@ public class DailyReward : MonoBehaviour
         CloseButton.SetActive(false);
         ClaimButton.SetActive(false);
 
+        buttons.Clear();
         buttons.Add(CloseButton);
         buttons.Add(ClaimButton);
 

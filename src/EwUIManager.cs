@@ -171,6 +171,7 @@ public class EwUIManager : MonoBehaviour {
     public void InitShow()
     {
         mTargetValue = 0;
+        buttons.Clear();
         buttons.Add(CloseButton);
         buttons.Add(GoButton);
         buttons.Add(BackButton);

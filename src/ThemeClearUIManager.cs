@@ -191,7 +191,8 @@ public class ThemeClearUIManager : MonoBehaviour {
         CloseButton.SetActive(false);
         OkButton.SetActive(false);
         ShareButton.SetActive(false);
-        // The list is refilled on every show and emptied again by RandomShowButton.
+        // The list is emptied and refilled on every show, and emptied again by RandomShowButton.
+        buttons.Clear();
         buttons.Add(CloseButton);
         buttons.Add(OkButton);
         buttons.Add(ShareButton);
