@@ -27,11 +27,11 @@ public class ChristmasGoodContainer : GoodContainer
         randomShowObjects.Clear();
         for (int i = 0; i < goods.childCount; i++)
         {
-            ShopBuyCoinBtt_Christmas component = goods.GetChild(i).gameObject.GetComponent<ShopBuyCoinBtt_Christmas>();
-            if (component != null)
+            ShopBuyCoinBtt_Christmas buyBtt = goods.GetChild(i).gameObject.GetComponent<ShopBuyCoinBtt_Christmas>();
+            if (buyBtt != null)
             {
-                randomShowObjects.Add(component);
-                component.gameObject.SetActive(false);
+                randomShowObjects.Add(buyBtt);
+                buyBtt.gameObject.SetActive(false);
             }
         }
         if (MonoSingleton<GameData>.Instance.isAdsRemove || GameInitConfig.Instance.closeShopAdsRemove)
@@ -67,18 +67,18 @@ public class ChristmasGoodContainer : GoodContainer
 
     private void updateHeight()
     {
-        float num = banner.sizeDelta.y + goods.sizeDelta.y + 50f;
+        float contentHeight = banner.sizeDelta.y + goods.sizeDelta.y + 50f;
         if (MonoSingleton<GameData>.Instance.isAdsRemove || GameInitConfig.Instance.closeShopAdsRemove)
         {
-            num -= RemoveAdsBtt.sizeDelta.y;
+            contentHeight -= RemoveAdsBtt.sizeDelta.y;
         }
         if (!adsRewardBtt.CanShow())
         {
             RectTransform rectTransform = (RectTransform)adsRewardBtt.transform;
-            num -= rectTransform.sizeDelta.y;
+            contentHeight -= rectTransform.sizeDelta.y;
         }
         Vector2 sizeDelta = scrollContent.sizeDelta;
-        sizeDelta.y = num;
+        sizeDelta.y = contentHeight;
         scrollContent.sizeDelta = sizeDelta;
     }
 

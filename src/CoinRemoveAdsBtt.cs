@@ -21,19 +21,17 @@ public class CoinRemoveAdsBtt : MonoBehaviour
             return;
         }
         base.gameObject.SetActive(true);
-        Image[] array = bttImages;
-        foreach (Image image in array)
+        foreach (Image image in bttImages)
         {
             Color color = image.color;
             color.a = 1f;
             image.color = color;
         }
-        Text[] array2 = bttTxtes;
-        foreach (Text text in array2)
+        foreach (Text text in bttTxtes)
         {
-            Color color2 = text.color;
-            color2.a = 1f;
-            text.color = color2;
+            Color color = text.color;
+            color.a = 1f;
+            text.color = color;
         }
         bttAni.ui_in(null);
     }
@@ -56,22 +54,20 @@ public class CoinRemoveAdsBtt : MonoBehaviour
     {
         GameData.isRMBPlayer = true;
         MonoSingleton<GameData>.Instance.RemoveAds();
-        float num = 0.5f;
-        Image[] array = bttImages;
-        foreach (Image target in array)
+        float fadeTime = 0.5f;
+        foreach (Image target in bttImages)
         {
-            target.DOFade(0f, num);
+            target.DOFade(0f, fadeTime);
         }
-        Text[] array2 = bttTxtes;
-        foreach (Text target2 in array2)
+        foreach (Text target in bttTxtes)
         {
-            target2.DOFade(0f, num);
+            target.DOFade(0f, fadeTime);
         }
         Common_Expand.delayCall(this, delegate
         {
             GetComponentInParent<GoodContainer>().Refresh();
             base.gameObject.SetActive(false);
-        }, num);
+        }, fadeTime);
         CoinShop.Instance.hasBuySomeThing = true;
     }
 }

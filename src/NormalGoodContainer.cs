@@ -38,20 +38,20 @@ public class NormalGoodContainer : GoodContainer
 
     private void Awake()
     {
-        ShopBuyDoubleBtt[] componentsInChildren = dobuleBuyRoot.GetComponentsInChildren<ShopBuyDoubleBtt>();
-        if (componentsInChildren != null)
+        ShopBuyDoubleBtt[] doubleBtts = dobuleBuyRoot.GetComponentsInChildren<ShopBuyDoubleBtt>();
+        if (doubleBtts != null)
         {
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            for (int i = 0; i < doubleBtts.Length; i++)
             {
-                buyDoubleBtts.Add(componentsInChildren[i]);
+                buyDoubleBtts.Add(doubleBtts[i]);
             }
         }
         for (int j = 0; j < buyGoldBttsRoot.childCount; j++)
         {
-            ShopBuyCoinBtt component = buyGoldBttsRoot.GetChild(j).GetComponent<ShopBuyCoinBtt>();
-            if (component != null)
+            ShopBuyCoinBtt coinBtt = buyGoldBttsRoot.GetChild(j).GetComponent<ShopBuyCoinBtt>();
+            if (coinBtt != null)
             {
-                buyGoldBtts.Add(component);
+                buyGoldBtts.Add(coinBtt);
             }
         }
     }
@@ -110,7 +110,7 @@ public class NormalGoodContainer : GoodContainer
 
     public void SetStatusGoldAndDay()
     {
-        float num = 0f;
+        float contentHeight = 0f;
         if (MonoSingleton<GameData>.Instance.solvedLevel.ChapterIndex < SDKInfo.Inst.GoldX2StartChapter)
         {
             ActivePart.SetActive(false);
@@ -138,35 +138,35 @@ public class NormalGoodContainer : GoodContainer
             {
                 dobuleBuyRoot.gameObject.SetActive(false);
                 Vector2 anchoredPosition = buyGoldBttsRoot.anchoredPosition;
-                anchoredPosition.y = 0f - noDoubleTopPadding;
+                anchoredPosition.y = -noDoubleTopPadding;
                 buyGoldBttsRoot.anchoredPosition = anchoredPosition;
             }
         }
         if (dobuleBuyRoot.gameObject.activeSelf)
         {
-            num += dobuleBuyRoot.sizeDelta.y;
+            contentHeight += dobuleBuyRoot.sizeDelta.y;
         }
         else
         {
-            num += noDoubleTopPadding;
+            contentHeight += noDoubleTopPadding;
         }
-        num += buyGoldBttsRoot.sizeDelta.y;
+        contentHeight += buyGoldBttsRoot.sizeDelta.y;
         if (MonoSingleton<GameData>.Instance.isAdsRemove || GameInitConfig.Instance.closeShopAdsRemove)
         {
-            num -= alwaysRemoveAdsBtt.sizeDelta.y;
+            contentHeight -= alwaysRemoveAdsBtt.sizeDelta.y;
         }
         if (!adsRewardBtt.CanShow())
         {
             RectTransform rectTransform = (RectTransform)adsRewardBtt.transform;
-            num -= rectTransform.sizeDelta.y;
+            contentHeight -= rectTransform.sizeDelta.y;
         }
         else
         {
             adsRewardBtt.show();
         }
-        num += scrollContentHeightAdd;
+        contentHeight += scrollContentHeightAdd;
         Vector2 sizeDelta = scrollContent.sizeDelta;
-        sizeDelta.y = num;
+        sizeDelta.y = contentHeight;
         scrollContent.sizeDelta = sizeDelta;
     }
 

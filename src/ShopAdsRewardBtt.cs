@@ -51,8 +51,7 @@ public class ShopAdsRewardBtt : MonoBehaviour
 
     private void FinishAds()
     {
-        int num = (int)(DateUtil.GetTimeStamp(DateTime.Now) / 1000);
-        LastTimeStamp = num;
+        LastTimeStamp = (int)(DateUtil.GetTimeStamp(DateTime.Now) / 1000);
     }
 
     public void Claim()
@@ -71,15 +70,13 @@ public class ShopAdsRewardBtt : MonoBehaviour
 
     public void show()
     {
-        Image[] array = bttImages;
-        foreach (Image target in array)
+        foreach (Image target in bttImages)
         {
             target.DOFade(1f, 0f);
         }
-        Text[] array2 = bttTxtes;
-        foreach (Text target2 in array2)
+        foreach (Text target in bttTxtes)
         {
-            target2.DOFade(1f, 0f);
+            target.DOFade(1f, 0f);
         }
         base.gameObject.SetActive(true);
     }
@@ -93,22 +90,20 @@ public class ShopAdsRewardBtt : MonoBehaviour
             UIFlyGoldUItil.CreateFlyCoins(DoFlyGold: false, CoinShop.Instance.transform, goldPos.position, rewardGold, goldFlyCure, delegate
             {
                 UIEventSystem.EnableInput = true;
-                float num = 0.5f;
-                Image[] array = bttImages;
-                foreach (Image target in array)
+                float fadeTime = 0.5f;
+                foreach (Image target in bttImages)
                 {
-                    target.DOFade(0f, num);
+                    target.DOFade(0f, fadeTime);
                 }
-                Text[] array2 = bttTxtes;
-                foreach (Text target2 in array2)
+                foreach (Text target in bttTxtes)
                 {
-                    target2.DOFade(0f, num);
+                    target.DOFade(0f, fadeTime);
                 }
                 Common_Expand.delayCall(this, delegate
                 {
                     GetComponentInParent<GoodContainer>().Refresh();
                     base.gameObject.SetActive(false);
-                }, num);
+                }, fadeTime);
             }, 15);
         }
         else
