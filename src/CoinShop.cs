@@ -7,7 +7,7 @@ public class CoinShop : MonoBehaviour
 {
     private static CoinShop _instance;
 
-    private bool isFlag;
+    private bool isClosing;
 
     public GameObject Scaler;
 
@@ -80,7 +80,7 @@ public class CoinShop : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && UIEventSystem.EnableInput && !isFlag)
+        if (Input.GetKeyDown(KeyCode.Escape) && UIEventSystem.EnableInput && !isClosing)
         {
             OnButtonClose(DoPlaySound: false);
         }
@@ -94,7 +94,7 @@ public class CoinShop : MonoBehaviour
         }
         UIMovement.GetInstance().UI_MyMoveOut(Scaler);
         Aux_BtnAni.grpOut("CoinButton", null);
-        isFlag = true;
+        isClosing = true;
         if (!hasBuySomeThing && !MonoSingleton<GameData>.Instance.VipData.valid && AdProviderCaptain.getInstance().HasVideo())
         {
             Function.delayCall(delegate
@@ -107,7 +107,7 @@ public class CoinShop : MonoBehaviour
     private void OnEnable()
     {
         hasBuySomeThing = false;
-        isFlag = false;
+        isClosing = false;
         if (SDKBridge.GetInstance().isChristmas())
         {
             normalShop.SetActive(false);

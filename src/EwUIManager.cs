@@ -222,12 +222,12 @@ public class EwUIManager : MonoBehaviour {
         }
     }
 
-    public void GoButtonClick(bool flag)
+    public void GoButtonClick(bool forward)
     {
         LevelSounds.Instance.PlayAudio("btn_click");
         mNeedMove = true;
         mMoveSpeed = 0;
-        if (flag)
+        if (forward)
         {
             mTargetValue++;
         }
@@ -259,9 +259,9 @@ public class EwUIManager : MonoBehaviour {
     }
 
 
-    public void CloseButtonClick(bool isFlag)
+    public void CloseButtonClick(bool playSound)
     {
-        if (isFlag)
+        if (playSound)
         {
             LevelSounds.Instance.PlayAudio("btn_click");
         }

@@ -308,16 +308,16 @@ public class HtpUIManager : MonoBehaviour
         mMoveSpeed = 0;
     }
     /// <summary>
-    /// flag true moves to the next page and false to the previous one, clamped to 0 and 1. Example:
+    /// forward true moves to the next page and false to the previous one, clamped to 0 and 1. Example:
     /// going forward from 0.6666 gives 0.9999, which is at least 0.999 and becomes 1. Going back
     /// from 1 gives 0.6667, the third page.
     /// </summary>
-    public void GoButtonClick(bool flag)
+    public void GoButtonClick(bool forward)
     {
         MonoSingleton<LevelSounds>.Instance.PlayAudio("btn_click");
         mNeedMove = true;
         mMoveSpeed = 0;
-        if (flag)
+        if (forward)
         {
             mTargetValue += 0.3333f;
             if (mTargetValue >= 0.999f)
@@ -417,12 +417,12 @@ public class HtpUIManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// isFlag true plays the click sound, and the Escape path passes false. Slides the Scaler
+    /// playSound true plays the click sound, and the Escape path passes false. Slides the Scaler
     /// content out and plays the HtpButton group-out animation.
     /// </summary>
-    public void CloseButtonClick(bool isFlag)
+    public void CloseButtonClick(bool playSound)
     {
-        if (isFlag)
+        if (playSound)
         {
             MonoSingleton<LevelSounds>.Instance.PlayAudio("btn_click");
         }

@@ -119,7 +119,7 @@ public class PausedUIManager : MonoBehaviour {
 		}
 		SetMusicButton (SoundManger.Instance.IsMusicOpen);
 		SetAudioButton (SoundManger.Instance.IsAudioOpen);
-		isFlag = false;
+		isClosing = false;
 
 
 		
@@ -129,7 +129,7 @@ public class PausedUIManager : MonoBehaviour {
 	void Update ()
 	{
 		if (mode == SettingMode.startScene) {
-			if (UIEventSystem.EnableInput && Input.GetKeyDown (KeyCode.Escape) && !isFlag && !ThemesUIManager.Instance.isThemes) {
+			if (UIEventSystem.EnableInput && Input.GetKeyDown (KeyCode.Escape) && !isClosing && !ThemesUIManager.Instance.isThemes) {
 				OnButtonClose (false);
             }	
 		}
@@ -160,11 +160,11 @@ public class PausedUIManager : MonoBehaviour {
 	{
 		PausedPanel.Instance.gameObject.SetActive (true);
 	}
-	bool isFlag;
+	bool isClosing;
 
-	public void OnButtonClose (bool flag)
+	public void OnButtonClose (bool playSound)
 	{
-		if (flag)
+		if (playSound)
 			LevelSounds.Instance.PlayAudio ("btn_click");
 		UIMovement.GetInstance ().UI_MyMoveOut (Scaler);
 		Aux_BtnAni.grpOut ("PausedButton");
@@ -181,7 +181,7 @@ public class PausedUIManager : MonoBehaviour {
 				PlayUIManager.Instance.isFlag = true;
 			} else if (mode == SettingMode.startScene) {
 				StartUIManager.Instance.isSetting = false;
-				isFlag = true;
+				isClosing = true;
 			}
 		}
 	}
