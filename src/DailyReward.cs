@@ -121,7 +121,7 @@ public class DailyReward : MonoBehaviour
         buttons.Add(CloseButton);
         buttons.Add(ClaimButton);
 
-        if (!AdProviderCaptain.getInstance().HasVideo() || !(SDKInfo.Inst._doubleAdsState == DoubleAdsState.Open || SDKInfo.Inst._doubleAdsState == default(DoubleAdsState)))
+        if (!AdProviderCaptain.getInstance().HasVideo() || !(SDKInfo.Inst._doubleAdsState == DoubleAdsState.Open || SDKInfo.Inst._doubleAdsState == DoubleAdsState.Default))
         {
             ClaimButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -459);
             AdsButton.SetActive(false);
@@ -279,11 +279,11 @@ public class DailyReward : MonoBehaviour
         fire.localScale = Vector3.one;
         fire.GetComponent<Renderer>().sortingOrder = 4;
 
-        Vector3[] v = new Vector3[3];
-        v[0] = coin.transform.position;
-        v[2] = coinBoxPos;
-        v[1] = new Vector3(-10 + index * 120, 400 + index * 20, 0);
-        coin.transform.DOPath(v, 0.8f, PathType.CatmullRom).OnComplete(() =>
+        Vector3[] path = new Vector3[3];
+        path[0] = coin.transform.position;
+        path[2] = coinBoxPos;
+        path[1] = new Vector3(-10 + index * 120, 400 + index * 20, 0);
+        coin.transform.DOPath(path, 0.8f, PathType.CatmullRom).OnComplete(() =>
         {
             Common_Expand.delayCall(this, () =>
             {
@@ -294,9 +294,7 @@ public class DailyReward : MonoBehaviour
                 }
             }, 1f);
 
-            int tempG = gold; 
-
-            GameData.Instance.AddGold(tempG);
+            GameData.Instance.AddGold(gold);
             Destroy(coin);
         });
     }

@@ -254,8 +254,8 @@ public class SpinManager : MonoBehaviour
                 Common_Expand.delayCall(this, () =>
                 {
                     // 奖励界面
-                    GameObject go = Instantiate(_rewardCanvas).gameObject;
-                    go.GetComponent<SpineRewardManager>().initReward((SpinReward)index);
+                    GameObject rewardCanvas = Instantiate(_rewardCanvas);
+                    rewardCanvas.GetComponent<SpineRewardManager>().initReward((SpinReward)index);
 
                     isRotating = false;
                     if (!GameData.isReadyToSpin || !AdProviderCaptain.getInstance().HasVideo())
@@ -302,7 +302,7 @@ public class SpinManager : MonoBehaviour
 
     public int GetReward()
     {
-        int _index = 6;
+        int rewardIndex = (int)SpinReward.Empty;
         List<int> lists = new List<int>();
         lists.Add(SDKInfo.Inst._spinRate.GoldX20);
         lists.Add(SDKInfo.Inst._spinRate.GoldX40);
@@ -322,22 +322,22 @@ public class SpinManager : MonoBehaviour
         //Empty 6
         //Sale 7
         int allrate = 0;
-        int temp = 0;
+        int rateSum = 0;
         for (int i = 0, len = lists.Count; i < len; i++)
         {
             allrate += lists[i];
         }
-        int num = UnityEngine.Random.Range(0, allrate);
+        int roll = UnityEngine.Random.Range(0, allrate);
         for (int i = 0, len = lists.Count; i < len; i++)
         {
-            temp = temp + lists[i];
-            if (num < temp)
+            rateSum = rateSum + lists[i];
+            if (roll < rateSum)
             {
-                _index = i;
+                rewardIndex = i;
                 break;
             }
         }
-        return _index;
+        return rewardIndex;
     }
 
     public void OnCloseButtonClick(bool isClick = true)

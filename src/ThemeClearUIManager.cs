@@ -256,19 +256,19 @@ public class ThemeClearUIManager : MonoBehaviour {
     private void CollectionAni() {
         // Builds a separate emblem copy at this panel's emblem position, with a pooled fire
         // particle set to follow it.
-        GameObject temp = GameObject.Instantiate(ResourceManager.LoadObject("Prefab", "CollectionImage") as GameObject);
+        GameObject emblemCopy = GameObject.Instantiate(ResourceManager.LoadObject("Prefab", "CollectionImage") as GameObject);
         //根据chapterIndex设置不同主题的Sprite
         if (ChapterIndex < MonoSingleton<GameData>.Instance.runtimeChapters.Count)
         {
             RuntimeChapterDomain chapter = MonoSingleton<GameData>.Instance.runtimeChapters[ChapterIndex];
-            temp.GetComponent<Image>().sprite = chapter.chapter.collectionImage;
+            emblemCopy.GetComponent<Image>().sprite = chapter.chapter.collectionImage;
         }
-        temp.GetComponent<Image>().SetNativeSize();
-        temp.transform.SetParent(ChapterUIPanel.Instance.transform);
-        temp.GetComponent<Image>().transform.localScale = new Vector3(2, 2, 1);
-        temp.GetComponent<Image>().GetComponent<RectTransform>().anchoredPosition = CollectionImage.GetComponent<RectTransform>().anchoredPosition;
-        Transform particle = PoolMaster.GetInstance().SpawnItem(PoolType.PSFire, temp.transform.position, Quaternion.identity);
-        PoolMaster.GetInstance().SetFollowTarget(particle, temp.transform);
+        emblemCopy.GetComponent<Image>().SetNativeSize();
+        emblemCopy.transform.SetParent(ChapterUIPanel.Instance.transform);
+        emblemCopy.GetComponent<Image>().transform.localScale = new Vector3(2, 2, 1);
+        emblemCopy.GetComponent<Image>().GetComponent<RectTransform>().anchoredPosition = CollectionImage.GetComponent<RectTransform>().anchoredPosition;
+        Transform particle = PoolMaster.GetInstance().SpawnItem(PoolType.PSFire, emblemCopy.transform.position, Quaternion.identity);
+        PoolMaster.GetInstance().SetFollowTarget(particle, emblemCopy.transform);
         particle.localScale = new Vector3(2, 2, 1);
         particle.GetComponent<Renderer>().sortingOrder = 4;
 
@@ -280,15 +280,15 @@ public class ThemeClearUIManager : MonoBehaviour {
             //将要飞行的物体，锁定在最新的章节界面对应关卡的位置
             ChapterUIPanel.Instance.ScrollToChapter(ChapterIndex);
             Transform target = ChapterUIPanel.Instance.NowChapters[ChapterIndex].head.collectImg.transform;
-            temp.transform.DOScale(new Vector3(0.8f, 0.8f, 1), duration);
-            temp.transform.DOMove(target.transform.position, duration).OnComplete(() =>
+            emblemCopy.transform.DOScale(new Vector3(0.8f, 0.8f, 1), duration);
+            emblemCopy.transform.DOMove(target.transform.position, duration).OnComplete(() =>
             {
-                GameObject pTar = GameObject.Instantiate(ResourceManager.LoadObject("Prefab", "HintAnimation") as GameObject);
-                pTar.transform.SetParent(target);
-                pTar.transform.localPosition = Vector3.zero;
-                pTar.transform.localScale = Vector3.one;
-                pTar.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationState.SetAnimation(0, "RC", false);
-                Destroy(pTar, duration * 2);
+                GameObject hintAni = GameObject.Instantiate(ResourceManager.LoadObject("Prefab", "HintAnimation") as GameObject);
+                hintAni.transform.SetParent(target);
+                hintAni.transform.localPosition = Vector3.zero;
+                hintAni.transform.localScale = Vector3.one;
+                hintAni.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationState.SetAnimation(0, "RC", false);
+                Destroy(hintAni, duration * 2);
 
                 ChapterUIPanel.Instance.NowChapters[ChapterIndex].head.PlayClearAni();
 
@@ -303,7 +303,7 @@ public class ThemeClearUIManager : MonoBehaviour {
                 }
                 // The copy is destroyed only when the move completes, about one second after
                 // closing began.
-                Destroy(temp);
+                Destroy(emblemCopy);
             });
 
 
