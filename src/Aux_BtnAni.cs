@@ -45,26 +45,26 @@ public class Aux_BtnAni : MonoBehaviour, IPointerClickHandler
     static void reg(Aux_BtnAni btnAni)
     {
         string tag = btnAni._tag.Length > 0 ? btnAni._tag : "base";
-        HashSet<Aux_BtnAni> tmp;
-        _glbList.TryGetValue(tag, out tmp);
-        if (tmp == null)
+        HashSet<Aux_BtnAni> grp;
+        _glbList.TryGetValue(tag, out grp);
+        if (grp == null)
         {
-            tmp = new HashSet<Aux_BtnAni>();
-            _glbList[tag] = tmp;
+            grp = new HashSet<Aux_BtnAni>();
+            _glbList[tag] = grp;
         }
-        tmp.Add(btnAni);
+        grp.Add(btnAni);
     }
 
     static void remove(Aux_BtnAni btnAni)
     {
         string tag = btnAni._tag.Length > 0 ? btnAni._tag : "base";
-        HashSet<Aux_BtnAni> tmp;
-        _glbList.TryGetValue(tag, out tmp);
-        if (tmp == null)
+        HashSet<Aux_BtnAni> grp;
+        _glbList.TryGetValue(tag, out grp);
+        if (grp == null)
         {
             return;
         }
-        tmp.Remove(btnAni);
+        grp.Remove(btnAni);
     }
 
     /// <summary>
@@ -166,12 +166,12 @@ public class Aux_BtnAni : MonoBehaviour, IPointerClickHandler
     {
         for (int i = 0; i < tweenList.Length; i++)
         {
-            Tween tmp;
+            Tween copy;
             if (tweenList[i].gameObject != base.gameObject)
             {
-                tmp = base.gameObject.AddComponent(tweenList[i].GetType()) as Tween;
-                tweenList[i].copyTo(tmp);
-                tweenList[i] = tmp;
+                copy = base.gameObject.AddComponent(tweenList[i].GetType()) as Tween;
+                tweenList[i].copyTo(copy);
+                tweenList[i] = copy;
             }
         }
     }
@@ -202,15 +202,15 @@ public class Aux_BtnAni : MonoBehaviour, IPointerClickHandler
                 _allTween.AddRange(_click);
             }
         }
-        foreach (var tmpTween in _allTween)
+        foreach (var tween in _allTween)
         {
-            if (tmpTween.enabled)
+            if (tween.enabled)
             {
                 if (reset)
                 {
-                    tmpTween.replay();
+                    tween.replay();
                 }
-                tmpTween.enabled = false;
+                tween.enabled = false;
             }
         }
     }

@@ -45,14 +45,14 @@ public class MyDotweenAdd : MonoBehaviour {
         }
     }
 
-    public static void FadeSpriteFrom(GameObject target, float EndValue, float duration, Ease easeType = Ease.Linear) {
+    public static void FadeSpriteFrom(GameObject target, float StartValue, float duration, Ease easeType = Ease.Linear) {
         if (target == null) {
             return ;
         }
         var renderers = target.GetComponentsInChildren<SpriteRenderer>();
         for (int i = 0, max = renderers.Length; i < max; i++) {
-            // Because of From(), EndValue is the starting alpha here, not the end.
-            renderers[i].DOFade(EndValue, duration).SetEase(easeType).From();
+            // Because of From(), StartValue is the starting alpha here, not the end.
+            renderers[i].DOFade(StartValue, duration).SetEase(easeType).From();
         }
     }
 
@@ -60,15 +60,15 @@ public class MyDotweenAdd : MonoBehaviour {
         if (target == null) {
             return;
         }
-        var renderers = target.GetComponentsInChildren<UnityEngine.UI.Image>();
-        for (int i = 0, max = renderers.Length; i < max; i++) {
+        var images = target.GetComponentsInChildren<UnityEngine.UI.Image>();
+        for (int i = 0, max = images.Length; i < max; i++) {
             // isFrom picks the direction: true animates from EndValue to each Image's current
             // colour, and false from the current colour to EndValue.
             if (isFrom) {
-                renderers[i].DOColor(EndValue, duration).SetEase(easeType).From();
+                images[i].DOColor(EndValue, duration).SetEase(easeType).From();
             }
             else {
-                renderers[i].DOColor(EndValue, duration).SetEase(easeType);
+                images[i].DOColor(EndValue, duration).SetEase(easeType);
             }
         }
     }

@@ -79,24 +79,24 @@ public class TextScale : BaseMeshEffect
                 // An anchor already edited (an earlier slot) has moved by offSet alone; undo that.
                 Vector2 linePos = (Vector2)vertexs[pureIndex].position - (pureIndex < j ? offSet : Vector2.zero);
 
-                UIVertex scale_vertext = vertexs[j];
-                Vector2 pOffSet = (Vector2)scale_vertext.position - linePos;
+                UIVertex vertex = vertexs[j];
+                Vector2 pOffSet = (Vector2)vertex.position - linePos;
                 pOffSet.x = pOffSet.x * scale.x;
                 pOffSet.y = pOffSet.y * (scale.y);
                 // Anchor (10,0), vertex (20,5), scale (2,1) and zero offSet give (30,5).
-                scale_vertext.position = linePos + offSet + pOffSet;
+                vertex.position = linePos + offSet + pOffSet;
 
-                vertexs[j] = scale_vertext;
+                vertexs[j] = vertex;
                 // Stream triangles are quad vertices 0,1,2 and 2,3,0, so slots 0–2 map to vertices
                 // 0–2 and slot 4 to vertex 3; for example, j = 10 writes vertex 7.
                 if (j % 6 <= 2)
                 {
-                    vh.SetUIVertex(scale_vertext, j / 6 * 4 + j % 6);
+                    vh.SetUIVertex(vertex, j / 6 * 4 + j % 6);
                 }
 
                 if (j % 6 == 4)
                 {
-                    vh.SetUIVertex(scale_vertext, j / 6 * 4 + j % 6 - 1);
+                    vh.SetUIVertex(vertex, j / 6 * 4 + j % 6 - 1);
                 }
             }
         }

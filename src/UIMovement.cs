@@ -236,10 +236,10 @@ public class UIMovement : MonoBehaviour
     IEnumerator _MoveItems(GameObject[] m_items)
     {
         GameObject[] m_Buys = new GameObject[5];
-        for (int aa = 0; aa < 5; aa++)
+        for (int i = 0; i < 5; i++)
         {
-            m_Buys[aa] = m_items[aa].transform.parent.gameObject;
-            m_Buys[aa].SetActive(false);
+            m_Buys[i] = m_items[i].transform.parent.gameObject;
+            m_Buys[i].SetActive(false);
         }
         yield return new WaitForSeconds(0.4f);
         for (int i = 0; i < 5; i++)
