@@ -48,8 +48,7 @@ public class LoadUIManager : MonoBehaviour {
 	void SetLoadingImage(){
 		// The stored index must lie within images, since it is used without a check.
 		var index = PlayerPrefs.GetInt("Loading", 0);
-		var sprite = images[index];
-		loadingImage.sprite = sprite;
+		loadingImage.sprite = images[index];
 		loadingImage.SetNativeSize();
 	}
 

@@ -65,8 +65,7 @@ public class LoadingUIManager : MonoBehaviour
     private void Start()
     {
         int index = UnityEngine.Random.Range(0, images.Length);
-        var sprite = images[index];
-        loadingImage.sprite = sprite;
+        loadingImage.sprite = images[index];
         loadingImage.SetNativeSize();
     }
 

@@ -123,10 +123,10 @@ public class SndMgr : MonoBehaviour {
         // once.
         if (_sndPlayBuf.Count > 0)
         {
-            foreach (var i in _sndPlayBuf)
+            foreach (var entry in _sndPlayBuf)
             {
-                var sndClip = i.Key;
-                var vol = i.Value;
+                var sndClip = entry.Key;
+                var vol = entry.Value;
                 _snd.PlayOneShot(sndClip, vol);
             }
             _sndPlayBuf.Clear();

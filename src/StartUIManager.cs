@@ -325,9 +325,9 @@ public class StartUIManager : MonoBehaviour
 
     private void Show()
     {
-        GameObject backbround = QuitUIManager.Instance.transform.Find("BackGround").gameObject;
+        GameObject background = QuitUIManager.Instance.transform.Find("BackGround").gameObject;
         CGDoKill(QuitUIManager.Instance.Scaler);
-        CGDoKill(backbround);
+        CGDoKill(background);
 
         UIMovement.GetInstance().UI_MyMoveIn(QuitUIManager.Instance.Scaler);
         Aux_BtnAni.grpIn("QuitButton");

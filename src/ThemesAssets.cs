@@ -52,12 +52,12 @@ public class ThemesAssets : MonoBehaviour
         {
             if (_inst == null)
             {
-                GameObject go = Resources.Load<GameObject>("ThemesAssets");
-                if (go == null)
+                GameObject prefab = Resources.Load<GameObject>("ThemesAssets");
+                if (prefab == null)
 				{
                     throw new UnityException("no ThemesAssets pfb");
                 }
-                _inst = go.GetComponent<ThemesAssets>();
+                _inst = prefab.GetComponent<ThemesAssets>();
             }
             return _inst;
         }
@@ -82,15 +82,15 @@ public class ThemesAssets : MonoBehaviour
 
 	public bool HasSpriteOfName(string Name)
 	{
-		bool bo = false;
+		bool hasSprite = false;
 		if(typeof(ThemesInfos).GetField(Name) != null)
 		{
-			bo = true;
+			hasSprite = true;
 		}
 		else if(typeof(ThemesInfos).GetField(Name.ToUpper()) != null)
 		{
-			bo = true;
+			hasSprite = true;
 		}
-		return bo;
+		return hasSprite;
 	}
 }
