@@ -6,12 +6,12 @@ public class CharAnim : MonoBehaviour {
     public float speed = 1f;
     public int radius = 3;
     private RectTransform _rectTransform;
-    private Vector2 _vector2;
+    private Vector2 _homePos;
     private Coroutine _randomRoutine;
     void Awake()
     {
         _rectTransform = this.transform as RectTransform;
-        _vector2 = _rectTransform.anchoredPosition;
+        _homePos = _rectTransform.anchoredPosition;
     }
     void OnEnable()
     {
@@ -34,7 +34,7 @@ public class CharAnim : MonoBehaviour {
             float amoutX = dir() * Random.Range(0.5f, 1.0f)*radius;
             float amoutY = dir() * Random.Range(0.5f, 1.0f)*radius;
             Vector2 now = _rectTransform.anchoredPosition;
-            Vector2 dest = new Vector2(_vector2.x+amoutX, _vector2.y+amoutY);
+            Vector2 dest = new Vector2(_homePos.x+amoutX, _homePos.y+amoutY);
             float duration = Vector2.Distance(now, dest) / speed;
             _rectTransform.DOAnchorPos(dest, duration).SetEase(Ease.Linear);
             yield return new WaitForSeconds(duration);

@@ -31,11 +31,11 @@ public class ClearDrawLine : MonoBehaviour,IPointerUpHandler,IPointerDownHandler
 	public void ClearColor()
 	{
 		float scale = 1f - (CreateGameLevel.Instance.dataInfo.Word.Length - 3) * 0.05f;
-		foreach (var VARIABLE in MonoSingleton<WordsManager>.Instance.SelectedWords)
+		foreach (var letter in MonoSingleton<WordsManager>.Instance.SelectedWords)
 		{
-			VARIABLE.GetComponent<Image>().color = Color.white;
-			VARIABLE.transform.DOKill();
-			VARIABLE.transform.DOScale(scale, 1);
+			letter.GetComponent<Image>().color = Color.white;
+			letter.transform.DOKill();
+			letter.transform.DOScale(scale, 1);
 		}
 	}
 }

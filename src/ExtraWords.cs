@@ -34,7 +34,7 @@ public class ExtraWords : MonoBehaviour
     public AnimationCurve showCurve;
     public AnimationCurve hideCurve;
     private bool isEnable = false;
-    private bool isFlag = false;
+    private bool isClosing = false;
     public float delayTimer = 1f;
 
     private bool isLock = false;
@@ -94,10 +94,10 @@ public class ExtraWords : MonoBehaviour
 
     void Initialize()
     {
-        var cs = GetComponent<Canvas>();
-        if (cs != null)
+        var canvas = GetComponent<Canvas>();
+        if (canvas != null)
         {
-            cs.worldCamera = Camera.main;
+            canvas.worldCamera = Camera.main;
         }
 
         if (CloseButton == null)
@@ -174,7 +174,7 @@ public class ExtraWords : MonoBehaviour
             Aux_BtnAni.grpIn("ExtraAds");
         }
 
-        isFlag = false;
+        isClosing = false;
         if (Screen.width == 1440 && Screen.height == 2960)
         {
             HelpButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(-286, 628);
@@ -231,14 +231,14 @@ public class ExtraWords : MonoBehaviour
     {
         GameObject goldFly = (GameObject) ResourceManager.LoadObject("Prefab", "CoinImage");
 
-        var random = 0f;
+        var flyTime = 0f;
         const int count = 5;
         var coinIndex = 0;
         var splitCoin = totalCoin/count;
         for (int i = 0; i < count; i++)
         {
        
-        random = UnityEngine.Random.Range(0.9f, 1.1f) * 0.8f;
+        flyTime = UnityEngine.Random.Range(0.9f, 1.1f) * 0.8f;
 
         GameObject flyGold;
         flyGold = (GameObject)Instantiate(goldFly);
@@ -261,14 +261,14 @@ public class ExtraWords : MonoBehaviour
         path[1] = path[0] + center * UnityEngine.Random.Range(220f, 520f);
         path[2] = path[1] + ((path[3] - path[1]) * 0.5f).rotateZ(UnityEngine.Random.Range(-15f, 15f));
 
-        var tweener = flyGold.transform.DOPath(path, random,
+        var tweener = flyGold.transform.DOPath(path, flyTime,
             PathType.CatmullRom, PathMode.Full3D, 10).SetEase(FlyGoldCurve);
 
         flyGold.transform.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-45f, 45f));
         var randomRotation = UnityEngine.Random.Range(0, 2) == 1 ? 1 : -1;
         var rot = Vector3.zero;
         rot.y = UnityEngine.Random.Range(0f, 90f) * randomRotation;
-        flyGold.transform.DORotate(rot, random, RotateMode.LocalAxisAdd);
+        flyGold.transform.DORotate(rot, flyTime, RotateMode.LocalAxisAdd);
         tweener.OnComplete(() =>
         {
             Destroy(flyGold.gameObject);
@@ -327,7 +327,7 @@ public class ExtraWords : MonoBehaviour
         CommonUIManager.Instance.coinBoxBtt.CancelShowToFront();
     }
 
-    void onDisable()
+    void PlayClose()
     {
         CommonUIManager.Instance.coinBoxBtt.CancelShowToFront();
         if (SDKBridge.GetInstance().FloatingWindowBanner())
@@ -429,21 +429,21 @@ public class ExtraWords : MonoBehaviour
         {
             PlayUIManager.Instance.bottle.isExtraWord = false;
             isLock = true;
-            isFlag = true;
-            onDisable();
+            isClosing = true;
+            PlayClose();
         }
     }
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && UIEventSystem.EnableInput && !isFlag)
+        if (Input.GetKeyDown(KeyCode.Escape) && UIEventSystem.EnableInput && !isClosing)
         {
             if (!ExtraWordDao.IsFull())
             {
                 PlayUIManager.Instance.bottle.isExtraWord = false;
                 isLock = true;
-                isFlag = true;
-                onDisable();
+                isClosing = true;
+                PlayClose();
             }
         }
 

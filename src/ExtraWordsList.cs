@@ -30,8 +30,8 @@ public class ExtraWordsList : MonoBehaviour
             var obj = Instantiate(wordText);
             obj.GetComponent<Text>().text = item;
 
-            var temp = ExtraWordsListUIManager.Instance.ExtraWordsListImage.transform.Find("WordsImage");
-            obj.transform.SetParent(temp);
+            var wordsImage = ExtraWordsListUIManager.Instance.ExtraWordsListImage.transform.Find("WordsImage");
+            obj.transform.SetParent(wordsImage);
         }
         transform.DOLocalMove(new Vector3(0, 52, 0), 2f).SetEase(curve);
     }

@@ -128,10 +128,10 @@ public class GameObjectPool : MonoSingleton<GameObjectPool>
     /// </summary>
     public void ClearAll()
     {
-        List<string> list = new List<string>(cache.Keys);
-        foreach (var item in list)
+        List<string> keys = new List<string>(cache.Keys);
+        foreach (var key in keys)
         {
-            Clear(item);
+            Clear(key);
         }
     }
 }

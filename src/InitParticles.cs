@@ -8,11 +8,11 @@ public class InitParticles : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        var PSR = GetComponentsInChildren<ParticleSystemRenderer>();
+        var renderers = GetComponentsInChildren<ParticleSystemRenderer>();
 
-        for (int i = 0, len = PSR.Length; i < len; ++i)
+        for (int i = 0, len = renderers.Length; i < len; ++i)
         {
-            PSR[i].sortingOrder = OrderInLayer;
+            renderers[i].sortingOrder = OrderInLayer;
         }
     }
 }

@@ -40,19 +40,19 @@ public class LampShine : MonoBehaviour
 
         while (Time.time<_endTime)
         {
-            float m_time = _curve.Evaluate(Time.time - _startTime)*_maxTime;
+            float fadeTime = _curve.Evaluate(Time.time - _startTime)*_maxTime;
 
-            if (m_time<_minTime)
+            if (fadeTime<_minTime)
             {
-                m_time = _minTime;
-            }else if (m_time>_maxTime)
+                fadeTime = _minTime;
+            }else if (fadeTime>_maxTime)
             {
-                m_time = _maxTime;
+                fadeTime = _maxTime;
             }
             
             
-            _light.DOFade(1, m_time).SetEase(_shineCurve);
-            yield return new WaitForSeconds(m_time+Random.Range(0f,1f));
+            _light.DOFade(1, fadeTime).SetEase(_shineCurve);
+            yield return new WaitForSeconds(fadeTime+Random.Range(0f,1f));
         }
     }
 }

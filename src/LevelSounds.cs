@@ -41,17 +41,17 @@ public class LevelSounds : MonoSingleton<LevelSounds>
     {
         if (MonoSingleton<SoundManger>.Instance.getIsAudioOpen() == false)
             return;
-        ArrayList arr = new ArrayList();
-        GameObject gameObject = new GameObject();
-        gameObject.transform.parent = this.transform;
+        ArrayList entry = new ArrayList();
+        GameObject player = new GameObject();
+        player.transform.parent = this.transform;
         AudioClip audio = Resources.Load("Sounds/Audios/" + Name) as AudioClip;
-        AudioSource source =  gameObject.AddComponent<AudioSource>();
+        AudioSource source =  player.AddComponent<AudioSource>();
         source.clip = audio;
         source.loop = true;
         source.Play();
-        arr.Add(tag);
-        arr.Add(gameObject);
-        m_tagAudios.Add(arr);
+        entry.Add(tag);
+        entry.Add(player);
+        m_tagAudios.Add(entry);
        
     }
 
