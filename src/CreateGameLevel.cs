@@ -1078,7 +1078,7 @@ public class CreateGameLevel : MonoBehaviour {
 		ExcuteButterflyMove();
 		
 		// Stores solved answer indices, not texts.
-		PlayerPrefs.SetString(key_solved_word, PlaygroundUtil.IntListToList(solvedWords.Keys.ToList()));
+		PlayerPrefs.SetString(key_solved_word, PlaygroundUtil.IntListToString(solvedWords.Keys.ToList()));
 	}
 
 	/// <summary>

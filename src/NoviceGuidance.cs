@@ -36,16 +36,12 @@ public class NoviceGuidance : MonoSingleton<NoviceGuidance>
             PlayerPrefs.SetInt("isButterfly", 0);
             PlayerPrefs.SetInt("isStar", 0);
         }
-        int num = PlayerPrefs.GetInt("isNG", 0);
-        isNG = Common_Expand.IntToBool(num);
+        isNG = Common_Expand.IntToBool(PlayerPrefs.GetInt("isNG", 0));
 
-        num = PlayerPrefs.GetInt("isExtraWord", 0);
-        isExtraWord = Common_Expand.IntToBool(num);
+        isExtraWord = Common_Expand.IntToBool(PlayerPrefs.GetInt("isExtraWord", 0));
 
-        num = PlayerPrefs.GetInt("isButterfly", 0);
-        isButterfly = Common_Expand.IntToBool(num);
+        isButterfly = Common_Expand.IntToBool(PlayerPrefs.GetInt("isButterfly", 0));
 
-        num = PlayerPrefs.GetInt("isStar", 0);
-        isStar = Common_Expand.IntToBool(num);
+        isStar = Common_Expand.IntToBool(PlayerPrefs.GetInt("isStar", 0));
     }
 }

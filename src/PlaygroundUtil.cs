@@ -41,7 +41,7 @@ public class PlaygroundUtil
         return ret;
     }
 
-    public static string IntListToList(List<int> list)
+    public static string IntListToString(List<int> list)
     {
         string result = string.Empty;
 

@@ -12,10 +12,10 @@ public class PoolMaster : MonoBehaviour
     {
         if (instance == null)
         {
-            GameObject isntanceGo = new GameObject("PoolMater");
-            isntanceGo.hideFlags = HideFlags.HideAndDontSave;
-            DontDestroyOnLoad(isntanceGo);
-            instance = isntanceGo.AddComponent<PoolMaster>();
+            GameObject instanceGo = new GameObject("PoolMater");
+            instanceGo.hideFlags = HideFlags.HideAndDontSave;
+            DontDestroyOnLoad(instanceGo);
+            instance = instanceGo.AddComponent<PoolMaster>();
         }
         return instance;
     }
@@ -52,7 +52,7 @@ public class PoolMaster : MonoBehaviour
         constructorPool.cullDespawned = false;
         constructorPool.logMessages = false;
 
-        var prefabPool = PoolManager.groups.common.CreatePool(constructorPool);
+        PoolManager.groups.common.CreatePool(constructorPool);
     }
 
     public Transform SpawnItem(PoolType m_type, Vector3 pos, Quaternion rotate)

@@ -72,23 +72,22 @@ public class Shuffle : MonoSingleton<Shuffle>
     private void InitSelectedWordsPosition(float radius, int wordsCount)
     {
         radius = radius * (1 + (wordsCount - 3) * 0.03f);
-        float totalTimer = 360.0f;
-        float pi = 0.017453292f * totalTimer;
-        float timer = pi;
-        float deltaTimer = pi / wordsCount;
+        float fullTurn = 360.0f;
+        float fullTurnRad = Mathf.Deg2Rad * fullTurn;
+        float angle = fullTurnRad;
+        float angleStep = fullTurnRad / wordsCount;
         for (var i = 0; i < wordsCount; i++)
         {
-            var x = Mathf.Cos(timer);
-            var y = Mathf.Sin(timer);
+            var x = Mathf.Cos(angle);
+            var y = Mathf.Sin(angle);
             selectedWordsPosition[i] = new Vector3(radius * y, radius * x, 0) + selectWord.transform.position;
-            timer -= deltaTimer;
+            angle -= angleStep;
         }
     }
 
     private void InitWords()
     {
-        GameObject[] tmp = CreateGameLevel.Instance.InitWords();
-        tmp.CopyTo(Words, 0);
+        CreateGameLevel.Instance.InitWords().CopyTo(Words, 0);
         for (int i = 0; i < WordsCount; i++)
         {
             Words[i].transform.SetParent(selectWord.transform);

@@ -44,8 +44,8 @@ public class WordsManager : MonoSingleton<WordsManager> {
     }
 
     public void ResetWords() {
-        foreach (var words in CreateGameLevel.Instance.words) {
-            words.GetComponent<WordDrawLine>().isFirst = true;
+        foreach (var word in CreateGameLevel.Instance.words) {
+            word.GetComponent<WordDrawLine>().isFirst = true;
         }
     }
 
@@ -82,10 +82,10 @@ public class WordsManager : MonoSingleton<WordsManager> {
                 SolveCombo++;
 
                 if (SolveCombo == SDKInfo.Inst.Evaluate_A) {
-                    GameObject tmpEvaluateAnim = Instantiate(evaluateAnim, Vector2.up * 150, Quaternion.identity);
+                    Instantiate(evaluateAnim, Vector2.up * 150, Quaternion.identity);
                 } else if (SolveCombo >= SDKInfo.Inst.Evaluate_B) {
                     SolveCombo = 0;
-                    GameObject tmpEvaluateAnim = Instantiate(evaluateAnim, Vector2.up * 400, Quaternion.identity);
+                    Instantiate(evaluateAnim, Vector2.up * 400, Quaternion.identity);
                 }
 
                 StopCoroutine("WaitHintShine");
@@ -146,9 +146,9 @@ public class WordsManager : MonoSingleton<WordsManager> {
 
             if (IsChangeValue == ChangeValueType.Add) {
                 var word = SelectedWords[SelectedWords.Count - 1];
-                bool isFirstCre = true;
+                bool isReused = true;
                 var item = MonoSingleton<GameObjectPool>.Instance.CreateObject(word, "SelectedWord", Vector3.zero,
-                    Quaternion.identity, ref isFirstCre);
+                    Quaternion.identity, ref isReused);
                 item.SetActive(true);
                 if (MonoSingleton<GameData>.Instance.Themes.ThemesState == ThemesState.Thanksgiving) {
                     item.GetComponent<Image>().color = new Color32(0xff, 0xb6, 0x5f, 0xff);
@@ -166,7 +166,7 @@ public class WordsManager : MonoSingleton<WordsManager> {
 
                 siblingIndex++;
                 item.transform.SetSiblingIndex(siblingIndex);
-                if (!isFirstCre) {
+                if (!isReused) {
                     item.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
                     float scale = WordHeight / word.transform.GetComponent<RectTransform>().sizeDelta.y;
 
