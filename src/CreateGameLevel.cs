@@ -29,8 +29,8 @@ public class CreateGameLevel : MonoBehaviour {
 	/// </summary>
 	public static float CrosswordAreaImagePositionY = -433f;
 	/// <summary>
-	/// Raised board Y; HideCrossword and ChangingChapter slide to the same value, written there as
-	/// the literal 337, before switching the play UI off.
+	/// Raised board Y; HideCrossword and ChangingChapter slide to it before switching the play UI
+	/// off.
 	/// </summary>
 	public static float InitCrosswordAreaImagePositionY = 337f;
 	private static CreateGameLevel _instance;
@@ -432,7 +432,7 @@ public class CreateGameLevel : MonoBehaviour {
 		// More than four answers switch to two columns, and rows is the per-column count, e.g. 5
 		// answers give ceil(5 / 2) = 3.
 		var cols = answers.Count > maxRowNumber ? 2 : 1;
-		 var rows = (int)Math.Ceiling((float)answers.Count / (float)cols);
+		 var rows = (int)Math.Ceiling((float)answers.Count / cols);
 		
 		var colsMaxWordLength = new int[cols];
 		int sum = 0;
@@ -1115,7 +1115,7 @@ public class CreateGameLevel : MonoBehaviour {
 			// Pairing by position means starHintLocation may not list more slots than the star
 			// word has letters.
 			var info = cells[i];
-			GameObject tempPS = Instantiate(ResourceManager.LoadObject("Prefab", "Picture") as GameObject) as GameObject;
+			GameObject tempPS = Instantiate(ResourceManager.LoadObject("Prefab", "Picture") as GameObject);
 			tempPS.transform.SetParent(info.square.transform.parent.parent);
 			tempPS.transform.position = info.square.transform.Find("Word").transform.position;
 			tempPS.transform.localScale = new Vector3(1, 1, 1);
@@ -2908,7 +2908,7 @@ public class CreateGameLevel : MonoBehaviour {
 		// Hides the board, turns the play UI off and leaves the board at its play Y for the next
 		// entry.
 		OnShowMap(false);
-		CrosswordAreaImage.GetComponent<RectTransform>().DOAnchorPosY(337f, 0.5f).OnComplete(() => 
+		CrosswordAreaImage.GetComponent<RectTransform>().DOAnchorPosY(InitCrosswordAreaImagePositionY, 0.5f).OnComplete(() => 
 			{
 				PlayUIManager.Instance.gameObject.SetActive(false);
 				CrosswordAreaImage.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, CrosswordAreaImagePositionY);
@@ -2923,7 +2923,7 @@ public class CreateGameLevel : MonoBehaviour {
 	/// </summary>
 	private void HideCrossword (System.Action onFinish) {
 		OnShowMap(false);
-		CrosswordAreaImage.GetComponent<RectTransform>().DOAnchorPosY(337f, 0.5f).OnComplete(() => 
+		CrosswordAreaImage.GetComponent<RectTransform>().DOAnchorPosY(InitCrosswordAreaImagePositionY, 0.5f).OnComplete(() => 
 		{
 			PlayUIManager.Instance.gameObject.SetActive(false);
             CrosswordAreaImage.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, CrosswordAreaImagePositionY);

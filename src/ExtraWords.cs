@@ -241,7 +241,7 @@ public class ExtraWords : MonoBehaviour
         flyTime = UnityEngine.Random.Range(0.9f, 1.1f) * 0.8f;
 
         GameObject flyGold;
-        flyGold = (GameObject)Instantiate(goldFly);
+        flyGold = Instantiate(goldFly);
         flyGold.transform.position = target.transform.position;
         flyGold.transform.SetParent(target.transform.parent.parent);
         flyGold.transform.localScale = Vector3.one;

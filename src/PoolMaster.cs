@@ -33,7 +33,7 @@ public class PoolMaster : MonoBehaviour
         string poolKey = m_type.ToString();
         if (m_PoolList.ContainsKey(poolKey) == true)
             return;
-        Transform m_pool = (Transform)Resources.Load<Transform>("Effects/" + poolKey);
+        Transform m_pool = Resources.Load<Transform>("Effects/" + poolKey);
         CreatePool(m_pool, count);
         m_PoolList.Add(poolKey, m_pool);
     }
@@ -74,7 +74,7 @@ public class PoolMaster : MonoBehaviour
         }
         else
         {
-            Transform m_pool = (Transform)Resources.Load<Transform>("Effects/" + poolKey);
+            Transform m_pool = Resources.Load<Transform>("Effects/" + poolKey);
             if (m_pool != null)
             {
                 CreatePool(m_pool);
