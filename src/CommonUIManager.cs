@@ -86,12 +86,12 @@ public class CommonUIManager : MonoBehaviour
         });
     }
 
-    public void EnableClick(bool flag)
+    public void EnableClick(bool enable)
     {
-        setBtt.GetComponent<Button>().enabled = flag;
-        returnBtt.GetComponent<Button>().enabled = flag;
-        coinBoxBtt.GetComponent<Button>().enabled = flag;
-        PiggyBankIcon.GetComponent<Button>().enabled = flag;
+        setBtt.GetComponent<Button>().enabled = enable;
+        returnBtt.GetComponent<Button>().enabled = enable;
+        coinBoxBtt.GetComponent<Button>().enabled = enable;
+        PiggyBankIcon.GetComponent<Button>().enabled = enable;
     }
 
     // The butterfly's coins fly from `from` into the coin box.

@@ -563,7 +563,7 @@ public class CreateGameLevel : MonoBehaviour {
 	/// Switches the shuffle, hint and bottle buttons and the common UI clicks together; the lookups
 	/// are lazy so this works before Start.
 	/// </summary>
-	public void SetButtonEnable (bool flag) {
+	public void SetButtonEnable (bool enable) {
 	if (bottomBorder == null) {
 			bottomBorder = transform.Find("Root/bottomBorder").gameObject;
 		}
@@ -576,20 +576,20 @@ public class CreateGameLevel : MonoBehaviour {
 			HintButtonBackGround = bottomBorder.transform.Find ("HintButtonBackGround").gameObject;
 		}
 
-		CommonUIManager.Instance.EnableClick(flag);
+		CommonUIManager.Instance.EnableClick(enable);
 
-		ShuffleButtonBackGround.GetComponent<Button>().enabled = flag;
-		HintButtonBackGround.GetComponent<Button>().enabled = flag;
-		PlayUIManager.Instance.bottle.GetComponent<Button>().enabled = flag;
+		ShuffleButtonBackGround.GetComponent<Button>().enabled = enable;
+		HintButtonBackGround.GetComponent<Button>().enabled = enable;
+		PlayUIManager.Instance.bottle.GetComponent<Button>().enabled = enable;
 
 		// Disabling also hides the shuffle background image and clears the hint button's onGui
 		// entries; enabling restores only the image.
-		if (flag == false) {
-			ShuffleButtonBackGround.GetComponent<Image>().enabled = flag;
+		if (enable == false) {
+			ShuffleButtonBackGround.GetComponent<Image>().enabled = enable;
 			
 			Common_Expand.onGui(HintButtonBackGround.gameObject).Clear();
 		} else {
-			ShuffleButtonBackGround.GetComponent<Image>().enabled = flag;
+			ShuffleButtonBackGround.GetComponent<Image>().enabled = enable;
 		}
 	}
 
@@ -646,16 +646,16 @@ public class CreateGameLevel : MonoBehaviour {
 	/// picture named "a". selecteIndex must stay below answer.Length.
 	/// </summary>
 	public bool chooseState (Func<bool> func, string answer, GameObject go) {
-		bool flag = false;
+		bool isMatch = false;
 
 		if (func.Invoke()) {
-			flag = go.GetComponent<Picture>().ImageName.ToUpper() == answer[selecteIndex].ToString().ToUpper();
+			isMatch = go.GetComponent<Picture>().ImageName.ToUpper() == answer[selecteIndex].ToString().ToUpper();
 
-			if (flag) {
+			if (isMatch) {
 				selecteIndex = selecteIndex + 1;
 			}
 		}
-		return flag;
+		return isMatch;
 	}
 
 	/// <summary>
@@ -910,12 +910,12 @@ public class CreateGameLevel : MonoBehaviour {
 		}
 
 		// Banks are keyed by the first two letters; "TEAR" is looked up under "TE".
-		string lettes = SelectedWord.Substring(0, 2);
-		if (!MonoSingleton<GameData>.Instance.WordBanks.ContainsKey(lettes)) {
+		string bankKey = SelectedWord.Substring(0, 2);
+		if (!MonoSingleton<GameData>.Instance.WordBanks.ContainsKey(bankKey)) {
 			return;
 		}
 
-		if (MonoSingleton<GameData>.Instance.WordBanks[lettes].ValidWords.Contains(SelectedWord.ToLower()) && !extraWords.Contains(SelectedWord)) {
+		if (MonoSingleton<GameData>.Instance.WordBanks[bankKey].ValidWords.Contains(SelectedWord.ToLower()) && !extraWords.Contains(SelectedWord)) {
 			this.SelectedResult = SelectedResult.Extra;
 			extraWords.Add(SelectedWord);
 			string extraStr = PlayerPrefs.GetString(key_extraWords, string.Empty);
@@ -1139,17 +1139,17 @@ public class CreateGameLevel : MonoBehaviour {
 	IEnumerator AnimationStarMove(Dictionary<CellInfo, GameObject> collection)
 	{
 		foreach (var cellinfo in collection.Keys) {
-			var temp = collection[cellinfo];
-			if (temp == null) {
+			var letterCopy = collection[cellinfo];
+			if (letterCopy == null) {
 				continue;
 			}
 
 			GameObject target = cellinfo.square.transform.Find("Word").gameObject;
 			Vector3[] path = new Vector3[3];
-			path[0] = temp.transform.position;
+			path[0] = letterCopy.transform.position;
 			path[2] = target.transform.position;
 			path[1] = (path[0] + path[2]) / 2f;
-			temp.transform.DOPath(path, pathDuration, PathType.CatmullRom).OnComplete(()=>
+			letterCopy.transform.DOPath(path, pathDuration, PathType.CatmullRom).OnComplete(()=>
 			{
 				if (cellinfo.status == CellStatus.Filled) {
 					return;
@@ -1160,7 +1160,7 @@ public class CreateGameLevel : MonoBehaviour {
 				SaveHintWord();
 			});
 
-			AnimationScaleWord(temp, wordScaleAmplify, pathDuration);
+			AnimationScaleWord(letterCopy, wordScaleAmplify, pathDuration);
 			yield return new WaitForSeconds(0.2f);
 		}
 	}
@@ -1435,8 +1435,7 @@ public class CreateGameLevel : MonoBehaviour {
 				flyPath[1] = dest.position + Vector3.down * 50;
 				Vector3 direction = flyPath[1] - flyPath[0];
 				Vector3 rand = Common_Expand.rotateZ(new Vector3(0, 1), UnityEngine.Random.Range(120, 175));
-				Vector3 temp = rand * Vector3.Distance(flyPath[1], flyPath[0]);
-				flyPath[2] = temp + flyPath[1];
+				flyPath[2] = rand * Vector3.Distance(flyPath[1], flyPath[0]) + flyPath[1];
 
 				duration = (Vector3.Distance(flyPath[0], flyPath[1]) + Vector3.Distance(flyPath[1], flyPath[2])) / speed;
 			}
@@ -1918,8 +1917,8 @@ public class CreateGameLevel : MonoBehaviour {
 		
 		if (isInitButterSeat) {
 			GameObject prefab = ResourceManager.LoadObject("Prefab", "ButterflyAnimation") as GameObject;
-			bool nactive = true;
-			butterflyAni = MonoSingleton<GameObjectPool>.Instance.CreateObject(prefab, "Butterfly", Vector3.zero, Quaternion.identity, ref nactive);
+			bool isReused = true;
+			butterflyAni = MonoSingleton<GameObjectPool>.Instance.CreateObject(prefab, "Butterfly", Vector3.zero, Quaternion.identity, ref isReused);
 			butterflyAni.GetComponent<SkeletonAnimation>().AnimationState.SetAnimation(0, "fei", true);
 			// Parented to the square's great-grandparent rather than to the board panel that holds
 			// the squares.
@@ -1931,16 +1930,16 @@ public class CreateGameLevel : MonoBehaviour {
 			// Three exact screen sizes start the butterfly at a fixed world X on the left; other
 			// sizes start from the zero position it was created at.
 			if (Screen.width == 1080 && Screen.height == 1920) {
-				int temp = UnityEngine.Random.Range(1, 6) * 100;
-				temp = UnityEngine.Random.Range(0, 2) == 0 ? temp : -temp;
+				int offsetY = UnityEngine.Random.Range(1, 6) * 100;
+				offsetY = UnityEngine.Random.Range(0, 2) == 0 ? offsetY : -offsetY;
 				butterflyAni.transform.position = new Vector3(-650f, 0, 0);
 			} else if (Screen.width == 1536 && Screen.height == 2048) {
-				int temp = UnityEngine.Random.Range(1, 6) * 100;
-				temp = UnityEngine.Random.Range(0, 2) == 0 ? temp : -temp;
+				int offsetY = UnityEngine.Random.Range(1, 6) * 100;
+				offsetY = UnityEngine.Random.Range(0, 2) == 0 ? offsetY : -offsetY;
 				butterflyAni.transform.position = new Vector3(-822f, 0, 0);
 			} else if (Screen.width == 1440 && Screen.height == 2960) {
-				int temp = UnityEngine.Random.Range(1, 6) * 100;
-				temp = UnityEngine.Random.Range(0, 2) == 0 ? temp : -temp;
+				int offsetY = UnityEngine.Random.Range(1, 6) * 100;
+				offsetY = UnityEngine.Random.Range(0, 2) == 0 ? offsetY : -offsetY;
 				butterflyAni.transform.position = new Vector3(-554f, 0, 0);
 			}
 
@@ -2044,8 +2043,8 @@ public class CreateGameLevel : MonoBehaviour {
 			lastbutterflyAni = butterflyAni;
 
 			GameObject prefab = ResourceManager.LoadObject("Prefab", "ButterflyAnimation") as GameObject;
-			bool nactive = true;
-			butterflyAni = MonoSingleton<GameObjectPool>.Instance.CreateObject(prefab, "Butterfly", Vector3.zero, Quaternion.identity, ref nactive);
+			bool isReused = true;
+			butterflyAni = MonoSingleton<GameObjectPool>.Instance.CreateObject(prefab, "Butterfly", Vector3.zero, Quaternion.identity, ref isReused);
 			butterflyAni.GetComponent<SkeletonAnimation>().AnimationState.SetAnimation(0, "fei", true);
 			butterflyAni.transform.SetParent(butterflyLocation.square.transform.parent.parent.parent);
 			
@@ -2056,24 +2055,24 @@ public class CreateGameLevel : MonoBehaviour {
 			{
 				// Left start or the same start shifted right by a fixed amount, plus 100 to 500
 				// units up or down.
-				int temp1 = UnityEngine.Random.Range(0,2)==0?0:1300;
-				int temp = UnityEngine.Random.Range(1, 6) * 100;
-				temp = UnityEngine.Random.Range(0, 2) == 0 ? temp : -temp;
-				butterflyAni.transform.position = new Vector3(-650f, 0, 0) + new Vector3(temp1,temp,0);
+				int offsetX = UnityEngine.Random.Range(0,2)==0?0:1300;
+				int offsetY = UnityEngine.Random.Range(1, 6) * 100;
+				offsetY = UnityEngine.Random.Range(0, 2) == 0 ? offsetY : -offsetY;
+				butterflyAni.transform.position = new Vector3(-650f, 0, 0) + new Vector3(offsetX,offsetY,0);
 			}
 			else if(Screen.width == 1536 && Screen.height == 2048)
 			{
-				int temp1 = UnityEngine.Random.Range(0, 2) == 0 ? 0 : 1644;
-				int temp = UnityEngine.Random.Range(1, 6) * 100;
-				temp = UnityEngine.Random.Range(0, 2) == 0 ? temp : -temp;
-				butterflyAni.transform.position = new Vector3(-822f, 0, 0) + new Vector3(temp1,temp,0);
+				int offsetX = UnityEngine.Random.Range(0, 2) == 0 ? 0 : 1644;
+				int offsetY = UnityEngine.Random.Range(1, 6) * 100;
+				offsetY = UnityEngine.Random.Range(0, 2) == 0 ? offsetY : -offsetY;
+				butterflyAni.transform.position = new Vector3(-822f, 0, 0) + new Vector3(offsetX,offsetY,0);
 			}
 			else if(Screen.width == 1440 && Screen.height == 2960)
 			{
-				int temp1 = UnityEngine.Random.Range(0, 2) == 0 ? 0 : 1108;
-				int temp = UnityEngine.Random.Range(1, 6) * 100;
-				temp = UnityEngine.Random.Range(0, 2) == 0 ? temp : -temp;
-				butterflyAni.transform.position = new Vector3(-554f, 0, 0) + new Vector3(temp1,temp,0);
+				int offsetX = UnityEngine.Random.Range(0, 2) == 0 ? 0 : 1108;
+				int offsetY = UnityEngine.Random.Range(1, 6) * 100;
+				offsetY = UnityEngine.Random.Range(0, 2) == 0 ? offsetY : -offsetY;
+				butterflyAni.transform.position = new Vector3(-554f, 0, 0) + new Vector3(offsetX,offsetY,0);
 			}
 
 			Vector3[] path = new Vector3[3];
@@ -2738,7 +2737,7 @@ public class CreateGameLevel : MonoBehaviour {
 		GameObject go = ResourceManager.LoadObject("Prefab", "CoinImage") as GameObject;
 
 		Tween tween = null;
-		float flyGoldDelayTimer = 0f;
+		float flyTime = 0f;
 		int index = 0;
 		
 		// Below 10 coins each sprite is worth 1; CoinCount must be positive, since 0 makes
@@ -2752,7 +2751,7 @@ public class CreateGameLevel : MonoBehaviour {
 
 		for (int i = 0; i < flyGoldCount; i++) {
 			// Each flight takes 0.72 to 0.88 s.
-			flyGoldDelayTimer = UnityEngine.Random.Range(0.9f, 1.1f) * flyGoldTimer;
+			flyTime = UnityEngine.Random.Range(0.9f, 1.1f) * flyGoldTimer;
 			GameObject flyGold = Instantiate(go);
 			flyGold.transform.position = StartPos;
 			
@@ -2781,13 +2780,13 @@ public class CreateGameLevel : MonoBehaviour {
 			flyGoldMovePath[1] = flyGoldMovePath[0] + normalDirection * UnityEngine.Random.Range(220f, 520f);
 			flyGoldMovePath[2] = flyGoldMovePath[1] + Common_Expand.rotateZ((flyGoldMovePath[3] - flyGoldMovePath[1]) * 0.5f, UnityEngine.Random.Range(-15f, 15f));
 
-			tween = flyGold.transform.DOPath(flyGoldMovePath, flyGoldDelayTimer, PathType.CatmullRom).SetEase(FlyGoldCurve);
+			tween = flyGold.transform.DOPath(flyGoldMovePath, flyTime, PathType.CatmullRom).SetEase(FlyGoldCurve);
 			flyGold.transform.localEulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-45f, 45f));
 
-			float tempPositive = UnityEngine.Random.Range(0, 2) == 1 ? 1f : -1f;
+			float rotateSign = UnityEngine.Random.Range(0, 2) == 1 ? 1f : -1f;
 			Vector3 _rotateVec = Vector3.zero;
-			_rotateVec.y = UnityEngine.Random.Range(0f, 90f) * tempPositive;
-			flyGold.transform.DORotate(_rotateVec, flyGoldDelayTimer, RotateMode.LocalAxisAdd);
+			_rotateVec.y = UnityEngine.Random.Range(0f, 90f) * rotateSign;
+			flyGold.transform.DORotate(_rotateVec, flyTime, RotateMode.LocalAxisAdd);
 
 			int value = part;
 			if (i == 0) {
@@ -2934,9 +2933,9 @@ public class CreateGameLevel : MonoBehaviour {
 		});
 	}
 
-	public void SetNextButton (bool isFlag) {
+	public void SetNextButton (bool show) {
 		Debug.Log("next4");
-		NextButton.SetActive(isFlag);
+		NextButton.SetActive(show);
 	}
 
 	private GameObject VictoryAni;
@@ -3179,8 +3178,8 @@ public class CreateGameLevel : MonoBehaviour {
         } else {
             // Interstitials start at a level value at or past the configured start, encoded
             // chapter * 10000 + section * 100 + level, so 2, 3, 5 give 20305.
-            bool flag = (RuntimeSolvedLevelData.GetValue(chapterIndex, sectionIndex, levelIndex) >= (SDKInfo.Inst._AdsInfos.StartChapter * 10000 + SDKInfo.Inst._AdsInfos.StartSection * 100 + SDKInfo.Inst._AdsInfos.StartLevel));
-            if (flag && AdProviderCaptain.getInstance().HasInterstitial() && AdProviderCaptain.getInstance().IsInterstitialCdRight()) {
+            bool pastAdsStart = (RuntimeSolvedLevelData.GetValue(chapterIndex, sectionIndex, levelIndex) >= (SDKInfo.Inst._AdsInfos.StartChapter * 10000 + SDKInfo.Inst._AdsInfos.StartSection * 100 + SDKInfo.Inst._AdsInfos.StartLevel));
+            if (pastAdsStart && AdProviderCaptain.getInstance().HasInterstitial() && AdProviderCaptain.getInstance().IsInterstitialCdRight()) {
                 AdProviderCaptain.getInstance().ShowAds_Interstitial(null);
                 SDKBridge.GetInstance().Analytic(AnalyticConstant.INTERSTITIAL_LEVEL_PASS, new string[]{});
             }
@@ -3316,21 +3315,21 @@ public class CreateGameLevel : MonoBehaviour {
 
 	/// <summary>
 	/// Hands each board square to PlayUIManager.onDisableAniMap after its own 0.1 to 0.3 s delay.
-	/// endCall is chained to the tween of the last square handed on, only when flag is set and
+	/// endCall is chained to the tween of the last square handed on, only when chainEndCall is set and
 	/// that tween exists; with no squares endCall never runs.
 	/// </summary>
-	public void onDisableAniMap (bool flag, System.Action endCall = null) {
+	public void onDisableAniMap (bool chainEndCall, System.Action endCall = null) {
 		Debug.Log("DisableAniMap!");
 		int index = 0;
 		for (int i = 0; i < aniMap.Count; i++) {
 			GameObject item = aniMap[i];
 			float timer = 0;
-			float _sizeTime = UnityEngine.Random.Range(0.1f, 0.3f);
+			float delay = UnityEngine.Random.Range(0.1f, 0.3f);
 			PlayUIManager playUIManager = GetComponent<PlayUIManager>();
-			DOTween.To(() => timer, x => timer = x, 1f, _sizeTime).OnComplete(()=> {
+			DOTween.To(() => timer, x => timer = x, 1f, delay).OnComplete(()=> {
 				index++;
 				Tween tween = playUIManager.onDisableAniMap(item);
-				if (index == aniMap.Count && tween != null && flag) {
+				if (index == aniMap.Count && tween != null && chainEndCall) {
 					tween.OnComplete(()=> {
 						endCall();
 					});
