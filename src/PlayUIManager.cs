@@ -446,22 +446,22 @@ public class PlayUIManager : MonoBehaviour
     /// </summary>
     public Tween onDisableAniMap(GameObject go)
     {
-        Tween temp = null;
-        temp = go.GetComponent<Square>().GetComponent<Image>().DOFade(0, squareDuration).SetEase(AreaHideCurve);
+        Tween tween = null;
+        tween = go.GetComponent<Square>().GetComponent<Image>().DOFade(0, squareDuration).SetEase(AreaHideCurve);
         if (go.GetComponent<Square>().SquareBgColor == "StarMap")
         {
-            temp = go.transform.Find("Word").GetComponent<Image>().DOFade(0, squareDuration).SetEase(AreaHideCurve);
+            tween = go.transform.Find("Word").GetComponent<Image>().DOFade(0, squareDuration).SetEase(AreaHideCurve);
         }
         if (go.GetComponent<Square>().word != "WordEmpty" && go.GetComponent<Square>().SquareBgColor != "StarMap")
         {
-            GameObject temp2 = go.transform.Find("Word").gameObject;
-            temp2.transform.DOScale(1.3f, squareDuration / 2).OnComplete(() =>
+            GameObject word = go.transform.Find("Word").gameObject;
+            word.transform.DOScale(1.3f, squareDuration / 2).OnComplete(() =>
             {
-                temp = temp2.transform.DOScale(0, squareDuration / 2);
+                tween = word.transform.DOScale(0, squareDuration / 2);
             });
         }
 
-        return temp;
+        return tween;
     }
 
     /// <summary>
@@ -496,7 +496,7 @@ public class PlayUIManager : MonoBehaviour
 
     IEnumerator RandomDisplay(List<GameObject> Collection)
     {
-        List<GameObject> temp = new List<GameObject>(Collection);
+        List<GameObject> allSquares = new List<GameObject>(Collection);
 
         while (Collection.Count > 0)
         {
@@ -551,13 +551,13 @@ public class PlayUIManager : MonoBehaviour
             Collection.RemoveAt(index);
         }
 
-        this.GetComponent<CreateGameLevel>().aniMap = temp;
+        this.GetComponent<CreateGameLevel>().aniMap = allSquares;
     }
 
     IEnumerator RandomWordsDisplay(List<GameObject> Collection)
     {
         float size = 1 - (Collection.Count - 3) * 0.05f;
-        List<GameObject> temp = new List<GameObject>(Collection);
+        List<GameObject> allWords = new List<GameObject>(Collection);
 
         while (Collection.Count > 0)
         {
@@ -576,7 +576,7 @@ public class PlayUIManager : MonoBehaviour
             Collection.RemoveAt(index);
         }
 
-        this.GetComponent<CreateGameLevel>().aniWords = temp;
+        this.GetComponent<CreateGameLevel>().aniWords = allWords;
     }
     private void wordJump(GameObject go)
     {

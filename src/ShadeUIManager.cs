@@ -202,8 +202,7 @@ public class ShadeUIManager : MonoBehaviour
         collection.Sort();
 
         List<string> Valiwords = new List<string>();
-        string[] temp = CreateGameLevel.Instance.dataInfo.ValidWords.Split('|');
-        foreach (var t in temp)
+        foreach (var t in CreateGameLevel.Instance.dataInfo.ValidWords.Split('|'))
         {
             Valiwords.Add(t.ToUpper());
         }
@@ -273,13 +272,13 @@ public class ShadeUIManager : MonoBehaviour
     /// <returns></returns>
     private bool GetEwAnswer(List<string> collection, List<string> Valiwords, List<int> record,string head, ref string value)
     {
-        bool answer = false;
+        bool found = false;
         if (value.Length==collection.Count)
         {
-            return answer;
+            return found;
         }
 
-        var temp = value;
+        var candidate = value;
 
         for (int i=0;i<collection.Count;i++)
         {
@@ -288,29 +287,29 @@ public class ShadeUIManager : MonoBehaviour
                 continue;
             }
 
-            temp+= collection[i];
+            candidate+= collection[i];
 
-            if (GameData.Instance.WordBanks[head].ValidWords.Contains(temp.ToLower())&&!Valiwords.Contains(temp.ToUpper()))
+            if (GameData.Instance.WordBanks[head].ValidWords.Contains(candidate.ToLower())&&!Valiwords.Contains(candidate.ToUpper()))
             {
-                value = temp;
-                answer = true;
-                return answer;
+                value = candidate;
+                found = true;
+                return found;
             }
             record.Add(i);
-            if (GetEwAnswer(collection,Valiwords,record,head,ref temp))
+            if (GetEwAnswer(collection,Valiwords,record,head,ref candidate))
             {
-                value = temp;
-                answer = true;
-                return answer;
+                value = candidate;
+                found = true;
+                return found;
             }
             else
             {
                 record.Remove(i);
-                temp = value;
+                candidate = value;
             }
         }
 
-        return answer;
+        return found;
     }
     #endregion
 
@@ -1115,8 +1114,8 @@ public class ShadeUIManager : MonoBehaviour
             foreach (var item in shadeSquare)
             {
                 float timer = 0;
-                float timer2 = UnityEngine.Random.Range(0.1f, 0.3f);
-                DOTween.To(() => timer, x => timer = x, 1, timer2).OnComplete(() =>
+                float delay = UnityEngine.Random.Range(0.1f, 0.3f);
+                DOTween.To(() => timer, x => timer = x, 1, delay).OnComplete(() =>
                 {
                     onDisableAniMap(item);
                 });
@@ -1132,7 +1131,7 @@ public class ShadeUIManager : MonoBehaviour
 
     IEnumerator RandomDisplay(List<GameObject> Collection)
     {
-        List<GameObject> temp = new List<GameObject>(Collection);
+        List<GameObject> allSquares = new List<GameObject>(Collection);
         for (int i = 0; i < Collection.Count;)
         {
             int index = UnityEngine.Random.Range(0, Collection.Count);
@@ -1161,7 +1160,7 @@ public class ShadeUIManager : MonoBehaviour
             Collection[index].transform.Find("Word").DOScale(1, time * 0.6f).SetEase(Ease.InSine);
             Collection.RemoveAt(index);
         }
-        shadeSquare = temp;
+        shadeSquare = allSquares;
     }
 
     public void mapJump(GameObject go)
@@ -1185,10 +1184,10 @@ public class ShadeUIManager : MonoBehaviour
         }
         if (go.GetComponent<Square>().word != "WordEmpty" && go.GetComponent<Square>().SquareBgColor != "StarMap")
         {
-            GameObject temp = go.transform.Find("Word").gameObject;
-            temp.transform.DOScale(1.3f, squareDuration / 2).OnComplete(() =>
+            GameObject word = go.transform.Find("Word").gameObject;
+            word.transform.DOScale(1.3f, squareDuration / 2).OnComplete(() =>
             {
-                temp.transform.DOScale(0f, squareDuration / 2);
+                word.transform.DOScale(0f, squareDuration / 2);
             });
 
         }
