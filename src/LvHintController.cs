@@ -22,12 +22,12 @@ public class LvHintController : MonoBehaviour {
     }
 
     //创建hint方块
-    public void CreateHintWord(CreateGameLevel.CellInfo cellInfo, string Color, string letter, float alpha = 0.2f, bool isRefresh = false,bool isPlayAni = false)
+    public void CreateHintWord(CreateGameLevel.CellInfo cellInfo, string bgColor, string letter, float alpha = 0.2f, bool isRefresh = false,bool isPlayAni = false)
     {
         GameObject hintSquare = cellInfo.square.gameObject;
         cellInfo.status = CreateGameLevel.CellStatus.Hint;
         //更改颜色
-        hintSquare.GetComponent<Square>().SquareBgColor = Color;
+        hintSquare.GetComponent<Square>().SquareBgColor = bgColor;
         hintSquare.GetComponent<Square>().word = letter;
         hintSquare.GetComponent<Square>().alpha = alpha;
         hintSquare.GetComponent<Square>().isHint = true;

@@ -471,27 +471,27 @@ public class PlayUIManager : MonoBehaviour
     {
         foreach (var key in Collection.Keys)
         {
-            Square t = Collection[key].GetComponent<Square>();
-            Transform w = Collection[key].GetComponent<Square>().transform.Find("Word");
-            t.alpha = Collection[key].GetComponent<Square>().isHint ? 0.5f : 1;
-            t.ExcuteWordAlpha();
-            Vector3 m_pos = w.GetComponent<RectTransform>().anchoredPosition;
-            w.GetComponent<RectTransform>().DOAnchorPosY(m_pos.y + 80 * m_Scale * 0.5f, time * 2).SetEase(PingPongCurve);
-            w.transform.DOScale(1.3f, time * 0.5f).SetEase(Ease.OutExpo);
+            Square square = Collection[key].GetComponent<Square>();
+            Transform word = Collection[key].GetComponent<Square>().transform.Find("Word");
+            square.alpha = Collection[key].GetComponent<Square>().isHint ? 0.5f : 1;
+            square.ExcuteWordAlpha();
+            Vector3 pos = word.GetComponent<RectTransform>().anchoredPosition;
+            word.GetComponent<RectTransform>().DOAnchorPosY(pos.y + 80 * m_Scale * 0.5f, time * 2).SetEase(PingPongCurve);
+            word.transform.DOScale(1.3f, time * 0.5f).SetEase(Ease.OutExpo);
             yield return new WaitForSeconds(time * 0.5f);
-            w.transform.DOScale(1f, time * 0.6f).SetEase(Ease.OutBack);
+            word.transform.DOScale(1f, time * 0.6f).SetEase(Ease.OutBack);
         }
     }
 
     public void mapJump(GameObject go)
     {
-        Square t = go.GetComponent<Square>();
-        Transform w = go.GetComponent<Square>().transform.Find("Word");
-        t.alpha = go.GetComponent<Square>().isHint ? 0.2f : 1;
-        t.ExcuteWordAlpha();
-        Vector3 m_pos = w.GetComponent<RectTransform>().anchoredPosition;
-        w.GetComponent<RectTransform>().DOAnchorPosY(m_pos.y + 80 * m_Scale * 0.5f, time * 2).SetEase(PingPongCurve);
-        w.transform.DOScale(1.3f, time * 0.5f).SetEase(Ease.OutExpo);
+        Square square = go.GetComponent<Square>();
+        Transform word = go.GetComponent<Square>().transform.Find("Word");
+        square.alpha = go.GetComponent<Square>().isHint ? 0.2f : 1;
+        square.ExcuteWordAlpha();
+        Vector3 pos = word.GetComponent<RectTransform>().anchoredPosition;
+        word.GetComponent<RectTransform>().DOAnchorPosY(pos.y + 80 * m_Scale * 0.5f, time * 2).SetEase(PingPongCurve);
+        word.transform.DOScale(1.3f, time * 0.5f).SetEase(Ease.OutExpo);
     }
 
     IEnumerator RandomDisplay(List<GameObject> Collection)
@@ -581,10 +581,10 @@ public class PlayUIManager : MonoBehaviour
     private void wordJump(GameObject go)
     {
         float size = go.transform.localScale.x;
-        Picture t = go.GetComponent<Picture>();
-        Vector3 m_pos = go.GetComponent<RectTransform>().anchoredPosition;
-        t.GetComponent<RectTransform>().DOAnchorPosY(m_pos.y + 80 * m_Scale * 0.5f, time * 2).SetEase(PingPongCurve);
-        t.transform.DOScale(1.3f * size, time * 0.5f).SetEase(Ease.OutExpo);
+        Picture picture = go.GetComponent<Picture>();
+        Vector3 pos = go.GetComponent<RectTransform>().anchoredPosition;
+        picture.GetComponent<RectTransform>().DOAnchorPosY(pos.y + 80 * m_Scale * 0.5f, time * 2).SetEase(PingPongCurve);
+        picture.transform.DOScale(1.3f * size, time * 0.5f).SetEase(Ease.OutExpo);
     }
     /// <summary>
     /// 按钮按下显示
