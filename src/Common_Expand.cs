@@ -17,8 +17,8 @@ public static class Common_Expand
 		a *= Mathf.Deg2Rad;  //转弧度
 		double cosA = System.Math.Cos(a);  //计算cos值
 		double sinA = System.Math.Sin(a);  //计算sin值
-		double x1 = (double)(v.x * cosA) - (v.y * sinA);
-		double y1 = (double)(v.x * sinA) + (v.y * cosA);
+		double x1 = v.x * cosA - v.y * sinA;
+		double y1 = v.x * sinA + v.y * cosA;
 		return new Vector2((float)x1, (float)y1);  //返回旋转后的坐标
 	}
 
@@ -27,8 +27,8 @@ public static class Common_Expand
 		a *= Mathf.Deg2Rad;  //转弧度
 		double cosA = System.Math.Cos(a);  //计算cos值
 		double sinA = System.Math.Sin(a);  //计算sin值
-		double x1 = (double)(v.x * cosA) - (v.y * sinA);
-		double y1 = (double)(v.x * sinA) + (v.y * cosA);
+		double x1 = v.x * cosA - v.y * sinA;
+		double y1 = v.x * sinA + v.y * cosA;
 		return new Vector3((float)x1, (float)y1, v.z);  //返回旋转后的坐标
 	}
 

@@ -195,7 +195,7 @@ public class DictionaryCanvas : MonoBehaviour
                 //create from Pool
                 RectTransform _cell = PoolMaster.GetInstance().SpawnItem(PoolType.Dic_Word, Vector3.zero, Quaternion.identity).GetComponent<RectTransform>();
                 _cell.SetParent(_wordsContainer);
-                _cell.anchoredPosition = new Vector3(-190 + 195 * (i % 3), -100 * (int)(i / 3) - 80, 0);
+                _cell.anchoredPosition = new Vector3(-190 + 195 * (i % 3), -100 * (i / 3) - 80, 0);
                 _cell.localScale = Vector3.one;
                 
 

@@ -82,7 +82,7 @@ public class LevelButton : MonoBehaviour
         GameObject prefab = ResourceManager.LoadObject("Prefab", "Picture") as GameObject;
         for (int i = 0; i < wordsCount; i++)
         {
-            GameObject word = Instantiate(prefab) as GameObject;
+            GameObject word = Instantiate(prefab);
             words[i] = word;
 
             Picture p = word.GetComponent<Picture>();

@@ -198,7 +198,7 @@ public class LevelEditorManager:MonoBehaviour
         // More than four answers switch to two columns, filled top to bottom then left to right;
         // e.g. 7 answers give 2 columns of ceil(7/2) = 4 rows.
         int wordCols = (answers.Count > COL_LIMITATION) ? 2 : 1;
-        int wordRows = (int)Math.Ceiling((float)answers.Count / (float)wordCols);
+        int wordRows = (int)Math.Ceiling((float)answers.Count / wordCols);
         #region 单词的最大字母数 wordMaxLetters,wordCols*wordRows个单词列的宽，对潜在的多余位置 不管了
         int[] wordMaxLetters = new int[wordCols];
         int totalSquaresCol = 0;
@@ -281,7 +281,7 @@ public class LevelEditorManager:MonoBehaviour
                 info.wordIndex = i;
                 info.charIndex = j;
                 cell_maxtrix[i].Add(info);
-                GameObject itemObj = GameObject.Instantiate(Prefab_Cell,container) as GameObject;
+                GameObject itemObj = GameObject.Instantiate(Prefab_Cell,container);
                 itemObj.transform.localScale = Vector3.one;
                 itemObj.name = i + "_" + j;
                 info.cell = itemObj.GetComponent<WordCell>();
