@@ -71,8 +71,7 @@ public class JsonObject {
 	/// 获取JsonObject值
 	/// </summary>
 	public JsonObject GetJsonObject(string key) {
-	    var jb = new JsonObject((Dictionary<string, object>) m_map[key]);
-	    return jb;
+	    return new JsonObject((Dictionary<string, object>) m_map[key]);
 	}
 	
 	

@@ -5,8 +5,7 @@ using System;
 public class JsonObjectConverter : JsonConverter {
 
     public override bool CanConvert(Type t) {
-	    bool rst = t == typeof(JsonObject);
-        return rst;
+        return t == typeof(JsonObject);
     }
 	public float CastFloat(object o)
     {
@@ -21,6 +20,6 @@ public class JsonObjectConverter : JsonConverter {
 
     public override object ReadJson(Type type, Dictionary<string, object> value)
     {
-        return new JsonObject(value); ;
+        return new JsonObject(value);
     }
 }

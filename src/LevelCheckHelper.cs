@@ -32,8 +32,7 @@ public class LevelCheckHelper
         Dictionary<string, List<string>> dic = new Dictionary<string, List<string>>();
         foreach (var one in level.ValidWords.Split('|'))
         {
-            string key = one;
-            addToDic(key, dic);
+            addToDic(one, dic);
         }
         return dic;
     }

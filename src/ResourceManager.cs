@@ -61,9 +61,7 @@ public class ResourceManager
 
     public static UnityEngine.Object[] LoadAll(string path)
     {
-        var result = Resources.LoadAll(path);
-
-        return result;
+        return Resources.LoadAll(path);
     }
 
     public static GameObject CreateLetter(string prefabName)

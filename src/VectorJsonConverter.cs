@@ -8,8 +8,7 @@ public class VectorJsonConverter : JsonConverter
 
         public override bool CanConvert(Type t)
         {
-            bool rst = t == typeof(Vector2) || t == typeof(Vector3);
-            return rst;
+            return t == typeof(Vector2) || t == typeof(Vector3);
         }
         public float CastFloat(object o)
         {
