@@ -66,7 +66,7 @@ public class LevelCheckHelper
     public static bool checkLevel(GameLevel level)
     {
         // Ends up true when at least one check failed and false when all of them passed.
-        bool flag = false;
+        bool invalid = false;
 
         // A null Word logs an error and returns true at once, without running the other checks.
         if (level.Word == null)
@@ -90,7 +90,7 @@ public class LevelCheckHelper
             if (one.Value.Count > 1)
             {
                 Debug.LogError(string.Format("Found dulplicate words in level {0} :{1}", level.NonProgramIndexStr(), string.Join(",", one.Value)));
-                flag = true;
+                invalid = true;
             }
         }
         for (int i = 0, len = options.Length; i < len; i++)
@@ -101,30 +101,30 @@ public class LevelCheckHelper
             if (IsSensitiveWord(one))
             {
                 Debug.Log(string.Format("{0}发现敏感词{1}", level.NonProgramIndexStr(), one));
-                flag = true;
+                invalid = true;
             }
 
             //检查目标单词 是否由字符栏的字母组成
             if (needExtraIngredient(ingredients, one))
             {
                 Debug.LogError(string.Format("关卡{0}的字符原料不能组成目标单词{1}", level.NonProgramIndexStr(), options[i]));
-                flag = true;
+                invalid = true;
             }
         }
 
         if (level.IsButterfly && level.IsStar)
         {
             Debug.LogError(string.Format("关卡{0}不能同时为butterfly和star", level.NonProgramIndexStr()));
-            flag = true;
+            invalid = true;
         }
 
         if (level.answers().Count > MAX_WORD_COUNT_PER_LEVEL)
         {
             Debug.LogError(string.Format("关卡{0}最多能有{1}个单词", level.NonProgramIndexStr(), MAX_WORD_COUNT_PER_LEVEL));
-            flag = true;
+            invalid = true;
         }
 
-        return flag;
+        return invalid;
     }
 
     //检查单词是否需要原料字符之外的字符
@@ -134,7 +134,7 @@ public class LevelCheckHelper
         // word consumes one matching entry, so repeated letters need repeated ingredients.
         // Example: with ingredients c, a, t, "cat" uses all three and returns false, while "tat"
         // finds no second t and returns true. Matching is case-sensitive.
-        bool flag = false;
+        bool needExtra = false;
         List<char> subCopy = new List<char>(ingredients);
 
         for (int i = 0, len = word.Length; i < len; i++)
@@ -144,10 +144,10 @@ public class LevelCheckHelper
                 subCopy.Remove(word[i]);
             }
             else {
-                flag = true;
+                needExtra = true;
             }
         }
-        return flag;
+        return needExtra;
     }
 
     public static bool IsSensitiveWord(string word)

@@ -6,7 +6,7 @@ public class LevelDataDao
 {
     public static GameLevel GetGameLevel(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        GameLevel tmp = null;
+        GameLevel level = null;
         if (chapterIndex < GameData.Instance.runtimeChapters.Count)
         {
             RuntimeChapterDomain runtimeChapter = GameData.Instance.runtimeChapters[chapterIndex];
@@ -17,18 +17,18 @@ public class LevelDataDao
 
                 if(levelIndex < runtimeSection.lvs.Count)
                 {
-                    tmp = runtimeSection.lvs[levelIndex];
+                    level = runtimeSection.lvs[levelIndex];
                 }
             }
         }
-        return tmp;
+        return level;
 
     }
 
     public static void ClearFinishedWords(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        GameLevel tmp = GetGameLevel(chapterIndex, sectionIndex, levelIndex);
-        if (tmp == null)
+        GameLevel level = GetGameLevel(chapterIndex, sectionIndex, levelIndex);
+        if (level == null)
         {
             return;
         }
@@ -86,8 +86,8 @@ public class LevelDataDao
 
     public static bool HasFinishAllWords(int chapterIndex, int sectionIndex, int levelIndex)
     {
-        GameLevel tmp = GetGameLevel(chapterIndex, sectionIndex, levelIndex);
-        if (tmp == null)
+        GameLevel level = GetGameLevel(chapterIndex, sectionIndex, levelIndex);
+        if (level == null)
         {
             return false;
         }
@@ -104,6 +104,6 @@ public class LevelDataDao
                 dedupGridList.Add(WordGrids[i]);
             }
         }
-        return dedupGridList.Count == tmp.ValidWords.Split('|').Length;
+        return dedupGridList.Count == level.ValidWords.Split('|').Length;
     }
 }

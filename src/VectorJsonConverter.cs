@@ -21,9 +21,9 @@ public class VectorJsonConverter : JsonConverter
             Dictionary<string, object> rst = new Dictionary<string, object>();
             if (type == typeof(Vector2))
             {
-                Vector2 citizen = (Vector2)value;
-                rst.Add("x", citizen.x);
-                rst.Add("y", citizen.y);
+                Vector2 d2 = (Vector2)value;
+                rst.Add("x", d2.x);
+                rst.Add("y", d2.y);
             }
             else if(type == typeof(Vector3)) {
                 Vector3 d3 = (Vector3)value;
@@ -40,10 +40,10 @@ public class VectorJsonConverter : JsonConverter
             if (type == typeof (Vector2))
             {
                 
-                Vector2 citizen = Vector2.zero;
-                citizen.x = (float)Convert.ToDouble(value["x"]);
-                citizen.y = (float)Convert.ToDouble(value["y"]);
-                return citizen;
+                Vector2 d2 = Vector2.zero;
+                d2.x = (float)Convert.ToDouble(value["x"]);
+                d2.y = (float)Convert.ToDouble(value["y"]);
+                return d2;
             }
             else if (type == typeof(Vector3))
             {

@@ -111,8 +111,8 @@ namespace CommonCode
 
         public void changeBgm(string targetBgmGrpKey, bool changeNow = false, bool sLoop = false, bool endStop = false)
         {
-            var gbm = _bgmDict.getVal(targetBgmGrpKey, null);
-            if(gbm == null)
+            var grp = _bgmDict.getVal(targetBgmGrpKey, null);
+            if(grp == null)
             {
                 return;
             }
@@ -129,10 +129,10 @@ namespace CommonCode
         {
             for(int i = 0; i < _bgmList.Length; ++i)
             {
-                var reflist = _bgmList[i];
-                if(reflist._val.loaded == clip)
+                var keyRef = _bgmList[i];
+                if(keyRef._val.loaded == clip)
                 {
-                    _curBgmGrpKey = reflist._key;
+                    _curBgmGrpKey = keyRef._key;
                     break;
                 }
             }

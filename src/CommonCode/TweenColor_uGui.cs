@@ -39,10 +39,10 @@ namespace CommonCode {
         }
 
         protected override void onUpdate() {
-            var resAlpha = _from + _dis * curvePercent;
+            var resColor = _from + _dis * curvePercent;
 
             for (int i = 0; i < _compList.Length; i++) {
-                _compList[i].color = resAlpha;
+                _compList[i].color = resColor;
             }
         }
     }
