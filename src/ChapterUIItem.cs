@@ -17,7 +17,7 @@ public class ChapterUIItem : MonoBehaviour
 
     private int _chapterIndex = 0;
 
-    private List<ChapterUISectionBtt> _objs = new List<ChapterUISectionBtt>();
+    private List<ChapterUISectionBtt> _sectionBtts = new List<ChapterUISectionBtt>();
 
     public bool debug = false;
     public int debugChapterIndex;
@@ -30,18 +30,18 @@ public class ChapterUIItem : MonoBehaviour
 
     public List<ChapterUISectionBtt> Sections
     {
-        get { return _objs; }
+        get { return _sectionBtts; }
     }
 
     // 根据关卡数初始化关卡按钮
     public void SetChapter(int chapterIndex)
     {
-        foreach (var item in _objs)
+        foreach (var item in _sectionBtts)
         {
             Destroy(item.gameObject);
         }
 
-        _objs.Clear();
+        _sectionBtts.Clear();
         _chapterIndex = chapterIndex;
         head.SetChapter(chapterIndex);
         var runtimeChapterDomain = GameData.Instance.runtimeChapters[chapterIndex];
@@ -56,7 +56,7 @@ public class ChapterUIItem : MonoBehaviour
             y += sectionHeight;
             item.gameObject.SetActive(true);
             item.onClick = OnSectionOnClick;
-            _objs.Add(item);
+            _sectionBtts.Add(item);
         }
 
         y += bottomPadding;
@@ -77,9 +77,9 @@ public class ChapterUIItem : MonoBehaviour
     public void Refresh()
     {
         head.Refresh();
-        for (int i = 0; i < _objs.Count; i++)
+        for (int i = 0; i < _sectionBtts.Count; i++)
         {
-            _objs[i].Refresh();
+            _sectionBtts[i].Refresh();
         }
     }
 

@@ -121,8 +121,8 @@ public class ChapterUIItemHead : MonoBehaviour
         clearImg.color = color;
         clearImg.DOFade(1, 0.3f);
         var rt = (RectTransform) clearImg.transform;
-        var m_pos = rt.anchoredPosition;
-        rt.DOAnchorPosY(m_pos.y + 32, 0.6f, false).SetEase(clearAniCurve);
+        var startPos = rt.anchoredPosition;
+        rt.DOAnchorPosY(startPos.y + 32, 0.6f, false).SetEase(clearAniCurve);
         rt.DOScale(1.3f, 0.15f).SetEase(Ease.OutSine);//幅度变换，
         yield return new WaitForSeconds(0.15f);
         rt.DOScale(0.8f, 0.18f).SetEase(Ease.InSine);

@@ -55,11 +55,11 @@ public class ChapterUIPanel : MonoBehaviour
         {
             var wait = true;
             string path = "Prefab/Canvas/ChapterUIPanel";
-            AsynResourceLoader.Instance.Load<ChapterUIPanel>(path, (obj) =>
+            AsynResourceLoader.Instance.Load<ChapterUIPanel>(path, (prefab) =>
             {
                 if (_instance == null)
                 {
-                    _instance = Instantiate(obj);
+                    _instance = Instantiate(prefab);
                     _instance.gameObject.SetActive(false);
                 }
 
@@ -103,10 +103,10 @@ public class ChapterUIPanel : MonoBehaviour
         {
             chapterIndex = GameData.Instance.solvedLevel.ChapterIndex;
             sectionIndex = GameData.Instance.solvedLevel.SectionIndex - 1;
-            var obj = _nowChapters[chapterIndex].Sections[sectionIndex];
-            obj.ShowHintAni();
-            var objs = _nowChapters[chapterIndex].Sections[GameData.Instance.solvedLevel.SectionIndex];
-            objs.ShowHintAni();
+            var finishedSection = _nowChapters[chapterIndex].Sections[sectionIndex];
+            finishedSection.ShowHintAni();
+            var currentSection = _nowChapters[chapterIndex].Sections[GameData.Instance.solvedLevel.SectionIndex];
+            currentSection.ShowHintAni();
         }
         else if (CreateGameLevel.Instance.isLevelMax && CreateGameLevel.Instance.isSectionMax)
         {
@@ -117,11 +117,11 @@ public class ChapterUIPanel : MonoBehaviour
             }
 
             sectionIndex = GameData.Instance.runtimeChapters[chapterIndex].sections.Count - 1;
-            var obj = _nowChapters[chapterIndex].Sections[sectionIndex];
-            obj.ShowHintAni();
-            var objs = _nowChapters[GameData.Instance.solvedLevel.ChapterIndex]
+            var finishedSection = _nowChapters[chapterIndex].Sections[sectionIndex];
+            finishedSection.ShowHintAni();
+            var currentSection = _nowChapters[GameData.Instance.solvedLevel.ChapterIndex]
                 .Sections[GameData.Instance.solvedLevel.SectionIndex];
-            objs.ShowHintAni();
+            currentSection.ShowHintAni();
         }
     }
 
@@ -262,17 +262,17 @@ public class ChapterUIPanel : MonoBehaviour
     public void ShowFromRight(bool fromRight)
     {
         gameObject.SetActive(true);
-        var m_rootPos = root.anchoredPosition;
+        var rootPos = root.anchoredPosition;
         if (fromRight)
         {
-            m_rootPos.x = 880;
+            rootPos.x = 880;
         }
         else
         {
-            m_rootPos.x = -880;
+            rootPos.x = -880;
         }
 
-        root.anchoredPosition = m_rootPos;
+        root.anchoredPosition = rootPos;
         _showing = true;
         Function.delayCall(() =>
         {
