@@ -486,13 +486,13 @@ public class LevelEditorManager:MonoBehaviour
         List<CellLocation> locations = new List<CellLocation>();
         for (int i = 0; i < cell_maxtrix.Count; i++)
         {
-            List<CellInfo> bigWordInfos = cell_maxtrix[i];
-            for (int j = 0; j < bigWordInfos.Count; j++)
+            List<CellInfo> wordInfos = cell_maxtrix[i];
+            for (int j = 0; j < wordInfos.Count; j++)
             {
-                switch (bigWordInfos[j].cell.GetSquareType())
+                switch (wordInfos[j].cell.GetSquareType())
                 {
                     case SquareType.Word_Star:
-                        sb.Append(bigWordInfos[j].letter);
+                        sb.Append(wordInfos[j].letter);
                         break;
                     case SquareType.Word_Star_Hint:
                         CellLocation cl = new CellLocation();
@@ -543,8 +543,8 @@ public class LevelEditorManager:MonoBehaviour
             {
                 for (int i = 0; i < locations.Count;i++ )
                 {
-                    char loc = locations[i].word[locations[i].letter_index];
-                    if (loc == c)
+                    char letter = locations[i].word[locations[i].letter_index];
+                    if (letter == c)
                     {
                         sortLocations.Add(locations[i]);//将目前集合的的字母顺序 按照starStr字母顺序排列
                         locations.RemoveAt(i);//已匹配的位置不再参与后续匹配
@@ -622,11 +622,11 @@ public class LevelEditorManager:MonoBehaviour
     public void Button_RefreshKeyWord()
     {
         GameLevel gl = dataInfo;
-        String str = dataInfo.Word;
+        String keyWord = dataInfo.Word;
         // Shuffles the existing key letters, so ValidWords and the grid stay as they were.
-        str = Util.shuffle(str);
-        Debug.Log(str);
-        gl.Word = str;
+        keyWord = Util.shuffle(keyWord);
+        Debug.Log(keyWord);
+        gl.Word = keyWord;
         RefreshValidWords();
     }
 
@@ -636,9 +636,8 @@ public class LevelEditorManager:MonoBehaviour
     /// </summary>
     public void Button_ImportValid()
     {
-        string str = validIF.text;
         List<string> answers = new List<string>();
-        foreach (var item in str.Split('_'))
+        foreach (var item in validIF.text.Split('_'))
         {
             if (!string.IsNullOrEmpty(item))
                 answers.Add(item.ToUpper());

@@ -109,11 +109,11 @@ public class LevelGrid : MonoSingleton<LevelGrid> {
 	/// degrees, then tints it through SetLevelButtonBg.
 	/// </summary>
 	public void InitLevelButtonBg () {
-		var go = ResourceManager.LoadObject ("Prefab", "LevelButtonBg") as GameObject ;
+		var prefab = ResourceManager.LoadObject ("Prefab", "LevelButtonBg") as GameObject ;
 		var top = InitTop - 10;
 		var sectionDomain = GameData.Instance.GetCurrentSectionDomain();
 		for (int i = 0; i < sectionDomain.lvs.Count; i++) {
-			GameObject newObj = Instantiate(go) ;
+			GameObject newObj = Instantiate(prefab) ;
 			newObj.transform.SetParent (transform) ;
 			newObj.transform.localScale = Vector3.one ;
 			newObj.transform.localEulerAngles = new Vector3 (0, 0, -0.75f) ;
@@ -158,11 +158,11 @@ public class LevelGrid : MonoSingleton<LevelGrid> {
 	}
 
 	public void InitLevelButton () {
-		var go = ResourceManager.LoadObject ("Prefab", "LevelButton") as GameObject ;
+		var prefab = ResourceManager.LoadObject ("Prefab", "LevelButton") as GameObject ;
 		var top = InitTop ;
 		var sectionDomain = GameData.Instance.GetCurrentSectionDomain();
 		for (int i = 0; i < sectionDomain.lvs.Count; i++) {
-			GameObject newObj = Instantiate (go) ;
+			GameObject newObj = Instantiate (prefab) ;
 			newObj.transform.SetParent (transform) ;
 			newObj.transform.localScale = Vector3.one ;
 
@@ -185,11 +185,11 @@ public class LevelGrid : MonoSingleton<LevelGrid> {
 	/// solvedTextes[i], so InitLevelButton must already have added one entry per level.
 	/// </summary>
 	public void InitLevelText () {
-		var go = ResourceManager.LoadObject ("Prefab", "LevelText") as GameObject ;
+		var prefab = ResourceManager.LoadObject ("Prefab", "LevelText") as GameObject ;
 		var top = InitTextTop ;
 		var sectionDomain = GameData.Instance.GetCurrentSectionDomain();
 		for (int i = 0; i < sectionDomain.lvs.Count; i++) {
-			GameObject newObj = Instantiate (go) ;
+			GameObject newObj = Instantiate (prefab) ;
 			newObj.transform.SetParent (transform) ;
 			newObj.transform.localScale = Vector3.one ;
 

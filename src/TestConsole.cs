@@ -71,36 +71,36 @@ public class TestConsole : MonoSingleton<TestConsole>
         int tmpSection = MonoSingleton<GameData>.Instance.solvedLevel.SectionIndex;
         int tmpLevel = MonoSingleton<GameData>.Instance.solvedLevel.LevelIndex;
         // int.Parse throws on non-numeric text; only empty text is screened out.
-        int maxCount = int.Parse(input.text) - 1;
-        int checkCount = 0;
+        int index = int.Parse(input.text) - 1;
+        int count = 0;
         switch (type)
         {
             case TYPE_CHAPTER:
-                checkCount = MonoSingleton<GameData>.Instance.runtimeChapters.Count;
+                count = MonoSingleton<GameData>.Instance.runtimeChapters.Count;
                 break;
             case TYPE_SECTION:
                 // The section and level counts come from the currently solved chapter and section.
-                checkCount = MonoSingleton<GameData>.Instance.runtimeChapters[tmpChapter].sections.Count;
+                count = MonoSingleton<GameData>.Instance.runtimeChapters[tmpChapter].sections.Count;
                 break;
             case TYPE_LEVEL:
-                checkCount = MonoSingleton<GameData>.Instance.runtimeChapters[tmpChapter].sections[tmpSection].lvs.Count;
+                count = MonoSingleton<GameData>.Instance.runtimeChapters[tmpChapter].sections[tmpSection].lvs.Count;
                 break;
         }
-        if (maxCount < 0) { maxCount = 0; }
-        if (maxCount >= checkCount) { maxCount = checkCount - 1; }
+        if (index < 0) { index = 0; }
+        if (index >= count) { index = count - 1; }
 
-        input.text = (maxCount + 1).ToString();
+        input.text = (index + 1).ToString();
 
         switch (type)
         {
             case TYPE_CHAPTER:
-                tmpChapter = maxCount;
+                tmpChapter = index;
                 break;
             case TYPE_SECTION:
-                tmpSection = maxCount;
+                tmpSection = index;
                 break;
             case TYPE_LEVEL:
-                tmpLevel = maxCount;
+                tmpLevel = index;
                 break;
         }
         MonoSingleton<GameData>.Instance.SetSovledLv(tmpChapter, tmpSection, tmpLevel);

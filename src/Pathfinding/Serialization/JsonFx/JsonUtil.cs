@@ -96,17 +96,17 @@ public class NJsonWriter :Pathfinding.Serialization.JsonFx.JsonWriter
             this.TextWriter.Write("null");
             return;
         }
-        int index = 0;
+        int start = 0;
         int length = value.Length;
         this.TextWriter.Write('"');
-        for (int index2 = index; index2 < length; ++index2)
+        for (int pos = start; pos < length; ++pos)
         {
-            char ch = value[index2];
+            char ch = value[pos];
             if (ch <= '\x001f' || ch >= '\x007f' || (ch == '<' || ch == '"') || ch == '\\')
             {
-                if (index2 > index)
-                    this.TextWriter.Write(value.Substring(index, index2 - index));
-                index = index2 + 1;
+                if (pos > start)
+                    this.TextWriter.Write(value.Substring(start, pos - start));
+                start = pos + 1;
                 switch (ch)
                 {
                     case '\b':
@@ -136,14 +136,14 @@ public class NJsonWriter :Pathfinding.Serialization.JsonFx.JsonWriter
                         else
                         {
                             this.TextWriter.Write("\\u");
-                            this.TextWriter.Write(char.ConvertToUtf32(value, index2).ToString("X4"));
+                            this.TextWriter.Write(char.ConvertToUtf32(value, pos).ToString("X4"));
                             break;
                         }
                 }
             }
         }
-        if (length > index)
-            this.TextWriter.Write(value.Substring(index, length - index));
+        if (length > start)
+            this.TextWriter.Write(value.Substring(start, length - start));
         this.TextWriter.Write('"');
     }
 }
