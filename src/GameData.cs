@@ -229,9 +229,9 @@ public class GameData : MonoSingleton<GameData>
         Debug.Log(solvedChapterIndex + "/" + solvedSectionIndex + "/" + solvedLevelIndex + ":" + GetLastLvValue());
         _finishLvValue = PlayerPrefs.GetInt(FINISH_LV_VALUE_KEY, -1);
         int value = RuntimeSolvedLevelData.GetValue(solvedLevel.ChapterIndex, solvedLevel.SectionIndex, solvedLevel.LevelIndex);
-        if(PlayerPrefs.GetInt("Game_VersionIssueCheck", 0) != 1)//测试无尽模式故事线版本用临时性的代码
+        if(PlayerPrefs.GetInt("Game_VersionIssueCheck", ConstConfig.VersionIssue_origIndex) != ConstConfig.VersionIssue_CheckIndex)//测试无尽模式故事线版本用临时性的代码
         {
-            PlayerPrefs.SetInt("Game_VersionIssueCheck", 1);
+            PlayerPrefs.SetInt("Game_VersionIssueCheck", ConstConfig.VersionIssue_CheckIndex);
             if (value > _finishLvValue)
             {
                 if(solvedLevel.SectionIndex == runtimeChapters[solvedLevel.ChapterIndex].sections.Count - 1 && solvedLevel.LevelIndex == runtimeChapters[solvedLevel.ChapterIndex].sections[solvedLevel.SectionIndex].lvs.Count - 1)
@@ -273,14 +273,14 @@ public class GameData : MonoSingleton<GameData>
         }
     }
 
-    void InitContainer(List<int> Collection, string[] temp)
+    void InitContainer(List<int> container, string[] values)
     {
-        Collection.Clear();
-        foreach (string s in temp)
+        container.Clear();
+        foreach (string s in values)
         {
             if (s != string.Empty)
             {
-                Collection.Add(Convert.ToInt32(s));
+                container.Add(Convert.ToInt32(s));
             }
         }
     }
