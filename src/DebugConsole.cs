@@ -24,8 +24,8 @@ public class DebugConsole : MonoBehaviour
                 {
                     throw new UnityException("no pfb DebugConsole");
                 }
-                var com = prefab.GetComponent<DebugConsole>();
-                if(com._isOn)
+                var prefabConsole = prefab.GetComponent<DebugConsole>();
+                if(prefabConsole._isOn)
                 {
                     var go = Instantiate(prefab);
                     go.name = prefab.name;

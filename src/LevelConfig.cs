@@ -104,15 +104,15 @@ public class LevelConfig : ScriptableObject
 		{
 			for (int y = 0; y < row; y++)
 			{
-				var id = GetABC(x, y);
-				if (string.IsNullOrEmpty(id))
+				var abc = GetABC(x, y);
+				if (string.IsNullOrEmpty(abc))
 				{
 					continue;
 				}
 				//找横向的词
 				{
-					var prid = GetABCAndCheckRange(x - 1, y);
-					if (string.IsNullOrEmpty(prid))
+					var prevAbc = GetABCAndCheckRange(x - 1, y);
+					if (string.IsNullOrEmpty(prevAbc))
 					{
 						//根据这个点找
 						string word;
@@ -125,8 +125,8 @@ public class LevelConfig : ScriptableObject
 				}
 				//找纵向的词
 				{
-					var prid = GetABCAndCheckRange(x, y - 1);
-					if (string.IsNullOrEmpty(prid))
+					var prevAbc = GetABCAndCheckRange(x, y - 1);
+					if (string.IsNullOrEmpty(prevAbc))
 					{
 						//根据这个点找
 						string word;

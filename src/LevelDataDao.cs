@@ -95,15 +95,15 @@ public class LevelDataDao
         string solvedWords = PlayerPrefs.GetString(LevelDataDao.KeySolvedWord(chapterIndex, sectionIndex, levelIndex), string.Empty);
 
         string[] WordGrids = solvedWords.Split('_');
-        List<string> dedupGridList = new List<string>();
+        List<string> solvedGrids = new List<string>();
 
         for (int i = 0; i < WordGrids.Length; i++)
         {
             if (!string.IsNullOrEmpty(WordGrids[i]))
             {
-                dedupGridList.Add(WordGrids[i]);
+                solvedGrids.Add(WordGrids[i]);
             }
         }
-        return dedupGridList.Count == level.ValidWords.Split('|').Length;
+        return solvedGrids.Count == level.ValidWords.Split('|').Length;
     }
 }
