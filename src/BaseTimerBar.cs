@@ -81,15 +81,14 @@ public abstract class BaseTimerBar : MonoBehaviour
     {
         textRoot.DOKill();
         textRoot.localScale = Vector3.one;
-        var m_Pos = textRoot.anchoredPosition;
-        var m_duration = 0.5f;
+        var duration = 0.5f;
 
-        textRoot.DOScale(1.5f, m_duration).SetEase(PingPongCurve);
+        textRoot.DOScale(1.5f, duration).SetEase(PingPongCurve);
     }
 
     public void Hide()
     {
-        DG.Tweening.ShortcutExtensions.DOKill(transform);
+        transform.DOKill();
         transform.DOScale(0, 0.3f);
         Common_Expand.delayCall(this, () =>
         {
@@ -105,11 +104,11 @@ public abstract class BaseTimerBar : MonoBehaviour
         _hasBeginWarn = false;
         StopAllCoroutines();
     }
-    protected string GetTimeShowStr(int num)
+    protected string GetTimeShowStr(int value)
     {
-        if (num > 9)
-            return num + string.Empty;
-        return "0" + num;
+        if (value > 9)
+            return value + string.Empty;
+        return "0" + value;
     }
 
     void Refresh()
@@ -118,9 +117,9 @@ public abstract class BaseTimerBar : MonoBehaviour
         var second = (int) (_leftTime % 60);
         SetText(min, second);
         var width = barTotalWidth * _leftTime / totalTime;
-        var ssd = bar.sizeDelta;
-        ssd.x = width;
-        bar.sizeDelta = ssd;
+        var size = bar.sizeDelta;
+        size.x = width;
+        bar.sizeDelta = size;
 
         // 小于5秒时开始警告
         if (_leftTime <= _warnBeginLeftTime && !_hasBeginWarn)

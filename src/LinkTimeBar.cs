@@ -54,7 +54,6 @@ public class LinkTimeBar : MonoBehaviour
     {
         txt.transform.DOKill();
         txt.transform.localScale= Vector3.one;
-        Vector3 pos = txt.rectTransform.anchoredPosition;
         float time = 0.5f;
         txt.transform.DOScale(1.5f,time).SetEase(PingPongCurve);
     }
@@ -115,9 +114,9 @@ public class LinkTimeBar : MonoBehaviour
         }
         txt.text = timeMsg;
         float width = barTotalWidth * _leftTime / totalTime;
-        var temp = bar.sizeDelta;
-        temp.x = width;
-        bar.sizeDelta = temp;
+        var size = bar.sizeDelta;
+        size.x = width;
+        bar.sizeDelta = size;
         if (_leftTime<= _warnBeginLeftTime &&!_hasBeginWarn)
         {
             _hasBeginWarn = true;

@@ -8,9 +8,7 @@ public class PingTimerBar : BaseTimerBar
 
     protected override void SetText(int minute, int second)
     {
-        string tempStr = GetTimeShowStr(minute)  + " : " + GetTimeShowStr(second); ;
-
-        timeTxt.SetText(tempStr);
+        timeTxt.SetText(GetTimeShowStr(minute)  + " : " + GetTimeShowStr(second));
     }
 
     protected override void ShowNormalColor(float time)
