@@ -51,8 +51,7 @@ public class ExtraPanelLinkPictureWordBtt : ExtraPanelBaseBtt
             DateTime now = DateTime.Now;
             DateTime lastTime = DateUtil.ParseDateTimeOrNow(LinkPictureWordData.Data.lastRefreshDate);
             var passTime = now - lastTime;
-            float result = (float)(Time.realtimeSinceStartup - passTime.TotalSeconds + LinkPictureWordConfig.Instance.refreshInterval * 3600f);
-            return result;
+            return (float)(Time.realtimeSinceStartup - passTime.TotalSeconds + LinkPictureWordConfig.Instance.refreshInterval * 3600f);
         }
     }
 }

@@ -52,8 +52,7 @@ public class ExtraPanelPingWordBtt : ExtraPanelBaseBtt
             DateTime now = DateTime.Now;
             DateTime lastTime = DateUtil.ParseDateTimeOrNow(PingWordData.Data.lastRefreshDate);
             var passTime = now - lastTime;
-            float result = (float)(Time.realtimeSinceStartup - passTime.TotalSeconds + PingWordConfig.Instance.refreshInterval * 3600f);
-            return result;
+            return (float)(Time.realtimeSinceStartup - passTime.TotalSeconds + PingWordConfig.Instance.refreshInterval * 3600f);
         }
     }
 }

@@ -51,8 +51,7 @@ public class ExtraPanelScrollWordBtt : ExtraPanelBaseBtt
             DateTime now = DateTime.Now;
             DateTime lastTime = DateUtil.ParseDateTimeOrNow(ScrollWordData.Data.lastRefreshDate);
             var passTime = now - lastTime;
-            float result = (float)(Time.realtimeSinceStartup - passTime.TotalSeconds + ScrollWordConfig.Instance.refreshInterval * 3600f);
-            return result;
+            return (float)(Time.realtimeSinceStartup - passTime.TotalSeconds + ScrollWordConfig.Instance.refreshInterval * 3600f);
         }
     }
 }

@@ -118,7 +118,7 @@ public class ExtraPanelShowBtt : MonoBehaviour, IPointerClickHandler
             SetLock(true);
             _nextRefreshTime = EpBtt.NextRefreshTime;
             RefreshTimeTxt();
-            RefrehTime();
+            RefreshTime();
         }
     }
 
@@ -269,7 +269,7 @@ public class ExtraPanelShowBtt : MonoBehaviour, IPointerClickHandler
         return "0" + value;
     }
 
-    private void RefrehTime()
+    private void RefreshTime()
     {
         if (EpBtt.NowCount > 0)
         {
@@ -305,6 +305,6 @@ public class ExtraPanelShowBtt : MonoBehaviour, IPointerClickHandler
 
     private void Update()
     {
-        RefrehTime();
+        RefreshTime();
     }
 }

@@ -99,10 +99,10 @@ public class ExtraPlayPanel : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine(RanddomShowBtts());
+        StartCoroutine(RandomShowBtts());
     }
 
-    IEnumerator RanddomShowBtts()
+    IEnumerator RandomShowBtts()
     {
         yield return null;
         Aux_BtnAni.grpIn("extraPlay", null);

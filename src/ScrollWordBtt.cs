@@ -69,7 +69,7 @@ public class ScrollWordBtt : MonoBehaviour
             timeTxt.gameObject.SetActive(true);
             RefreshTimeTxt();
             DoShowTime();
-            RefrehTime();
+            RefreshTime();
         }
     }
 
@@ -105,7 +105,7 @@ public class ScrollWordBtt : MonoBehaviour
             bttAni.AnimationState.SetAnimation(0, bttAniName, false);
         }
 
-        RefrehTime();
+        RefreshTime();
         if (debugShow)
         {
             debugShow = false;
@@ -129,7 +129,7 @@ public class ScrollWordBtt : MonoBehaviour
         timeTxt.text = str;
     }
 
-    private void RefrehTime()
+    private void RefreshTime()
     {
         if (ScrollWordData.Data.nowCount > 0)
         {
