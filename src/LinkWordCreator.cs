@@ -54,7 +54,7 @@ public class LinkWordCreator
         
         for (int i = 0; i < count; i++)
         {
-            int num = 0;
+            int tries = 0;
             while (true)
             {
                 LinkPictureCombinationDomain w = GetOneWord();
@@ -65,8 +65,8 @@ public class LinkWordCreator
                 }
                 else
                 {
-                    num++;
-                    if (num >= 10)
+                    tries++;
+                    if (tries >= 10)
                     {
                         Debug.LogError("未找到不重复的连词");
                         break;

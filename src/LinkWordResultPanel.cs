@@ -152,10 +152,10 @@ public class LinkWordResultPanel : MonoBehaviour
             }
             else
             {
-                RectTransform playBttTrans = (RectTransform)quitBtt.transform;
-                Vector2 anchorPos = playBttTrans.anchoredPosition;
+                RectTransform quitBttTrans = (RectTransform)quitBtt.transform;
+                Vector2 anchorPos = quitBttTrans.anchoredPosition;
                 anchorPos.x = 0;
-                playBttTrans.anchoredPosition = anchorPos;
+                quitBttTrans.anchoredPosition = anchorPos;
 
                 quitBtt.ui_in();
             } 

@@ -101,9 +101,9 @@ public class PingWordPictureGroup : MonoBehaviour
         return false;
     }
 
-    void DoShowAni(RectTransform obj, Vector2 fromPos, Vector2 toPos)
+    void DoShowAni(RectTransform image, Vector2 fromPos, Vector2 toPos)
     {
-        obj.anchoredPosition = fromPos;
+        image.anchoredPosition = fromPos;
 
         Vector2 moveVec = toPos - fromPos;
 
@@ -112,7 +112,7 @@ public class PingWordPictureGroup : MonoBehaviour
         {
             Vector2 newPos = fromPos + moveVec * val;
             newPos.y += 128 * pathCure.Evaluate(val);
-            obj.anchoredPosition = newPos;
+            image.anchoredPosition = newPos;
         }, 1f, 0.3f)
         .SetEase(Ease.Linear)
         .OnComplete(() =>
@@ -120,15 +120,15 @@ public class PingWordPictureGroup : MonoBehaviour
             DOTween.To(() => 0f, (val) =>
             {
                 float scale = scaleCure.Evaluate(val) * 0.25f;
-                obj.transform.localScale = new Vector3(1 + scale, 1 - scale, 1) * imageScale;
+                image.transform.localScale = new Vector3(1 + scale, 1 - scale, 1) * imageScale;
             }, 1f, 0.8f)
             .SetEase(Ease.Linear);
         });
     }
 
-    void DoOutAni(RectTransform obj, Vector2 fromPos, Vector2 toPos, System.Action onFinish = null)
+    void DoOutAni(RectTransform image, Vector2 fromPos, Vector2 toPos, System.Action onFinish = null)
     {
-        obj.anchoredPosition = fromPos;
+        image.anchoredPosition = fromPos;
 
         Vector2 moveVec = toPos - fromPos;
 
@@ -137,7 +137,7 @@ public class PingWordPictureGroup : MonoBehaviour
         {
             Vector2 newPos = fromPos + moveVec * val;
             newPos.y += 128 * pathCure.Evaluate(val);
-            obj.anchoredPosition = newPos;
+            image.anchoredPosition = newPos;
         }, 1f, 0.3f)
         .SetEase(Ease.Linear)
         .OnComplete(() =>
