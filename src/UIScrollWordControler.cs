@@ -25,19 +25,19 @@ public class UIScrollWordControler : MonoBehaviour
 
     private ParticleSystem GetEffectFromPool()
     {
-        ParticleSystem temp;
+        ParticleSystem effect;
         if (_pool.Count > 0)
         {
-            temp = _pool[0];
+            effect = _pool[0];
             _pool.RemoveAt(0);
         }
         else
         {
-            temp = GameObject.Instantiate(effectPre);
+            effect = GameObject.Instantiate(effectPre);
         }
-        temp.gameObject.SetActive(true);
-        temp.Play();
-        return temp;
+        effect.gameObject.SetActive(true);
+        effect.Play();
+        return effect;
     }
 
     private void ReleaseEffect(ParticleSystem effect)
@@ -187,7 +187,7 @@ public class UIScrollWordControler : MonoBehaviour
             if (lastAbc.indexOfLine < abc.indexOfLine)//向右滑动
             {
                 bool setOk = true;
-                while ((lastAbc.nextAbc != abc))
+                while (lastAbc.nextAbc != abc)
                 {
                     lastAbc = lastAbc.nextAbc;
                     if (lastAbc == null)//中间存在律空位置
@@ -213,9 +213,9 @@ public class UIScrollWordControler : MonoBehaviour
                 int preSelectIndex = _allSelectAbcs.IndexOf(abc);
                 for (int i = _allSelectAbcs.Count - 1; i > preSelectIndex; i--)
                 {
-                    UIScrollLineAbc temp = _allSelectAbcs[i];
+                    UIScrollLineAbc deselectedAbc = _allSelectAbcs[i];
                     _allSelectAbcs.RemoveAt(i);
-                    temp.ShowSelectAni(false);
+                    deselectedAbc.ShowSelectAni(false);
                 }
             }
             ShowSelectFrame(true);
@@ -297,8 +297,7 @@ public class UIScrollWordControler : MonoBehaviour
                 path[0] = beginPos;
                 path[2] = endEffect;
 
-                Vector3 fly1Pos = beginPos;
-                fly1Pos = (beginPos + endEffect) * 0.5f;
+                Vector3 fly1Pos = (beginPos + endEffect) * 0.5f;
                 abc.Release();
                 Vector3 cameraPos = Camera.main.transform.position;
                 float delta = Screen.width * 0.5f;
@@ -340,11 +339,11 @@ public class UIScrollWordControler : MonoBehaviour
         {
             CreatePSBlast(nowAbc.gameObject);
             nowAbc.ShowGrowAni();
-            UIScrollLineAbc temp = nowAbc;
+            UIScrollLineAbc shownAbc = nowAbc;
             nowAbc = nowAbc.nextAbc;
             if (onShowAbcFun != null)
             {
-                onShowAbcFun(temp);
+                onShowAbcFun(shownAbc);
             }
             yield return new UnityEngine.WaitForSeconds(0.12f);
         }

@@ -74,7 +74,7 @@ public class UIScrollWordPanel : MonoBehaviour
     private Canvas _canvas;
     private bool _readyExit;
 
-    private float _totlaScrollY;
+    private float _totalScrollY;
     /// <summary>
     /// 顶部显示时的坐标位置
     /// </summary>
@@ -285,12 +285,12 @@ public class UIScrollWordPanel : MonoBehaviour
         _paused = false;
         this.scroll = true;
         this.autoCreate = true;
-        this._totlaScrollY = lineHeight;
+        this._totalScrollY = lineHeight;
         this._nowTotalTime = 0;
         if (ScrollWordData.Data.finishGuid == false)
         {
-            _tempWords.Clear();
-            _tempWords.AddRange(guidWords);
+            _guidWordsLeft.Clear();
+            _guidWordsLeft.AddRange(guidWords);
             StopCoroutine("GuidDelayShow");
             StartCoroutine("GuidDelayShow");
         }
@@ -393,14 +393,14 @@ public class UIScrollWordPanel : MonoBehaviour
 
     List<UIScrollLineWord> _lineWords = new List<UIScrollLineWord>();
 
-    List<ScrollGuidWordDomain> _tempWords = new List<ScrollGuidWordDomain>();
+    List<ScrollGuidWordDomain> _guidWordsLeft = new List<ScrollGuidWordDomain>();
 
     private void RandCreateLine()
     {
-        if(_tempWords.Count > 0)
+        if(_guidWordsLeft.Count > 0)
         {
-            var item = _tempWords[0];
-            _tempWords.RemoveAt(0);
+            var item = _guidWordsLeft[0];
+            _guidWordsLeft.RemoveAt(0);
             CreateLine(item.lineStr, item.word, item.wordBeginIndex);
             return;
         }
@@ -466,10 +466,10 @@ public class UIScrollWordPanel : MonoBehaviour
                         if (turnTime <= 0 || _nowTotalTime < turnTime)
                         {
                             float addY = scrollSpeed * Time.deltaTime;
-                            _totlaScrollY += addY;
-                            if (_totlaScrollY > lineHeight)
+                            _totalScrollY += addY;
+                            if (_totalScrollY > lineHeight)
                             {
-                                _totlaScrollY = 0;
+                                _totalScrollY = 0;
                                 RandCreateLine();
                             }
                         }
