@@ -214,8 +214,7 @@ public class ExtraPanelShowBtt : MonoBehaviour, IPointerClickHandler
         }
         
         RectTransform rect = (RectTransform)transform;
-        Vector2 size = rect.sizeDelta;
-        size = unSelectSize;
+        Vector2 size = unSelectSize;
         Vector2 contentSize = contentUnSelectSize;
         Vector2 contentPos = contentUnSelectPos;
         float countShowScale = unSelectCountShowScale;
